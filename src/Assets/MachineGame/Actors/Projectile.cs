@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Projectile : ProjectileSpawner
+{
+	protected delegate void UpdateProjectile();
+
+	private const float MAX_FALL_SPEED = -7f;
+
+	private const float COLLISION_DISTANCE = 1f;
+
+	private const float COLLISION_DISTANCE_SQUARED = 1f;
+
+	public const float INVINCIBLE_TIME = 0f;
+
+	protected Projectile.UpdateProjectile[] updateMethods;
+
+	protected RangedAttack rangedAttack;
+
+	protected bool doUseGravity;
+
+	protected bool doDestroyHomingTarget;
+
+	protected Transform targetingGyro;
+
+	protected Transform targetTransform;
+
+	protected float squaredRange;
+
+	protected Vector3 startLocation;
+
+	protected Vector3 targetLocation;
+
+	protected Vector3 currentVelocity;
+
+	protected Vector3 lastPosition;
+
+	protected Vector2 totalDistanceTravelled;
+
+	protected float distanceTravelled;
+
+	protected float invincibleTime;
+
+	protected Transform spawnTransform;
+
+	protected Actor targetActorScript;
+
+	protected List<GameObject> previousChainTargets;
+
+	protected List<GameObject> targetList = new List<GameObject>();
+
+	protected string[] targetTags;
+
+	private List<GameObjectAndDistance> targetsCollidedWith = new List<GameObjectAndDistance>();
+
+	public AudioAndVolume[] impactSounds;
+
+	public virtual void init(Transform spawnTransform, Transform targetTransform, RangedAttack rangedAttack, List<GameObject> previousChainTargets, string[] targetTags)
+	{
+		this.targetTransform = targetTransform;
+		this.targetActorScript = targetTransform.gameObject.GetComponent<Actor>();
+		this.init(spawnTransform, (!(this.targetActorScript == null)) ? this.targetActorScript.getAimTarget(null, 1f, 5f).position : targetTransform.position, rangedAttack, previousChainTargets, targetTags);
+	}
+
+	public virtual void init(Transform spawnTransform, Vector3 targetLocation, RangedAttack rangedAttack, List<GameObject> previousChainTargets, string[] targetTags)
+	{
+		this.targetLocation = targetLocation;
+		this.previousChainTargets = previousChainTargets;
+		this.spawnTransform = spawnTransform;
+		this.rangedAttack = rangedAttack;
+		this.targetTags = targetTags;
+		this.totalDistanceTravelled = Vector2.zero;
+		this.projectileSpawnpoint = base.transform;
+		this.startLocation = base.transform.position;
+		this.squaredRange = rangedAttack.range * rangedAttack.range;
+		this.invincibleTime = 0f;
+		this.updateMethods = new Projectile.UpdateProjectile[]
+		{
+			new Projectile.UpdateProjectile(this.updateLine),
+			new Projectile.UpdateProjectile(this.updateArc),
+			new Projectile.UpdateProjectile(this.updateLine),
+			new Projectile.UpdateProjectile(this.updateHoming),
+			new Projectile.UpdateProjectile(this.updateLine)
+		};
+		this.doUseGravity = false;
+		this.lastPosition = base.transform.position;
+		ERangedAttackLocomotion eRangedAttackLocomotion = rangedAttack.locomotion;
+		if (eRangedAttackLocomotion != ERangedAttackLocomotion.LINE)
+		{
+			if (eRangedAttackLocomotion != ERangedAttackLocomotion.ARC)
+			{
+				if (eRangedAttackLocomotion != ERangedAttackLocomotion.HOMING)
+				{
+					if (eRangedAttackLocomotion == ERangedAttackLocomotion.RANDOM)
+					{
+						float num = base.transform.eulerAngles.y;
+						num += rangedAttack.degreesOrDistanceVariation * 2f * UnityEngine.Random.value - rangedAttack.degreesOrDistanceVariation;
+						base.transform.eulerAngles = new Vector3(base.transform.eulerAngles.x, num, base.transform.eulerAngles.z);
+						this.currentVelocity = base.transform.forward * rangedAttack.projectileSpeed;
+					}
+				}
+				else
+				{
+					this.targetingGyro = new GameObject().transform;
+					this.targetingGyro.position = base.transform.position;
+					this.targetingGyro.parent = base.transform;
+					if (this.targetTransform == null)
+					{
+						this.targetTransform = new GameObject().transform;
+						this.targetTransform.name = "tempHomingTarget";
+						this.targetTransform.position = targetLocation;
+						this.doDestroyHomingTarget = true;
+					}
+				}
+			}
+			else
+			{
+				this.doUseGravity = true;
+				float num2 = Vector3.Distance(targetLocation, base.transform.position) / rangedAttack.projectileSpeed;
+				Vector3 a = targetLocation - base.transform.position;
+				a /= num2;
+				a += 0.5f * -Physics.gravity * num2;
+				this.currentVelocity = a;
+			}
+		}
+		else
+		{
+			Vector3 a = base.transform.forward * rangedAttack.projectileSpeed;
+			if (-7f > a.y)
+			{
+				a /= a.y / -7f;
+			}
+			this.currentVelocity = a;
+		}
+	}
+
+	private void Update()
+	{
+		this.updateMethods[(int)this.rangedAttack.locomotion]();
+		if (this.doUseGravity)
+		{
+			this.currentVelocity += Time.deltaTime * Physics.gravity;
+		}
+		base.transform.position += Time.deltaTime * this.currentVelocity;
+		if (this.rangedAttack.locomotion != ERangedAttackLocomotion.ARC)
+		{
+			this.totalDistanceTravelled += new Vector2(Mathf.Abs(this.lastPosition.x - base.transform.position.x), Mathf.Abs(this.lastPosition.z - base.transform.position.z));
+			this.lastPosition = base.transform.position;
+			if (this.totalDistanceTravelled.sqrMagnitude > this.squaredRange)
+			{
+				this.OnCollisionEnter(null);
+			}
+		}
+		else if (this.currentVelocity.y < 0f && base.transform.position.y < this.targetLocation.y)
+		{
+			this.OnCollisionEnter(null);
+		}
+		this.targetsCollidedWith.Clear();
+		this.targetList.Clear();
+		PrefabSpawner.FindGameObjectsWithTags(this.targetTags, ref this.targetList);
+		this.targetsCollidedWith = SortList.GetTargetsInRange(this.targetList, this.projectileSpawnpoint.gameObject, 1f);
+		if (this.targetsCollidedWith.Count > 0)
+		{
+			this.OnHitGameObject(this.targetsCollidedWith[0].objectInQuestion);
+		}
+	}
+
+	private void updateLine()
+	{
+		base.transform.LookAt(base.transform.position + this.currentVelocity);
+	}
+
+	private void updateArc()
+	{
+		base.transform.LookAt(base.transform.position + this.currentVelocity);
+	}
+
+	private void updateHoming()
+	{
+		this.targetingGyro.LookAt(this.targetTransform);
+		Vector3 eulerAngles = this.targetingGyro.eulerAngles;
+		eulerAngles.z = 0f;
+		this.targetingGyro.eulerAngles = eulerAngles;
+		base.transform.rotation = Quaternion.Lerp(base.transform.rotation, this.targetingGyro.rotation, Time.deltaTime * ((this.rangedAttack.degreesOrDistanceVariation == 0f) ? this.rangedAttack.aimingAccuracy : this.rangedAttack.degreesOrDistanceVariation));
+		this.currentVelocity = base.transform.forward * rangedAttack.projectileSpeed;
+	}
+
+	private void OnCollisionEnter(Collision collision)
+	{
+		this.OnHitGameObject((!(collision == null)) ? collision.gameObject : null);
+	}
+
+	private void OnHitGameObject(GameObject objectHit)
+	{
+		this.OnHitGameObject(objectHit, Vector3.zero);
+	}
+
+	protected virtual void OnHitGameObject(GameObject objectHit, Vector3 collisionNormal)
+	{
+		if (this.invincibleTime > 0f)
+		{
+			if (objectHit != null && (objectHit.layer == 0 || objectHit.layer == 18))
+			{
+				PrefabSpawner.Destroy(base.gameObject);
+				if (this.doDestroyHomingTarget && this.targetTransform != null)
+				{
+					UnityEngine.Object.Destroy(this.targetTransform.gameObject);
+				}
+			}
+		}
+		else
+		{
+			if (this.rangedAttack.impactPrefab != null)
+			{
+				PrefabSpawner.Spawn(this.rangedAttack.impactPrefab, base.transform.position, Quaternion.identity);
+			}
+			float num = Mathf.Max(this.rangedAttack.primaryDamageRadius, this.rangedAttack.secondaryDamageRadius);
+			if (num > 0f)
+			{
+				List<GameObject> list = new List<GameObject>();
+				list.AddRange(PrefabSpawner.FindGameObjectsWithTag(this.rangedAttack.targetTags));
+				for (int i = 0; i < list.Count; i++)
+				{
+					if (list[i] == null)
+					{
+						list.RemoveAt(i);
+						i--;
+					}
+					else
+					{
+						Actor component = list[i].GetComponent<Actor>();
+						if (component == null || component.IsDead)
+						{
+							list.RemoveAt(i);
+							i--;
+						}
+					}
+				}
+				List<GameObjectAndDistance> list2 = SortList.SortListByDistance(list, base.gameObject, true);
+				float num2 = Mathf.Max(this.rangedAttack.primaryDamageRadius, this.rangedAttack.secondaryDamageRadius);
+				num2 = Mathf.Pow(num2, 2f);
+				float num3 = Mathf.Pow(this.rangedAttack.primaryDamageRadius, 2f);
+				float num4 = (this.rangedAttack.secondaryDamageRadius != 0f) ? Mathf.Pow(this.rangedAttack.secondaryDamageRadius, 2f) : 0f;
+				for (int j = 0; j < list2.Count; j++)
+				{
+					if (list2[j].squareDistanceToObject >= num2)
+					{
+						break;
+					}
+					if (list2[j].squareDistanceToObject < num3)
+					{
+						Weapon.rangedAttackHit(true, list2[j].objectInQuestion, this.rangedAttack, (list2[j].objectInQuestion.transform.position - base.transform.position).normalized);
+					}
+					else if (list2[j].squareDistanceToObject < num4 && (this.rangedAttack.primaryDamageRadius > 0f || objectHit == null || objectHit != list2[j].objectInQuestion))
+					{
+						Weapon.rangedAttackHit(false, list2[j].objectInQuestion, this.rangedAttack, (list2[j].objectInQuestion.transform.position - base.transform.position).normalized);
+					}
+				}
+			}
+			if (objectHit != null)
+			{
+				Actor component2 = objectHit.GetComponent<Actor>();
+				if (component2 != null && !component2.IsDead)
+				{
+					this.targetTransform = component2.gameObject.transform;
+					if (this.rangedAttack.primaryDamageRadius <= 0f)
+					{
+						Weapon.rangedAttackHit(true, component2.gameObject, this.rangedAttack, this.currentVelocity);
+					}
+				}
+				if (this.rangedAttack.impactPrefab == null && ResourceLoader.Instance.hitFxPrefab != null)
+				{
+					PrefabSpawner.Spawn(ResourceLoader.Instance.hitFxPrefab, base.transform.position, Quaternion.identity);
+				}
+			}
+			if (this.rangedAttack.numberOfSubProjectiles > 0 && this.rangedAttack.subProjectiles != null && this.rangedAttack.subProjectiles.Length > 0)
+			{
+				if (this.rangedAttack.subProjectileType == ESubProjectileType.CLUSTER || this.rangedAttack.subProjectileType == ESubProjectileType.CHAIN)
+				{
+					if (this.rangedAttack.subProjectileType == ESubProjectileType.CLUSTER)
+					{
+						Vector3 eulerAngles = base.transform.eulerAngles;
+						eulerAngles.x = 0f;
+						base.transform.eulerAngles = eulerAngles;
+					}
+					Weapon.FireRangedAttackSubProjectiles(this, this.rangedAttack, this.targetTransform, (!(this.targetTransform == null)) ? this.targetTransform.position : Vector3.zero, base.gameObject, this.previousChainTargets, collisionNormal, Vector3.zero);
+				}
+			}
+			PrefabSpawner.Destroy(base.gameObject);
+			if (this.impactSounds.Length > 0 && Facades<AudioFacade>.Instance != null)
+			{
+				Facades<AudioFacade>.Instance.playSFXFromPool(this.impactSounds, base.transform.position);
+			}
+			if (this.doDestroyHomingTarget && this.targetTransform != null)
+			{
+				UnityEngine.Object.Destroy(this.targetTransform.gameObject);
+			}
+		}
+	}
+
+	private void OnDrawGizmosSelected()
+	{
+		if (this.rangedAttack == null || this.rangedAttack.locomotion != ERangedAttackLocomotion.ARC || this.targetLocation == Vector3.zero)
+		{
+			return;
+		}
+		Gizmos.color = Color.green;
+		Gizmos.DrawLine(this.startLocation, this.targetLocation);
+		if (this.rangedAttack.primaryDamageRadius > 0f)
+		{
+			Transform transform = new GameObject().transform;
+			PlayerRelativeEntryPoint.drawCircle(transform, this.rangedAttack.primaryDamageRadius, base.transform, 18, Color.red, Vector3.zero);
+			if (Application.isPlaying)
+			{
+				UnityEngine.Object.Destroy(transform.gameObject);
+			}
+			else
+			{
+				UnityEngine.Object.DestroyImmediate(transform.gameObject);
+			}
+		}
+		if (this.rangedAttack.secondaryDamageRadius > 0f)
+		{
+			Transform transform2 = new GameObject().transform;
+			PlayerRelativeEntryPoint.drawCircle(transform2, this.rangedAttack.secondaryDamageRadius, base.transform, 18, Color.yellow, Vector3.zero);
+			if (Application.isPlaying)
+			{
+				UnityEngine.Object.Destroy(transform2.gameObject);
+			}
+			else
+			{
+				UnityEngine.Object.DestroyImmediate(transform2.gameObject);
+			}
+		}
+	}
+}

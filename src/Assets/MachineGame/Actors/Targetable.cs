@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Targetable : MonoBehaviour
+{
+	public Transform chestPoint;
+
+	public Transform headPoint;
+}

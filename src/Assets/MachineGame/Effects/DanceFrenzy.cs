@@ -1,0 +1,87 @@
+using UnityEngine;
+
+public class DanceFrenzy : Effect
+{
+	private static float DANCE_DURATION = -1f;
+
+	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage)
+	{
+		return DanceFrenzy.DANCE_DURATION != -1f && currentEffectTime + Time.deltaTime > DanceFrenzy.DANCE_DURATION;
+	}
+
+	public override void startEffect(GameObject affectedObject)
+	{
+		Actor component = affectedObject.GetComponent<Actor>();
+		if (component != null)
+		{
+			component.setCanMove(false);
+			component.setCanFire(false);
+			component.setCanMelee(false);
+		}
+		AnimationControls component2 = affectedObject.GetComponent<AnimationControls>();
+		if (component2 != null)
+		{
+			component2.enabled = false;
+		}
+		if (affectedObject.animation != null)
+		{
+			AnimationClip animationClip = affectedObject.animation.GetClip("gangnam");
+			if (animationClip == null)
+			{
+				animationClip = affectedObject.animation.GetClip("gangnam_big");
+			}
+			if (animationClip != null)
+			{
+				affectedObject.animation.Play(animationClip.name);
+			}
+			else if (Debug.isDebugBuild)
+			{
+				Debug.Log("DanceFrenzy: Affected object [" + affectedObject.name + "] has no gangnam anim. Cannot make him dance!");
+			}
+			if (DanceFrenzy.DANCE_DURATION == -1f && animationClip != null)
+			{
+				DanceFrenzy.DANCE_DURATION = animationClip.length;
+			}
+		}
+		base.startEffect(affectedObject);
+	}
+
+	public override void endEffect(GameObject affectedObject)
+	{
+		Actor component = affectedObject.GetComponent<Actor>();
+		if (component != null)
+		{
+			component.setCanMove(true);
+			component.setCanFire(true);
+			component.setCanMelee(true);
+		}
+		AnimationControls component2 = affectedObject.GetComponent<AnimationControls>();
+		if (component2 != null)
+		{
+			component2.enabled = true;
+		}
+		if (affectedObject.animation != null)
+		{
+			AnimationClip animationClip = affectedObject.animation.GetClip("gangnam");
+			if (animationClip == null)
+			{
+				animationClip = affectedObject.animation.GetClip("gangnam_big");
+			}
+			if (animationClip != null)
+			{
+				affectedObject.animation.Stop(animationClip.name);
+			}
+		}
+		base.endEffect(affectedObject);
+	}
+
+	public override float resetTime(float currentEffectTime)
+	{
+		return currentEffectTime;
+	}
+
+	public override GameObject getSpecialEffectPrefab()
+	{
+		return Resources.Load("DANCE") as GameObject;
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using DeepThought;
+
+public class ExpendableItem_Turret : ExpenadableItem
+{
+	private GameObject turretPrefab;
+
+	public ExpendableItem_Turret() : base()
+	{
+	}
+
+	public override string GetName()
+	{
+		return "TurretGun";
+	}
+	
+	public override void Init( Neuron numberOwnedNeuron )
+	{
+		_numberOwnedNeuron = numberOwnedNeuron;
+		turretPrefab = Resources.Load( this.GetName() ) as GameObject;
+	}
+
+	public override void UseItem(Actor playerActor, Transform aimTarget)
+	{		
+		GameObject turretInstance = PrefabSpawner.Spawn( turretPrefab, playerActor.transform.position + (playerActor.transform.forward*2.0f), playerActor.transform.rotation );
+		Actor turretActor = turretInstance.GetComponent<Actor>();
+		turretActor.init();
+	}
+	public override Texture2D GetIcon ()
+	{
+		return null;
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class Freeze : Effect{
+
+	private const float FREEZE_DURATION = 3.0f;
+
+	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage){
+        return currentEffectTime + Time.deltaTime > FREEZE_DURATION;				
+	}
+	
+	public override float resetTime(float currentEffectTime){
+        return currentEffectTime = 0.001f;
+	}
+	
+	public override GameObject getSpecialEffectPrefab(){
+		return Resources.Load("FREEZE") as GameObject;
+	}
+
+	public override void startEffect(GameObject affectedObject){
+
+		Actor template = affectedObject.GetComponent<Actor>();
+		if(template != null){
+			template.attackEffects.rangedAttackRateOfFire += 0.6f;
+			template.attackEffects.meleeAttackRateOfFire += 0.6f;
+
+			template.armourEffects.speedDecimal -= 0.3f;
+			template.resetSpeed();
+		}
+	}
+	
+	public override void endEffect(GameObject affectedObject){
+		Actor template = affectedObject.GetComponent<Actor>();
+		if(template != null){
+			template.attackEffects.rangedAttackRateOfFire -= 0.6f;
+			template.attackEffects.meleeAttackRateOfFire -= 0.6f; 
+
+			template.armourEffects.speedDecimal += 0.3f;
+			template.resetSpeed();
+		}
+	}
+	
+}

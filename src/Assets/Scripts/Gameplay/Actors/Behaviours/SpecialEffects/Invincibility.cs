@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Invincibility : Effect{
+
+	private const float AUTO_FIRE_DURATION = 15f;
+
+	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage){
+        return currentEffectTime + Time.deltaTime > AUTO_FIRE_DURATION;				
+	}
+	
+	public override float resetTime(float currentEffectTime){
+        return currentEffectTime = 0.001f;
+	}
+	
+	public override GameObject getSpecialEffectPrefab(){
+		return Resources.Load("INVINCIBLITY") as GameObject;
+	}
+
+	public override void startEffect(GameObject affectedObject){
+		Actor template = affectedObject.GetComponent<Actor>();
+		if(template != null){
+			template.isInvincible = true;
+		}
+	}
+	
+	public override void endEffect(GameObject affectedObject){
+		Actor template = affectedObject.GetComponent<Actor>();
+		if(template != null){
+			template.isInvincible = false;
+		}
+	}
+	
+}
