@@ -164,7 +164,7 @@ public class WeaponFacade : Neuron
 		foreach (WeaponDefinition wepDef in wepDefs)
 		{
 			string category = wepDef.weaponCategoryName;
-			if (category == Weapon.WEAPON_CATEGORY_STRINGS[(int)Weapon.WEAPON_CATEGORY.INFANTOSAURUS])
+			if (category == Weapon.WEAPON_CATEGORY_STRINGS[(int)WeaponCategory.ALLY_WEAPONS])
 			{
 				continue;
 			}

@@ -131,7 +131,7 @@ public class ArmourFacade : Neuron
 
         if (!GameFacade.DO_ENABLE_PACK_ONE_ARMOURS)
         {
-            addCategoryToPool(Armour.ARMOUR_CATEGORY_STRINGS[2]);
+            removeCategoryFromPool(Armour.ARMOUR_CATEGORY_STRINGS[2]);
         }
 
         armDefs.Sort(sortArmours);

@@ -84,6 +84,7 @@ public class Projectile : ProjectileSpawner
 			new Projectile.UpdateProjectile(this.updateLine)
 		};
 		this.doUseGravity = false;
+		this.doDestroyHomingTarget = false;
 		this.lastPosition = base.transform.position;
 		ERangedAttackLocomotion eRangedAttackLocomotion = rangedAttack.locomotion;
 		if (eRangedAttackLocomotion != ERangedAttackLocomotion.LINE)
@@ -263,6 +264,11 @@ public class Projectile : ProjectileSpawner
 				Actor component2 = objectHit.GetComponent<Actor>();
 				if (component2 != null && !component2.IsDead)
 				{
+					if (this.doDestroyHomingTarget)
+					{
+						UnityEngine.Object.Destroy(this.targetTransform.gameObject);
+						this.doDestroyHomingTarget = false;
+					}
 					this.targetTransform = component2.gameObject.transform;
 					if (this.rangedAttack.primaryDamageRadius <= 0f)
 					{

@@ -102,9 +102,9 @@ public class PlayerDataFacade : Neuron
 		currentAlly = persistantDataRoot.getNeuron(NAME_OF_LAST_ALLY_USED_NEURON_NAME);
 		
 		incentivesClicked 	= new CategoryHandler(persistantDataRoot.getNeuron("purchases/incentivesClicked") as StatNeuron, new string[0]);
-		armourCategories 	= new CategoryHandler(getNeuron("purchases/armour") as StatNeuron, Armour.ARMOUR_CATEGORY_STRINGS);
-		weaponCategories 	= new CategoryHandler(getNeuron("purchases/weapons") as StatNeuron, Weapon.WEAPON_CATEGORY_STRINGS);
-		levelCategories 	= new CategoryHandler(getNeuron("purchases/levels") as StatNeuron, Facades<LevelSettingsFacade>.Instance.getLevelCategories().ToArray());
+		armourCategories 	= new CategoryHandler(persistantDataRoot.getNeuron("purchases/armour") as StatNeuron, Armour.ARMOUR_CATEGORY_STRINGS);
+		weaponCategories 	= new CategoryHandler(persistantDataRoot.getNeuron("purchases/weapons") as StatNeuron, Weapon.WEAPON_CATEGORY_STRINGS);
+		levelCategories 	= new CategoryHandler(persistantDataRoot.getNeuron("purchases/levels") as StatNeuron, Facades<LevelSettingsFacade>.Instance.getLevelCategories().ToArray());
 
 		this.experienceLevels = new List<ExperienceLevel>();
 		{

@@ -12,6 +12,7 @@ public class SceneMusicStarter : MonoBehaviour {
 	void Awake () {
 		Debug.Log ("Scene music starting...");
 		hasStartedMusic = false;
+		musicToUse = replaceMusic;
 	}
 
 	void replaceMusicSource()

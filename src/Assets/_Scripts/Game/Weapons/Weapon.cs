@@ -114,9 +114,9 @@ public class Weapon : ProjectileSpawner
             }
         }
 
-        List<GameObjectAndDistance> allCandidates_Sorted = SortList.SortListByDistance(allCandidates, origin);
+        List<GameObjectAndDistance> allCandidates_Sorted = SortList.SortListByDistance(allCandidates, origin, true);
 
-        float largestRadius = Mathf.Max(meleeAttack.primaryDamageRadius, meleeAttack.secondaryDamageRadius);
+        float largestRadius = Mathf.Pow(Mathf.Max(meleeAttack.primaryDamageRadius, meleeAttack.secondaryDamageRadius), 2);
 
         for (int i = 0; i < allCandidates_Sorted.Count; i++)
         {
@@ -128,11 +128,11 @@ public class Weapon : ProjectileSpawner
                 {
                     float angle = Mathf.Abs(Vector3.Angle(candidate.coreTransform.position - origin.transform.position, origin.transform.forward));
 
-                    if (allCandidates_Sorted[i].squareDistanceToObject < meleeAttack.primaryDamageRadius && angle < meleeAttack.primaryDamageArc)
+                    if (allCandidates_Sorted[i].squareDistanceToObject < meleeAttack.primaryDamageRadius * meleeAttack.primaryDamageRadius && angle < meleeAttack.primaryDamageArc)
                     {
                         Weapon.meleeAttackHit(true, allCandidates_Sorted[i].objectInQuestion, meleeAttack, candidate.coreTransform.position - origin.transform.position);
                     }
-                    else if (allCandidates_Sorted[i].squareDistanceToObject < meleeAttack.secondaryDamageRadius && angle < meleeAttack.secondaryDamageArc)
+                    else if (allCandidates_Sorted[i].squareDistanceToObject < meleeAttack.secondaryDamageRadius * meleeAttack.secondaryDamageRadius && angle < meleeAttack.secondaryDamageArc)
                     {
                         Weapon.meleeAttackHit(false, allCandidates_Sorted[i].objectInQuestion, meleeAttack, candidate.coreTransform.position - origin.transform.position);
                     }
@@ -358,7 +358,7 @@ public class Weapon : ProjectileSpawner
                     currentSubProjectile = rangedAttack.subProjectiles[Mathf.FloorToInt(Random.Range(0, rangedAttack.subProjectiles.Length))];
                     break;
                 case ESubProjectileOrder.PING_PONG:
-                    bool frontToBack = Mathf.Floor((float)i / (float)rangedAttack.subProjectiles.Length) / 2 == 0;
+                    bool frontToBack = Mathf.Floor((float)i / (float)rangedAttack.subProjectiles.Length) % 2 == 0;
                     int index = i % rangedAttack.subProjectiles.Length;
                     currentSubProjectile = rangedAttack.subProjectiles[frontToBack ? index : rangedAttack.subProjectiles.Length - 1 - index];
                     break;

@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+using DeepThought;
+
+public static class Host
+{
+	public const float RUN_SECONDS = 5.0f;
+
+	public static int Main(string[] args)
+	{
+		Engine.Reset();
+		BuildFirstScene();
+		RunBoot();
+		Engine.Run(RUN_SECONDS);
+
+		var root = Facades<DeepThoughtRoot>.Instance;
+		Console.WriteLine("Host: ran " + RUN_SECONDS + "s of game time, frame " + Time.frameCount);
+		Console.WriteLine("Host: brain [" + (root == null ? "not loaded" : root.getName()) + "], load finished " + DeepThoughtBehaviour.IsLoadFinished);
+		foreach(Neuron relay in root.GetTickRelayList())
+			Console.WriteLine("Host: tick relay [" + relay.getName() + "]");
+		var audio = Facades<AudioFacade>.Instance;
+		Console.WriteLine("Host: AudioFacade " + (audio == null ? "missing" : "music volume " + audio.musicVolume + ", sfx volume " + audio.sfxVolume + ", mute " + audio.isMute + ", last tick " + AudioFacade.REAL_DELTA_TIME + "s"));
+		Console.WriteLine("Host: GameFacade " + (Facades<GameFacade>.Instance == null ? "missing" : "registered"));
+		return 0;
+	}
+
+	public static void BuildFirstScene()
+	{
+		var mainCamera = new GameObject("Main Camera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.AddComponent<Camera>();
+		mainCamera.AddComponent<AudioListener>();
+
+		new GameObject("DeepThought").AddComponent<DeepThoughtBehaviour>();
+
+		var loadingBar = new GameObject("LoadingBar").AddComponent<LoadingBarGUITexture>();
+		loadingBar.initialWidth = 1024;
+		loadingBar.initialHeight = 768;
+		new GameObject("SceneMusic").AddComponent<SceneMusicStarter>();
+		var copyrightScreen = new GameObject("CopyrightScreen");
+		copyrightScreen.AddComponent<GUIEd_Screen>().dockName = "CopyrightScreen";
+		copyrightScreen.AddComponent<ScreenManagerCopyrightScreen>();
+	}
+
+	public static void RunBoot()
+	{
+		var screen = (ScreenManagerCopyrightScreen)UnityEngine.Object.FindObjectOfType(typeof(ScreenManagerCopyrightScreen));
+		var loadingBar = (LoadingBarGUITexture)UnityEngine.Object.FindObjectOfType(typeof(LoadingBarGUITexture));
+		string shown = null;
+		while(screen != null && Time.time < 60.0f){
+			var state = screen.currentStage + ", asset loading " + (DeepThoughtBehaviour.DO_PAUSE_ASSET_LOADING ? "paused" : "running") + ", loading bar " + (loadingBar != null && loadingBar.visible ? "shown" : "hidden");
+			if(state != shown)
+				Console.WriteLine("Host: " + Time.time.ToString("0.00") + "s copyright screen " + (shown = state));
+			Engine.Step();
+		}
+		var flow = Facades<FlowFacade>.Instance;
+		Console.WriteLine("Host: copyright screen done at " + Time.time.ToString("0.00") + "s, flow left [" + flow.PreviousLocation + "], IntroMenu dock active " + Facades<GUILayoutFacade>.Instance.GetDock("IntroMenu").active);
+	}
+}

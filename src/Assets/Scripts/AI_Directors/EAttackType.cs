@@ -1,0 +1,7 @@
+public enum EAttackType
+{
+    DISTANCE_DETERMINES,
+    MELEE_ONLY,
+    RANGED_ONLY,
+    MIXED
+}

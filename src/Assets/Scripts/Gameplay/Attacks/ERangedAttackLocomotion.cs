@@ -1,0 +1,9 @@
+public enum ERangedAttackLocomotion
+{
+	LINE,
+	ARC,
+	LAZER,
+	HOMING,
+	RANDOM,
+	STRAIGHT_LINE = LINE
+}

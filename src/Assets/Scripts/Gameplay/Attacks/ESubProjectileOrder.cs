@@ -1,0 +1,6 @@
+public enum ESubProjectileOrder
+{
+	CYCLE,
+	RANDOM,
+	PING_PONG
+}

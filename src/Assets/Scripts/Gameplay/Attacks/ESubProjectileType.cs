@@ -1,0 +1,8 @@
+public enum ESubProjectileType
+{
+	NONE,
+	SPREAD,
+	PARALLEL,
+	CLUSTER,
+	CHAIN
+}

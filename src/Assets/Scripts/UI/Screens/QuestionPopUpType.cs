@@ -1,0 +1,5 @@
+public enum QuestionPopUpType {
+	UNABLE_TO_CONNECT_TO_SHOP,
+	COMING_SOON,
+	SIDEKICK_REQUEST
+}

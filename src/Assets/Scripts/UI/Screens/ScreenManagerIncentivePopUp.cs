@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScreenManagerIncentivePopUp : ScreenManagerBase {
+	public static void RefreshDisplay() {
+	}
+}

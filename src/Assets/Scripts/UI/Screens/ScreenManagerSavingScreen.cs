@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ScreenManagerSavingScreen : ScreenManagerBase {
+	public static string PostSaveLink;
+}

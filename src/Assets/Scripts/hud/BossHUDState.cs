@@ -1,0 +1,7 @@
+public enum BossHUDState
+{
+	HIDDEN,
+	SHOWING,
+	SHOWN,
+	HIDING
+}

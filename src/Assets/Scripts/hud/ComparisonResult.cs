@@ -1,0 +1,6 @@
+public enum ComparisonResult
+{
+	EQUAL,
+	HIGHER,
+	LOWER
+}

@@ -1,0 +1,5 @@
+public enum ETargetPriority
+{
+	CLOSEST,
+	RANDOM_VALID
+}

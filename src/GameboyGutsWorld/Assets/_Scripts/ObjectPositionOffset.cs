@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ObjectPositionOffset : MonoBehaviour {
+	public Vector3 offset;
+}

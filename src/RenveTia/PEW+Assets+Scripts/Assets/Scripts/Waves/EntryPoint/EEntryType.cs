@@ -1,0 +1,6 @@
+public enum EEntryType
+{
+	ALL_IN_ONE_RANDOM,
+	SPREAD_EVENLY,
+	SPREAD_RANDOMLY
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class EnemyDefinition
+{
+	public int difficultyLevel;
+	public float health;
+	public float[] powerLevels;
+}

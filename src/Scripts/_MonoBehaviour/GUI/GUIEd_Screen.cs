@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GUIEd_Screen : MonoBehaviour
+{
+	public string dockName;
+
+	public GUIScreenDock dock
+	{
+		get{ return Facades<GUILayoutFacade>.Instance == null ? null : Facades<GUILayoutFacade>.Instance.GetDock(dockName);}
+	}
+
+	public GUIEd_Object GetGUIObject(string path)
+	{
+		return GUIEd_Object.Find(dock, path);
+	}
+}

@@ -1,0 +1,9 @@
+namespace DeepThought
+{
+	public enum EStatisticsRule
+	{
+		NO_RULE,
+		INCREMENT,
+		OVERRIDE
+	}
+}
