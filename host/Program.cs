@@ -31,6 +31,7 @@ public static class Host
 		mainCamera.AddComponent<Camera>();
 		mainCamera.AddComponent<AudioListener>();
 
+		new GameObject("ResourceLoader").AddComponent<ResourceLoader>();
 		new GameObject("DeepThought").AddComponent<DeepThoughtBehaviour>();
 
 		var loadingBar = new GameObject("LoadingBar").AddComponent<LoadingBarGUITexture>();

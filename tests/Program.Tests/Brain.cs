@@ -6,6 +6,7 @@ public static class Brain
 	public static DeepThoughtRoot Start()
 	{
 		Engine.Reset();
+		new GameObject("ResourceLoader").AddComponent<ResourceLoader>();
 		return Load();
 	}
 

@@ -284,6 +284,10 @@ public class CameraFollowScript : MonoBehaviour {
 	}
 	
 	private Vector2 clampNewPosition(Vector2 proposedNewPosition) {
+		if (cameraLimits.Length == 0) {
+			return proposedNewPosition;
+		}
+		
 		for (int i = cameraLimits.Length - 1; i >= 0; i--) {
 			if (isPositionInArea(cameraLimits[i], proposedNewPosition)) {
 				return proposedNewPosition;

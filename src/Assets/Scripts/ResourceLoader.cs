@@ -20,4 +20,7 @@ public class ResourceLoader : MonoBehaviour
 	public GameObject heroIndicator;
 	public GameObject camAndPosition;
 	public AudioAndVolume[] brainDeathSounds;
+	public ArmourDefinition[] armourDefinitions;
+	public WeaponDefinition[] weaponDefinitions;
+	public WeaponDefinition[] noveltyWeaponDefinitions;
 }

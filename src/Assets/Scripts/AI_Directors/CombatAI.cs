@@ -278,7 +278,7 @@ public class CombatAI : Actor {
 
             targets.Clear();
             PrefabSpawner.FindGameObjectsWithTags(firingTargetTags, ref targets);
-            List<GameObjectAndDistance> validTargets = SortList.GetTargetsInRangeSorted(targets, gameObject, squareAttackRange, true);
+            List<GameObjectAndDistance> validTargets = SortList.GetTargetsInRangeSorted(targets, gameObject, attackRange, true);
             if (validTargets.Count >= 0) {
                 for (int i = 0; i < validTargets.Count; i++) {
                     if (hasIndirectAttack || checkLineOfSight(validTargets[i].objectInQuestion, attackRange)) {
@@ -450,6 +450,9 @@ public class CombatAI : Actor {
             }
             setCanFire(false);
             setCanMelee(false);
+            isBeingKnockedBack = true;
+            isBeingKnockedDown = true;
+            knockBackVelocity = retVec;
         }
     }
 

@@ -70,7 +70,7 @@ public class AchievementUI : Neuron
                 {
                     AchievementNode node = (AchievementNode)temp;
                     string subKey = node.AchievementReference.Key;
-                    (guiObj.getChild(subKey).getChild("textid")).Text = subKey + "[X]";
+                    (guiObj.getChild("Subs").getChild(subKey).getChild("textid")).Text = subKey + "[X]";
                 }
             }
         }

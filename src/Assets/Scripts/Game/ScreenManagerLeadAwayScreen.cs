@@ -155,7 +155,8 @@ public class ScreenManagerLeadAwayScreen : ScreenManagerBase
 		hasArmourPackTwo = false;
 		
 		foreach (string s in Facades<PlayerDataFacade>.Instance.getArmourCategories(true)) // <- Packs you dont than own are inactive
-		{ if (s == Armour.ARMOUR_CATEGORY_STRINGS[3]) {hasArmourPackTwo = true; break;} }
+		{ if (s == Armour.ARMOUR_CATEGORY_STRINGS[2]) hasArmourPackOne = true;
+		  if (s == Armour.ARMOUR_CATEGORY_STRINGS[3]) hasArmourPackTwo = true; }
 		
 		numPacksOwned = (hasLevelPackOne ? 1 : 0) + (hasWeaponPackOne ? 1 : 0) + (hasArmourPackOne ? 1 : 0) + (hasSportsLevelPack ? 1 : 0) + (hasLevelPackTwo ? 1 : 0) + (hasWeaponPackTwo ? 1 : 0) + (hasArmourPackTwo ? 1 : 0);
 		

@@ -55,11 +55,11 @@ public class DamageArea : MonoBehaviour {
                 if (doKnockBack) {
 
                     if (knockBackDirection != Vector3.zero) {
-                        tempActor.applyForce(knockBackDirection, knockBackForce);
+                        tempActor.applyForce(knockBackDirection, knockBackForce, false);
                     } else if (targets[i].transform.position.x > areaBounds.center.x) {
-                        tempActor.applyForce(transform.right, knockBackForce);
+                        tempActor.applyForce(transform.right, knockBackForce, false);
                     } else {
-                        tempActor.applyForce(-transform.right, knockBackForce);
+                        tempActor.applyForce(-transform.right, knockBackForce, false);
                     }
                 }
             }

@@ -63,8 +63,9 @@ public class Spark {
                 RaycastHit hit = new RaycastHit();
                 float dirMod = dischargeType == SparkDischargeType.SHOOT_UP ? 1.0f : -1.0f;
 
-                Physics.Raycast(sparkInstance.transform.position + new Vector3(0.0f, 0.2f * dirMod, 0.0f), new Vector3(0.0f, 1.0f * dirMod, 0.0f), out hit, dischargeAttackClone.range, Weapon.GetLayerMaskForDefaultOnly());
-                endPosition = hit.point + new Vector3(0.0f, 0.5f, 0.0f);
+                if (Physics.Raycast(sparkInstance.transform.position + new Vector3(0.0f, 0.2f * dirMod, 0.0f), new Vector3(0.0f, 1.0f * dirMod, 0.0f), out hit, dischargeAttackClone.range, Weapon.GetLayerMaskForDefaultOnly())) {
+                    endPosition = hit.point + new Vector3(0.0f, 0.5f, 0.0f);
+                }
             }
 
             Weapon.FireRangedAttack(sparkProjectileSpawner, dischargeAttackClone, null, endPosition);

@@ -34,6 +34,6 @@ public class ObjectOnIceRink {
             return;
         }
         
-        actorScript.applyForce(-animControls.movementThisFrame, 0.02f);
+        actorScript.applyForce(-animControls.movementThisFrame, 0.02f, false);
     }
 }

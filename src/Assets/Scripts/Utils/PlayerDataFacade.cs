@@ -200,6 +200,7 @@ public class PlayerDataFacade : Neuron
 		
 		lastProgress.OverrideStat(getGameProgressDecimal());
 		lifetimePlayTime.OverrideStat(LifetimePlayTime);
+		storedLifetimePlayTime = lifetimePlayTime.Value.Int;
         timeAlreadyBankedModifier=(int)Time.realtimeSinceStartup;
 	}
 

@@ -56,6 +56,9 @@ public class ArmourViewManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_instance = this;
+		if(!hasDoneInit){
+			init();
+		}
 		Light[] childLights = gameObject.GetComponentsInChildren<Light>();
 		foreach(Light childLight in childLights){
 			childLight.enabled = false;

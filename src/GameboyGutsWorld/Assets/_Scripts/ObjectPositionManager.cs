@@ -37,6 +37,14 @@ public class ObjectPositionManager {
 		return removedObject;
 	}
 	
+	public void setWeapon(string weaponName){
+		if(gameObjectHandled == null){
+			return;
+		}
+		removeCurrentWeapon(gameObjectHandled);
+		setNewWeapon(Facades<WeaponFacade>.Instance.GetWeapon(weaponName), gameObjectHandled, true);
+	}
+	
 	public void clear(){
 		if(gameObjectHandled != null){
 			PrefabSpawner.Destroy(gameObjectHandled);
@@ -81,6 +89,12 @@ public class ObjectPositionManager {
 				PrefabSpawner.Destroy(shadow);
 			}
 		}
+	}
+	
+	public static void setNewWeapon(WeaponDefinition weaponDefinition, GameObject actorObject, bool doUsePrefabSpawner){
+		Transform rightHand = actorObject.transform.Find(WRIST_LOCATION);
+		GameObject weapon = weaponDefinition.getHDInstance(rightHand.position, rightHand.rotation, doUsePrefabSpawner);
+		weapon.transform.parent = rightHand;
 	}
 	
 	public static void removeCurrentWeapon(GameObject actorObject){

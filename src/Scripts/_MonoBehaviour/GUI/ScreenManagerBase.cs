@@ -93,12 +93,13 @@ public class ScreenManagerBase : MonoBehaviour
 			return;
 
 		if(screenDock.active != isVisible){
-			isVisible = screenDock.active;
-			if(isVisible){
+			if(screenDock.active){
+				isVisible = true;
 				showFadeIn();
 				onShow();
 			}else{
 				onHide();
+				isVisible = false;
 			}
 		}
 

@@ -164,7 +164,7 @@ public class ScreenManagerSideKickSelect : ScreenManagerBase {
 		
 		hasInitialisedPositions = false;
 		
-		StartCoroutine(ShowAllies());
+		StartCoroutine("ShowAllies");
 	}
 	
 	IEnumerator ShowAllies() {
@@ -316,7 +316,7 @@ public class ScreenManagerSideKickSelect : ScreenManagerBase {
 		setTextFields();
 		
 		AllyDefinition allyDef = AllyManager.Instance.GetAlly(allAllyNames[switchIn]);
-		GameObject newAlly = allyDef.InstantiateHDPrefab(sidekickPositions[0].position.position, sidekickPositions[sidekickPositions.Length - 1].position.rotation, true);
+		GameObject newAlly = allyDef.InstantiateHDPrefab(sidekickPositions[0].position.position, sidekickPositions[0].position.rotation, true);
 		GameObject shadow = PrefabSpawner.Spawn(shadowPrefab, newAlly.transform.position, newAlly.transform.rotation);
 		shadow.transform.parent = newAlly.transform;
 		ShadowFollow shadowFollow = shadow.GetComponent<ShadowFollow>();

@@ -52,7 +52,7 @@ public class ScreenManagerBuildingScreen : ScreenManagerBase {
 		hintBoxGreen = _screen.GetGUIObject( "panelGreen" );
 		continueButton = _screen.GetGUIObject( "ContinueButton" );
 		continueButtonDisabled = _screen.GetGUIObject( "ContinueButtonDisabled" );
-		continueButtonLabel = _screen.GetGUIObject( "ContinueButtonDisabled/Label" );
+		continueButtonLabel = _screen.GetGUIObject( "ContinueButton/Label" );
 		continueButtonDisabledLabel = _screen.GetGUIObject( "ContinueButtonDisabled/Label" );
 		
 		base.initialise();

@@ -1,4 +1,5 @@
 using DeepThought;
+using UnityEngine;
 
 public class GameFacade : Neuron
 {
@@ -17,7 +18,55 @@ public class GameFacade : Neuron
 	public static bool DO_ENABLE_SPORTS_PACK_WEAPONS = true;
 	#endregion
 
+	public int pickupsCollected;
+	private string currentLevelName = string.Empty;
+
 	public GameFacade(Neuron parent, CreationParameters parameters) : base(parent, parameters) { }
+
+	public string getCurrentLevelName()
+	{
+		return currentLevelName;
+	}
+
+	public void setLevelName(string levelName)
+	{
+		currentLevelName = levelName;
+	}
+
+	public bool isLevelPreview;
+	public float lastProgress;
+	public int currentWaveNumber = 1;
+
+	public bool IsFinalWave
+	{
+		get { return currentWaveNumber >= Facades<LevelSettingsFacade>.Instance.getLevelSettings(currentLevelName).numberOfWaves; }
+	}
+
+	public void setWaveNumber(int waveNumber)
+	{
+		currentWaveNumber = waveNumber;
+	}
+
+	public void startLevel()
+	{
+		lastProgress = Facades<PlayerDataFacade>.Instance.getLevelProgress(currentLevelName);
+		Facades<FlowFacade>.Instance.FollowLink("StartLevel");
+	}
+
+	public void clearReferences()
+	{
+	}
+
+	public void displayItemNotification(string itemName)
+	{
+		if (Debug.isDebugBuild)
+			Debug.Log("GameFacade: Item [" + itemName + "] collected");
+	}
+
+	public void pickupCollected()
+	{
+		pickupsCollected++;
+	}
 
 	public override void onMessage(Neuron messageItem, Neuron resultItem)
 	{

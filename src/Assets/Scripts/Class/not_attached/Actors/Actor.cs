@@ -474,7 +474,9 @@ public class Actor : MonoBehaviour
 
         if (rangedDeathAttack.primaryDamage > 0)
         {
-            Weapon.FireRangedAttack(deathAttackSpawnPoint, applyRangedAttackBoosts(rangedDeathAttack.GetClone()), null, transform.position + transform.forward);
+            RangedAttack attkCopy = applyRangedAttackBoosts(rangedDeathAttack.GetClone());
+            attkCopy.targetTags = firingTargetTags;
+            Weapon.FireRangedAttack(deathAttackSpawnPoint, attkCopy, null, transform.position + transform.forward);
         }
 
         Facades<AudioFacade>.Instance.playSFX(deathSounds);

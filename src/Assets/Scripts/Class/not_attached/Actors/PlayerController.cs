@@ -59,6 +59,11 @@ public class PlayerController : Actor
         }
     }
 
+    public void useItem(string itemName)
+    {
+        Facades<ExpendableItemFacade>.Instance.UseItem(itemName, this, currentAimTarget == null ? null : currentAimTarget.transform);
+    }
+
     public void ceaseFire()
     {
         for (int i = 0; i < weaponAutoFireScripts.Length; i++)

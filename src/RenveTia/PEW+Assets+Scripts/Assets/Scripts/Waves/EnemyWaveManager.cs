@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class EnemyWaveManager : WaveManager
 {
@@ -19,5 +20,37 @@ public class EnemyWaveManager : WaveManager
 	void OnDestroy()
 	{
 		_instance = null;
+	}
+	
+	public void initialise()
+	{
+		PickupManager.Instance.setPlayerRelativeEntryPoint(FindObjectOfType(typeof(PlayerRelativeEntryPoint)) as PlayerRelativeEntryPoint);
+		PickupManager.Instance.placePickup();
+	}
+	
+	public IEnumerator prePopulateCache(DeepThoughtBehaviour.ReturnFunction onComplete)
+	{
+		foreach (Wave wave in waves)
+		{
+			foreach (WaveGroup group in wave.waveGroups)
+			{
+				IEnumerator routine = PrefabSpawner.PrePopulateCache(group.spawnPrefab, group.numToSpawn);
+				while (routine.MoveNext())
+				{
+					yield return routine.Current;
+				}
+			}
+		}
+		
+		if (onComplete != null)
+		{
+			onComplete();
+		}
+	}
+	
+	protected override void endOfWave()
+	{
+		base.endOfWave();
+		isActive = true;
 	}
 }

@@ -1,0 +1,5 @@
+public enum SparkDischargeType {
+    SHOOT_FORWARD,
+    SHOOT_UP,
+    SHOOT_DOWN
+};

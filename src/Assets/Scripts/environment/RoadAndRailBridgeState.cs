@@ -1,0 +1,9 @@
+public enum RoadAndRailBridgeState
+{
+    ENABLED,
+    ENABLING_BRIDGE,
+    ENABLING_TUNNEL,
+    DISABLED,
+    DISABLING_BRIDGE,
+    DISABLING_TUNNEL
+}

@@ -1,0 +1,7 @@
+public enum SlagPitState
+{
+    OPEN,
+    CLOSING,
+    CLOSED,
+    OPENING
+}

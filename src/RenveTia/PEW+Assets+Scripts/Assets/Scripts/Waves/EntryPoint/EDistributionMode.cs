@@ -1,0 +1,5 @@
+public enum EDistributionMode
+{
+	GROUP,
+	SPREAD
+}

@@ -1,0 +1,116 @@
+using UnityEngine;
+using Xunit;
+
+public class SidekickTests
+{
+	private static readonly string[] POSITIONS = { "PositionZero", "PositionOne", "PositionTwo", "PositionThree", "PositionFour" };
+
+	private static void Show()
+	{
+		ProfileScene.Build();
+		foreach (AllyDefinition ally in AllyManager.Instance.allies)
+		{
+			ally.hdAllyName = ally.allyName + "_HD";
+			ally.hdPrefabLocation = "Allies/" + ally.hdAllyName;
+			GameObject hd = new GameObject(ally.hdAllyName);
+			new GameObject("waist").transform.parent = new GameObject("root") { transform = { parent = hd.transform } }.transform;
+			Resources.Register(ally.hdPrefabLocation, hd);
+		}
+		GameObject carousel = new GameObject("SidekickSelect");
+		carousel.AddComponent<SidekickSelect>();
+		carousel.AddComponent<Light>();
+		Transform tether = new GameObject("CameraTether").transform;
+		tether.parent = carousel.transform;
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = tether;
+		for (int i = 0; i < POSITIONS.Length; i++)
+		{
+			Transform position = new GameObject(POSITIONS[i]).transform;
+			position.parent = carousel.transform;
+			position.position = new Vector3(i * 2f - 4f, 0f, 5f);
+			position.rotation = Quaternion.Euler(0f, 180f + i * 10f - 20f, 0f);
+		}
+		ScreenManagerSideKickSelect screen = ScreenScene.Add<ScreenManagerSideKickSelect>("SidekickSelect");
+		screen.shadowPrefab = new GameObject("Shadow");
+		screen.shadowPrefab.AddComponent<ShadowFollow>();
+		Brain.Load();
+		ScreenScene.Load("MenuScreens");
+		ScreenScene.At("SidekickSelect");
+	}
+
+	private static string Text(string path)
+	{
+		return ScreenScene.Object("SidekickSelect", path).getText("textid");
+	}
+
+	private static bool Active(string path)
+	{
+		return ScreenScene.Object("SidekickSelect", path).active;
+	}
+
+	private static GameObject ModelAt(string positionName)
+	{
+		Transform position = positionName == null ? null : GameObject.Find(positionName).transform;
+		foreach (GameObject model in Object.FindObjectsOfType(typeof(GameObject)))
+		{
+			if (model.name.EndsWith("_HD(Clone)") && (position == null || model.transform.position == position.position))
+				return model;
+		}
+		return null;
+	}
+
+	private static void PressSelect()
+	{
+		Input.SetMousePosition(new Vector3(900f, 68f, 0f));
+		Input.SetMouseButton(0, true);
+		Engine.Step();
+		Input.SetMouseButton(0, false);
+		Engine.Step();
+	}
+
+	[Fact]
+	public void AlliesAreShownAndCycledTheChoiceIsStoredAndSavedAndTheButtonsFollowTheSignedOutState()
+	{
+		Show();
+		Engine.Run(0.3f);
+
+		Assert.Equal("Breeze_HD(Clone)", ModelAt("PositionTwo").name);
+		Assert.Equal("Furno_HD(Clone)", ModelAt("PositionOne").name);
+		Assert.Equal("[2/2]", Text("wingmanCount"));
+		Assert.Equal("7", Text("SpeedLabel"));
+		Assert.False(Active("inviteButton"));
+		Assert.True(Active("inviteLockedButton"));
+		Assert.False(Active("DeleteButton"));
+		Assert.True(Active("DeleteLockedButton"));
+
+		Input.SetKey(KeyCode.RightArrow, true);
+		Engine.Step();
+		Input.SetKey(KeyCode.RightArrow, false);
+		Engine.Run(0.5f);
+
+		Assert.Equal("Furno", Facades<PlayerDataFacade>.Instance.currentAllyName);
+		Assert.Equal("[1/2]", Text("wingmanCount"));
+		Assert.Equal("19", Text("SpeedLabel"));
+		Assert.Equal("Furno_HD(Clone)", ModelAt("PositionTwo").name);
+		Assert.Equal(GameObject.Find("PositionZero").transform.rotation, ModelAt("PositionZero").transform.rotation);
+
+		PressSelect();
+		Assert.Equal("Play", ScreenManagerSavingScreen.PostSaveLink);
+		Assert.False(ScreenScene.Dock("SidekickSelect").active);
+		Assert.False(ScreenScene.Dock("BuildingScreen").active);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void LeavingWithTheSameAllyWhileTheyLoadFollowsPlayAndLeavesNoAllyBehind()
+	{
+		Show();
+		Engine.Step();
+
+		PressSelect();
+		Engine.Run(0.3f);
+
+		Assert.True(ScreenScene.Dock("BuildingScreen").active);
+		Assert.Null(ModelAt(null));
+		Assert.Empty(Engine.Errors);
+	}
+}
