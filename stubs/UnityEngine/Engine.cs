@@ -59,15 +59,9 @@ namespace UnityEngine
 		{
 			Time.Advance();
 			Application.LoadPending();
+			StartNew();
 			Physics.Simulate(Time.deltaTime);
-			foreach (MonoBehaviour b in Behaviours())
-			{
-				if (!b.started && Runs(b))
-				{
-					b.started = true;
-					Call(b, "Start", null);
-				}
-			}
+			StartNew();
 			Send("Update");
 			foreach (Invocation i in invokes.ToArray())
 			{
@@ -96,6 +90,18 @@ namespace UnityEngine
 					d.Key.DestroyNow();
 			}
 			Input.EndFrame();
+		}
+
+		private static void StartNew()
+		{
+			foreach (MonoBehaviour b in Behaviours())
+			{
+				if (!b.started && Runs(b))
+				{
+					b.started = true;
+					Call(b, "Start", null);
+				}
+			}
 		}
 
 		private static bool Runs(MonoBehaviour b)

@@ -82,7 +82,7 @@ namespace UnityEngine
 
 		public void Move(Vector3 offset)
 		{
-			transform.position += offset;
+			transform.position += new Vector3(offset.x, 0f, offset.z);
 		}
 
 		internal void Step(float dt)

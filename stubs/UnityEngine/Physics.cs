@@ -352,6 +352,8 @@ namespace UnityEngine
 
 			foreach ((Collider a, Collider b) in exited)
 			{
+				if (!colliders.Contains(a) || !colliders.Contains(b))
+					continue;
 				Send(a, "OnTriggerExit", b);
 				Send(b, "OnTriggerExit", a);
 			}

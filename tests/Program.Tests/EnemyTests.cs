@@ -86,7 +86,7 @@ public class EnemyTests
 		Enemy enemy = CombatScene.Fighter<Enemy>(Shots(ERangedAttackLocomotion.LINE, 1f), null, Vector3.zero);
 		Engine.Run(5f);
 
-		enemy.applyForce(Vector3.forward, 0.5f, true);
+		enemy.applyForce(Vector3.back, 0.5f, true);
 		Engine.Run(2f);
 		int health = hero.currentHealth;
 		Engine.Run(2f);
