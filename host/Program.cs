@@ -15,7 +15,7 @@ public static class Host
 
 		var root = Facades<DeepThoughtRoot>.Instance;
 		Console.WriteLine("Host: ran " + RUN_SECONDS + "s of game time more, to " + Time.time.ToString("0.00") + "s, frame " + Time.frameCount);
-		Console.WriteLine("Host: brain [" + (root == null ? "not loaded" : root.getName()) + "], load finished " + DeepThoughtBehaviour.IsLoadFinished);
+		Console.WriteLine("Host: brain [" + root.getName() + "], load finished " + DeepThoughtBehaviour.IsLoadFinished);
 		foreach(Neuron relay in root.GetTickRelayList())
 			Console.WriteLine("Host: tick relay [" + relay.getName() + "]");
 		var audio = Facades<AudioFacade>.Instance;

@@ -1,5 +1,4 @@
 // Stands in for the movie player's movie: no movie file is loaded, so hasMovie is false.
-using UnityEngine;
 
 public class MovieTextureInfo
 {

@@ -3,7 +3,7 @@ using DeepThought;
 
 public class PurchaseFacade : Neuron
 {
-	public bool HasGotProductData { get; set; }
+	public bool HasGotProductData { get { return false; } }
 
 	public PurchaseFacade(Neuron parent, CreationParameters parameters) : base(parent, parameters)
 	{

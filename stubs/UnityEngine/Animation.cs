@@ -4,19 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-
-	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
+	public enum AnimationCullingType { BasedOnRenderers = 1 }
 
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public float frameRate = 30f;
-		public WrapMode wrapMode;
 	}
 
 	public class AnimationState
@@ -26,10 +20,8 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1f;
 		public int layer;
-		public float weight;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 
 		public float length
 		{
@@ -38,7 +30,6 @@ namespace UnityEngine
 
 		public float normalizedTime
 		{
-			get { return length > 0f ? time / length : 0f; }
 			set { time = value * length; }
 		}
 
@@ -54,28 +45,11 @@ namespace UnityEngine
 		public bool playAutomatically = true;
 		public bool animatePhysics;
 		public AnimationCullingType cullingType;
-		private WrapMode mode;
 		private List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationState this[string name]
 		{
 			get { return states.Find(s => s.name == name); }
-		}
-
-		public WrapMode wrapMode
-		{
-			get { return mode; }
-			set
-			{
-				mode = value;
-				foreach (AnimationState state in states)
-					state.wrapMode = value;
-			}
-		}
-
-		public bool isPlaying
-		{
-			get { return states.Exists(s => s.enabled); }
 		}
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -89,7 +63,6 @@ namespace UnityEngine
 			AnimationState state = new AnimationState();
 			state.name = newName;
 			state.clip = clip;
-			state.wrapMode = mode != WrapMode.Default ? mode : clip.wrapMode;
 			states.Add(state);
 		}
 
@@ -117,24 +90,23 @@ namespace UnityEngine
 			return Play(state != null ? state.name : clip.name);
 		}
 
-		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+		public bool Play(string animation)
 		{
 			AnimationState state = this[animation];
 			if (state == null)
 				return false;
 			foreach (AnimationState other in states)
 			{
-				if (other != state && (mode == PlayMode.StopAll || other.layer == state.layer))
+				if (other != state && other.layer == state.layer)
 					StopState(other);
 			}
 			state.enabled = true;
-			state.weight = 1f;
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
+		public void CrossFade(string animation, float fadeLength = 0.3f)
 		{
-			Play(animation, mode);
+			Play(animation);
 		}
 
 		public void Stop()
@@ -154,16 +126,6 @@ namespace UnityEngine
 		{
 			AnimationState state = this[name];
 			return state != null && state.enabled;
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState state in states)
-				state.time = 0f;
-		}
-
-		public void Sample()
-		{
 		}
 
 		public IEnumerator GetEnumerator()

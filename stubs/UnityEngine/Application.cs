@@ -4,11 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7,
-		IPhonePlayer = 8, Android = 11
-	}
+	public enum RuntimePlatform { WindowsPlayer = 2 }
 
 	public static class Application
 	{
@@ -17,13 +13,11 @@ namespace UnityEngine
 		private static List<KeyValuePair<string, AsyncOperation>> pending = new List<KeyValuePair<string, AsyncOperation>>();
 
 		public static string loadedLevelName { get; private set; }
-		public static int loadedLevel { get; private set; }
 		public static int targetFrameRate { get; set; }
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-		public static bool isLoadingLevel { get { return pending.Count > 0; } }
 
 		static Application()
 		{
@@ -37,11 +31,6 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
-		public static void LoadLevel(int index)
-		{
-			LoadLevel(sceneNames[index]);
-		}
-
 		public static void LoadLevel(string name)
 		{
 			foreach (GameObject go in Engine.objects.ToArray())
@@ -50,13 +39,11 @@ namespace UnityEngine
 					go.DestroyNow();
 			}
 			loadedLevelName = name;
-			loadedLevel = sceneNames.IndexOf(name);
-			Time.LevelLoaded();
 			Action build;
 			if (scenes.TryGetValue(name, out build))
 				build();
 			foreach (MonoBehaviour b in Engine.Behaviours())
-				Engine.Call(b, "OnLevelWasLoaded", loadedLevel);
+				Engine.Call(b, "OnLevelWasLoaded", sceneNames.IndexOf(name));
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
@@ -77,23 +64,12 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
-		}
-
-		public static void OpenURL(string url)
-		{
-			Debug.Log("Application.OpenURL: " + url);
-		}
-
 		internal static void Reset()
 		{
 			sceneNames.Clear();
 			scenes.Clear();
 			pending.Clear();
 			loadedLevelName = "";
-			loadedLevel = 0;
 			targetFrameRate = -1;
 		}
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+	public enum AudioRolloffMode { Linear = 1 }
 
 	public class AudioClip : Object
 	{
@@ -13,48 +13,35 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public float time;
-		public bool playOnAwake = true;
-		public int priority = 128;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
 		public AudioRolloffMode rolloffMode;
 		public List<AudioClip> oneShots = new List<AudioClip>();
 		private bool playing;
-		private bool paused;
 
 		public bool isPlaying
 		{
-			get { return playing && !paused; }
+			get { return playing; }
 		}
 
 		public void Play()
 		{
 			playing = clip != null;
-			paused = false;
 			time = 0f;
 		}
 
 		public void Stop()
 		{
 			playing = false;
-			paused = false;
 			time = 0f;
-		}
-
-		public void Pause()
-		{
-			paused = playing;
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
@@ -78,7 +65,7 @@ namespace UnityEngine
 					source.Stop();
 					continue;
 				}
-				source.time += dt * source.pitch;
+				source.time += dt;
 				if (source.time < source.clip.length)
 					continue;
 				if (source.loop && source.clip.length > 0f)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity 4 engine (UnityEngine): the frame loop. Extra members for host/ and tests only:
 // Engine.Reset(), Engine.Step(), Engine.Run(seconds), Engine.Errors (exceptions thrown by scripts, logged and kept);
-// Input.SetKey/SetMouseButton/SetMousePosition/SetTouches; Application.RegisterScene(name, build); Resources.Register(path, obj).
+// Input.SetKey/SetMouseButton/SetMousePosition/SetTouches and the setters of Touch; Application.RegisterScene(name, build);
+// Resources.Register(path, obj); AudioSource.oneShots (the clips PlayOneShot was given); the AudioClip constructor.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,18 +11,9 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		internal class Invocation
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float at;
-			public float repeat;
-		}
-
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<Invocation> invokes = new List<Invocation>();
 		private static Dictionary<KeyValuePair<Type, string>, MethodInfo[]> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
 
 		public static readonly List<Exception> Errors = new List<Exception>();
@@ -36,7 +28,6 @@ namespace UnityEngine
 			objects.Clear();
 			destroys.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			Physics.ResetState();
 			Time.Reset();
 			Input.Reset();
@@ -44,7 +35,6 @@ namespace UnityEngine
 			Application.Reset();
 			Resources.Reset();
 			AudioListener.volume = 1f;
-			AudioListener.pause = false;
 			Errors.Clear();
 		}
 
@@ -63,18 +53,6 @@ namespace UnityEngine
 			Physics.Simulate(Time.deltaTime);
 			StartNew();
 			Send("Update");
-			foreach (Invocation i in invokes.ToArray())
-			{
-				if (Time.time < i.at - 0.0001f || !invokes.Contains(i))
-					continue;
-				if (i.repeat < 0f)
-					invokes.Remove(i);
-				else
-					i.at += i.repeat;
-				if (Object.Alive(i.owner))
-					Call(i.owner, i.method, null);
-			}
-			invokes.RemoveAll(i => !Object.Alive(i.owner));
 			ResumeCoroutines(false);
 			Send("LateUpdate");
 			Animation.Advance(Time.deltaTime);
@@ -143,10 +121,10 @@ namespace UnityEngine
 			return Send(b, name, arg, out result);
 		}
 
-		internal static object Invoke(MonoBehaviour b, string name, object arg)
+		internal static object Invoke(MonoBehaviour b, string name)
 		{
 			object result;
-			Send(b, name, arg, out result);
+			Send(b, name, null, out result);
 			return result;
 		}
 
@@ -180,19 +158,6 @@ namespace UnityEngine
 				found = Array.FindAll(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == name && m.GetParameters().Length <= 1);
 			methods[key] = found;
 			return found;
-		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				foreach (Type t in a.GetTypes())
-				{
-					if (t.Name == name && typeof(Component).IsAssignableFrom(t))
-						return t;
-				}
-			}
-			return null;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)

@@ -30,12 +30,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
 
@@ -137,11 +131,6 @@ namespace UnityEngine
 			Engine.objects.Remove(this);
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public Component AddComponent(Type componentType)
 		{
 			Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -173,11 +162,6 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(string className)
-		{
-			return AddComponent(Engine.FindType(className));
-		}
-
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components)
@@ -193,63 +177,28 @@ namespace UnityEngine
 			return (T)GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (c.GetType().Name == type)
-					return c;
-			}
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return Collect<Component>(type, false, true, false);
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return Collect<T>(typeof(T), false, true, false);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			Component[] found = Collect<Component>(type, true, false, true);
-			return found.Length > 0 ? found[0] : null;
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
-			return (T)GetComponentInChildren(typeof(T));
+			T[] found = Collect<T>(typeof(T), true);
+			return found.Length > 0 ? found[0] : null;
 		}
 
 		public Component[] GetComponentsInChildren(Type type)
 		{
-			return Collect<Component>(type, true, false, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return Collect<Component>(type, true, includeInactive, false);
+			return Collect<Component>(type, false);
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
-			return Collect<T>(typeof(T), true, false, false);
+			return Collect<T>(typeof(T), false);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return Collect<T>(typeof(T), true, includeInactive, false);
-		}
-
-		private T[] Collect<T>(Type type, bool children, bool includeInactive, bool first) where T : Component
+		private T[] Collect<T>(Type type, bool first) where T : Component
 		{
 			List<T> found = new List<T>();
-			foreach (GameObject g in children ? Subtree() : new List<GameObject> { this })
+			foreach (GameObject g in Subtree())
 			{
-				if (!includeInactive && !g.activeInHierarchy)
+				if (!g.activeInHierarchy)
 					continue;
 				foreach (Component c in g.components)
 				{
@@ -267,57 +216,12 @@ namespace UnityEngine
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		}
 
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			Deliver(new List<GameObject> { this }, methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			Deliver(Subtree(), methodName, parameter, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			List<GameObject> chain = new List<GameObject>();
-			for (Transform t = ownTransform; t != null; t = t.parentTransform)
-				chain.Add(t.go);
-			Deliver(chain, methodName, value, options);
-		}
-
-		private static void Deliver(List<GameObject> targets, string methodName, object value, SendMessageOptions options)
-		{
 			bool received = false;
-			foreach (GameObject g in targets)
+			if (!destroyed && activeInHierarchy)
 			{
-				if (g.destroyed || !g.activeInHierarchy)
-					continue;
-				foreach (Component c in g.components.ToArray())
+				foreach (Component c in components.ToArray())
 				{
 					MonoBehaviour b = c as MonoBehaviour;
 					if (b != null && !b.destroyed && Engine.Call(b, methodName, value))
@@ -336,11 +240,6 @@ namespace UnityEngine
 					return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

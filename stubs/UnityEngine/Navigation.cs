@@ -8,76 +8,17 @@ namespace UnityEngine
 		public float acceleration = 8f;
 		public float stoppingDistance;
 		public float radius = 0.5f;
-		public bool updateRotation = true;
 		public int walkableMask = -1;
-		public Vector3 velocity;
 		private Vector3 target;
 		private bool pathSet;
-		private bool stopped;
 
 		public Vector3 destination
 		{
-			get { return pathSet ? target : transform.position; }
 			set
 			{
 				target = value;
 				pathSet = true;
 			}
-		}
-
-		public bool hasPath
-		{
-			get { return pathSet; }
-		}
-
-		public bool pathPending
-		{
-			get { return false; }
-		}
-
-		public bool isOnNavMesh
-		{
-			get { return true; }
-		}
-
-		public float remainingDistance
-		{
-			get { return pathSet ? Vector3.Distance(transform.position, target) : 0f; }
-		}
-
-		public Vector3 nextPosition
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public Vector3 steeringTarget
-		{
-			get { return destination; }
-		}
-
-		public bool SetDestination(Vector3 target)
-		{
-			destination = target;
-			return true;
-		}
-
-		public void Stop()
-		{
-			stopped = true;
-			velocity = Vector3.zero;
-		}
-
-		public void Resume()
-		{
-			stopped = false;
-		}
-
-		public bool Warp(Vector3 newPosition)
-		{
-			transform.position = newPosition;
-			pathSet = false;
-			return true;
 		}
 
 		public void Move(Vector3 offset)
@@ -87,18 +28,16 @@ namespace UnityEngine
 
 		internal void Step(float dt)
 		{
-			velocity = Vector3.zero;
-			if (!pathSet || stopped)
+			if (!pathSet)
 				return;
 			Vector3 toTarget = target - transform.position;
 			float distance = toTarget.magnitude;
 			if (distance <= stoppingDistance || distance == 0f)
 				return;
 			Vector3 step = toTarget / distance * Mathf.Min(speed * dt, distance - stoppingDistance);
-			velocity = step / dt;
 			transform.position += step;
 			Vector3 flat = new Vector3(step.x, 0f, step.z);
-			if (updateRotation && flat.sqrMagnitude > 0f)
+			if (flat.sqrMagnitude > 0f)
 				transform.rotation = Quaternion.LookRotation(flat);
 		}
 	}
@@ -106,9 +45,6 @@ namespace UnityEngine
 	public struct NavMeshHit
 	{
 		public Vector3 position;
-		public Vector3 normal;
-		public float distance;
-		public int mask;
 		public bool hit;
 	}
 
@@ -127,8 +63,6 @@ namespace UnityEngine
 		{
 			hit = new NavMeshHit();
 			hit.position = sourcePosition;
-			hit.normal = Vector3.up;
-			hit.mask = allowedMask;
 			hit.hit = true;
 			return true;
 		}

@@ -107,17 +107,13 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			GameObject go = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if (go == null)
-				return Copy(original);
-			return Instantiate(original, go.transform.position, go.transform.rotation);
+			Transform t = ((GameObject)original).transform;
+			return Instantiate(original, t.position, t.rotation);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject go = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if (go == null)
-				return Copy(original);
+			GameObject go = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<GameObject> sources = go.Subtree();
 			foreach (GameObject s in sources)
@@ -138,7 +134,7 @@ namespace UnityEngine
 				{
 					if (sc is Transform)
 						continue;
-					Component cc = sc is MonoBehaviour ? (Component)Activator.CreateInstance(sc.GetType(), true) : Copy(sc) as Component;
+					Component cc = sc is MonoBehaviour ? (Component)Activator.CreateInstance(sc.GetType(), true) : Copy(sc);
 					cc.go = c;
 					c.components.Add(cc);
 					map[sc] = cc;
@@ -167,15 +163,13 @@ namespace UnityEngine
 				if (c.activeInHierarchy)
 					c.Activated();
 			}
-			return map[original];
+			return root;
 		}
 
-		private static Object Copy(Object original)
+		private static Component Copy(Component original)
 		{
-			Object copy = (Object)original.MemberwiseClone();
+			Component copy = (Component)original.MemberwiseClone();
 			copy.id = ++lastId;
-			if (!(copy is Component))
-				copy.name = original.name + "(Clone)";
 			return copy;
 		}
 

@@ -4,17 +4,12 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
 
-		public virtual Bounds bounds
-		{
-			get { return new Bounds(transform.position, Abs(transform.lossyScale)); }
-		}
+		public abstract Bounds bounds { get; }
 
 		public Rigidbody attachedRigidbody
 		{
@@ -39,50 +34,6 @@ namespace UnityEngine
 		{
 			return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
 		}
-
-		internal bool Intersect(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
-		{
-			Bounds b = bounds;
-			float[] o = { origin.x, origin.y, origin.z };
-			float[] d = { direction.x, direction.y, direction.z };
-			float[] min = { b.min.x, b.min.y, b.min.z };
-			float[] max = { b.max.x, b.max.y, b.max.z };
-			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-			int axis = 0;
-			distance = 0f;
-			normal = Vector3.zero;
-			for (int i = 0; i < 3; i++)
-			{
-				if (d[i] == 0f)
-				{
-					if (o[i] < min[i] || o[i] > max[i])
-						return false;
-					continue;
-				}
-				float t1 = (min[i] - o[i]) / d[i];
-				float t2 = (max[i] - o[i]) / d[i];
-				if (t1 > t2)
-				{
-					float t = t1;
-					t1 = t2;
-					t2 = t;
-				}
-				if (t1 > enter)
-				{
-					enter = t1;
-					axis = i;
-				}
-				if (t2 < exit)
-					exit = t2;
-			}
-			if (enter > exit || enter < 0f)
-				return false;
-			float[] n = new float[3];
-			n[axis] = d[axis] > 0f ? -1f : 1f;
-			normal = new Vector3(n[0], n[1], n[2]);
-			distance = enter;
-			return true;
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -96,83 +47,19 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 s = Abs(transform.lossyScale);
-				float d = radius * 2f * Mathf.Max(s.x, Mathf.Max(s.y, s.z));
-				return new Bounds(transform.TransformPoint(center), new Vector3(d, d, d));
-			}
-		}
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2f;
-
-		public override Bounds bounds
-		{
-			get { return ShapeBounds(center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f)); }
-		}
-	}
-
-	public class MeshCollider : Collider
-	{
-	}
-
 	public class CharacterController : Collider
 	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2f;
-
 		public override Bounds bounds
 		{
-			get { return ShapeBounds(center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f)); }
+			get { return ShapeBounds(Vector3.zero, new Vector3(1f, 2f, 1f)); }
 		}
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
-		private Vector3 acceleration;
-
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			if (mode == ForceMode.Force)
-				acceleration += force / mass;
-			else if (mode == ForceMode.Acceleration)
-				acceleration += force;
-			else if (mode == ForceMode.Impulse)
-				velocity += force / mass;
-			else
-				velocity += force;
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
-		}
 
 		internal void Step(float dt)
 		{
@@ -180,9 +67,6 @@ namespace UnityEngine
 				return;
 			if (useGravity)
 				velocity += Physics.gravity * dt;
-			velocity += acceleration * dt;
-			acceleration = Vector3.zero;
-			velocity *= Mathf.Clamp01(1f - drag * dt);
 			transform.position += velocity * dt;
 		}
 	}
@@ -190,53 +74,28 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
 
 		public GameObject gameObject
 		{
 			get { return collider != null ? collider.gameObject : null; }
-		}
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
 		}
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider != null ? collider.attachedRigidbody : null; }
-		}
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		private static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>(new PairComparer());
 		private static HashSet<(Collider, Collider)> collisionPairs = new HashSet<(Collider, Collider)>(new PairComparer());
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hitInfo;
-			return Raycast(origin, direction, out hitInfo, distance, layerMask);
-		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -251,11 +110,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, distance, layerMask);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
@@ -266,11 +120,6 @@ namespace UnityEngine
 			return Cast(origin, direction, distance, layerMask).ToArray();
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return RaycastAll(ray.origin, ray.direction, distance, layerMask);
-		}
-
 		private static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float distance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
@@ -278,14 +127,12 @@ namespace UnityEngine
 			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
 				float d;
-				Vector3 normal;
-				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !c.Intersect(origin, dir, out d, out normal) || d > distance)
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !c.bounds.IntersectRay(new Ray(origin, dir), out d) || d < 0f || d > distance)
 					continue;
 				RaycastHit hit = new RaycastHit();
 				hit.collider = c;
 				hit.distance = d;
 				hit.point = origin + dir * d;
-				hit.normal = normal;
 				hits.Add(hit);
 			}
 			return hits;
@@ -364,19 +211,9 @@ namespace UnityEngine
 			}
 			foreach ((Collider a, Collider b) in collided)
 			{
-				Send(a, "OnCollisionEnter", MakeCollision(a, b));
-				Send(b, "OnCollisionEnter", MakeCollision(b, a));
+				Send(a, "OnCollisionEnter", new Collision { collider = b });
+				Send(b, "OnCollisionEnter", new Collision { collider = a });
 			}
-		}
-
-		private static Collision MakeCollision(Collider self, Collider other)
-		{
-			Collision collision = new Collision();
-			collision.collider = other;
-			collision.rigidbody = other.attachedRigidbody;
-			Rigidbody mine = self.attachedRigidbody;
-			collision.relativeVelocity = (collision.rigidbody != null ? collision.rigidbody.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero);
-			return collision;
 		}
 
 		private static void Send(Collider target, string message, object argument)

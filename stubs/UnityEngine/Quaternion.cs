@@ -35,7 +35,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360f), Mathf.Repeat(ey * Mathf.Rad2Deg, 360f), Mathf.Repeat(ez * Mathf.Rad2Deg, 360f));
 			}
-			set { this = Euler(value); }
 		}
 
 		public static Quaternion Euler(float x, float y, float z)
@@ -135,11 +134,7 @@ namespace UnityEngine
 
 		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
 		{
-			return SlerpUnclamped(from, to, Mathf.Clamp01(t));
-		}
-
-		private static Quaternion SlerpUnclamped(Quaternion from, Quaternion to, float t)
-		{
+			t = Mathf.Clamp01(t);
 			float dot = Dot(from, to);
 			if (dot < 0f)
 			{
@@ -155,13 +150,6 @@ namespace UnityEngine
 				b = Mathf.Sin(t * theta) / sin;
 			}
 			return Normalize(new Quaternion(from.x * a + to.x * b, from.y * a + to.y * b, from.z * a + to.z * b, from.w * a + to.w * b));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
@@ -184,9 +172,6 @@ namespace UnityEngine
 				(xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z,
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
 		}
-
-		public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 0.999999f; }
-		public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
 
 		public override string ToString()
 		{

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 	}
 
 	public static class Resources
@@ -68,7 +67,7 @@ namespace UnityEngine
 			{
 				case ".xml":
 				case ".txt":
-					obj = new TextAsset { text = File.ReadAllText(found), bytes = File.ReadAllBytes(found) };
+					obj = new TextAsset { text = File.ReadAllText(found) };
 					break;
 				case ".wav":
 				case ".ogg":

@@ -3,19 +3,11 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		private static float levelStart;
-
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale { get; set; }
-		public static float fixedDeltaTime { get; set; }
 		public static int frameCount { get; private set; }
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time - levelStart; }
-		}
 
 		static Time()
 		{
@@ -25,12 +17,10 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			timeScale = 1f;
-			fixedDeltaTime = 0.02f;
-			deltaTime = fixedDeltaTime;
+			deltaTime = 0.02f;
 			time = 0f;
 			realtimeSinceStartup = 0f;
 			frameCount = 0;
-			levelStart = 0f;
 		}
 
 		internal static void Advance()
@@ -39,11 +29,6 @@ namespace UnityEngine
 			deltaTime = 0.02f * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += 0.02f;
-		}
-
-		internal static void LevelLoaded()
-		{
-			levelStart = time;
 		}
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0f; }
 
 		public float this[int index]
 		{
@@ -23,16 +22,6 @@ namespace UnityEngine
 					case 0: return x;
 					case 1: return y;
 					case 2: return z;
-					default: throw new System.IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
 					default: throw new System.IndexOutOfRangeException("Invalid Vector3 index!");
 				}
 			}
@@ -52,8 +41,6 @@ namespace UnityEngine
 
 		public Vector3 normalized { get { return Normalize(this); } }
 
-		public void Normalize() { this = Normalize(this); }
-
 		public static Vector3 Normalize(Vector3 value)
 		{
 			float m = value.magnitude;
@@ -61,7 +48,6 @@ namespace UnityEngine
 			return zero;
 		}
 
-		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
@@ -73,19 +59,6 @@ namespace UnityEngine
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			return Mathf.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
-		}
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float num = Dot(onNormal, onNormal);
-			if (num < float.Epsilon) return zero;
-			return onNormal * Dot(vector, onNormal) / num;
-		}
-		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
-		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
-			return vector;
 		}
 
 		public static Vector3 Lerp(Vector3 from, Vector3 to, float t)
@@ -104,32 +77,10 @@ namespace UnityEngine
 		public static Vector3 Slerp(Vector3 from, Vector3 to, float t)
 		{
 			t = Mathf.Clamp01(t);
-			return RotateTowards(from, to, float.MaxValue, 0f, t);
-		}
-
-		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-		{
-			return RotateTowards(current, target, maxRadiansDelta, maxMagnitudeDelta, -1f);
-		}
-
-		private static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadians, float maxMagnitude, float t)
-		{
-			float lhsMag = current.magnitude, rhsMag = target.magnitude;
+			float lhsMag = from.magnitude, rhsMag = to.magnitude;
 			if (lhsMag < kEpsilon || rhsMag < kEpsilon)
-				return t >= 0f ? Lerp(current, target, t) : MoveTowards(current, target, maxMagnitude);
-			Vector3 lhsNorm = current / lhsMag, rhsNorm = target / rhsMag;
-			float mag = t >= 0f ? lhsMag + (rhsMag - lhsMag) * t : Mathf.MoveTowards(lhsMag, rhsMag, maxMagnitude);
-			float dot = Dot(lhsNorm, rhsNorm);
-			if (dot > 1f - 1E-06f)
-				return t >= 0f ? Lerp(current, target, t) : lhsNorm * mag;
-			float angle = Mathf.Acos(Mathf.Clamp(dot, -1f, 1f));
-			Vector3 axis = Cross(lhsNorm, rhsNorm);
-			if (dot < -1f + 1E-06f || axis.sqrMagnitude < 1E-12f)
-			{
-				axis = Cross(lhsNorm, Mathf.Abs(lhsNorm.x) < 0.9f ? right : up);
-			}
-			float turn = t >= 0f ? angle * t : Mathf.Min(maxRadians, angle);
-			return Quaternion.AngleAxis(turn * Mathf.Rad2Deg, axis.normalized) * lhsNorm * mag;
+				return Lerp(from, to, t);
+			return Quaternion.Slerp(Quaternion.identity, Quaternion.FromToRotation(from, to), t) * (from / lhsMag) * (lhsMag + (rhsMag - lhsMag) * t);
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }

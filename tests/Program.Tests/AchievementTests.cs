@@ -4,36 +4,24 @@ using Xunit;
 
 public class AchievementTests
 {
-	private static Neuron AchievementScreen()
-	{
-		ProfileScene.Start();
-		DeepThoughtBehaviour.Instance.loadResourceGroup("MenuScreens", null);
-		Engine.Step();
-		return Facades<GUILayoutFacade>.Instance.GetDock("Achievements");
-	}
-
 	private static string Text(Neuron dock, string path)
 	{
 		return dock.getNeuron(path).Text;
 	}
 
 	[Fact]
-	public void AchievementListIsBuiltFromTheLoaderTemplate()
+	public void AchievementListIsBuiltFromTheLoaderTemplateShowsProgressAndTicksSubRequirements()
 	{
-		Neuron dock = AchievementScreen();
+		ProfileScene.Start();
+		DeepThoughtBehaviour.Instance.loadResourceGroup("MenuScreens", null);
+		Engine.Step();
+		Neuron dock = Facades<GUILayoutFacade>.Instance.GetDock("Achievements");
+		StatisticsFacade statistics = Facades<StatisticsFacade>.Instance;
 
 		Assert.Equal("FollowerOfFashion", Text(dock, "FollowerOfFashion/AchievementName/textid"));
 		Assert.Equal("132", Text(dock, "TeamPlayer/bounds/yoffset"));
 		Assert.Equal("TeamPlayer[ ]", Text(dock, "Collector/Subs/TeamPlayer/textid"));
 		Assert.Null(dock.tryGetNeuron("HatTrick/Subs"));
-	}
-
-	[Fact]
-	public void ProgressAndCompletionAreShownAndSubRequirementsTicked()
-	{
-		Neuron dock = AchievementScreen();
-		StatisticsFacade statistics = Facades<StatisticsFacade>.Instance;
-
 		statistics.modifyStat("Global", "teammatesTried", 2f);
 		Engine.Step();
 		Assert.Equal("50%", Text(dock, "TeamPlayer/AchievementProgress/textid"));

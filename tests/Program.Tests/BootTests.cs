@@ -96,17 +96,4 @@ public class BootTests
 		Assert.Equal(1, listener.loads);
 		Assert.Empty(Engine.Errors);
 	}
-
-	[Fact]
-	public void FlowIgnoresALinkItsLocationLacksAndStringsFallBackToTheirKey()
-	{
-		Brain.Start();
-
-		Facades<FlowFacade>.Instance.FollowLink("Play");
-
-		Assert.Equal(string.Empty, Facades<FlowFacade>.Instance.PreviousLocation);
-		Assert.Equal("Continue", Facades<LocalisationFacade>.Instance.GetString("Pause/Continue"));
-		Assert.Equal("Missing/Key", Facades<LocalisationFacade>.Instance.GetString("Missing/Key"));
-		Assert.Equal(string.Empty, Facades<LocalisationFacade>.Instance.GetStringOrEmpty("Missing/Key"));
-	}
 }

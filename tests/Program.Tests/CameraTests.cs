@@ -8,7 +8,7 @@ public class CameraTests
 
 	public CameraTests()
 	{
-		WorldScene.Start();
+		Brain.Start();
 		GameObject cam = new GameObject("GameCamera");
 		cam.AddComponent<Camera>();
 		follow = cam.AddComponent<CameraFollowScript>();

@@ -66,21 +66,8 @@ public static class CombatScene
 
 	public static PlayerController Armed(RangedAttack attack, Vector3 position)
 	{
-		if (ResourceLoader.Instance == null)
-		{
-			new GameObject("ResourceLoader").AddComponent<ResourceLoader>();
-		}
 		PlayerController player = MakeActor<PlayerController>("Player", 8, position);
-		GameObject weaponObject = new GameObject("Weapon_01");
-		weaponObject.layer = 8;
-		weaponObject.transform.parent = player.coreTransform;
-		weaponObject.transform.localPosition = Vector3.zero;
-		Weapon weapon = weaponObject.AddComponent<Weapon>();
-		weapon.projectileSpawnpoint = Child(weaponObject, "spawn");
-		weapon.meleeAttackOrigin = weaponObject;
-		weapon.rangedAttack = attack;
-		weapon.meleeAttack = new MeleeAttack();
-		weapon.meleeAttack.specialEffects = new SpecialEffect[0];
+		Gun(player, "spawn", attack);
 		player.AutoFire = true;
 		return player;
 	}

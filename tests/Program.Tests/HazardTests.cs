@@ -5,7 +5,7 @@ public class HazardTests
 {
 	public HazardTests()
 	{
-		WorldScene.Start();
+		Brain.Start();
 		Facades<GameFacade>.Instance.setLevelName("City");
 	}
 

@@ -87,11 +87,7 @@ public class HudTests
 		ScreenScene.Dock("Shop").active = true;
 		Engine.Run(0.5f);
 
-		Input.SetMousePosition(new Vector3(630f, 768f - 330f, 0f));
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Input.SetMouseButton(0, false);
-		Engine.Step();
+		ScreenScene.Press(630f, 330f);
 
 		Assert.Equal("Armour_07", ArmourViewManager.Instance.CurrentArmourName);
 		Assert.Equal("7", ScreenScene.Object("Shop", "SpeedLabel").getText("textid"));

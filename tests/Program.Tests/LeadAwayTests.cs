@@ -26,15 +26,6 @@ public class LeadAwayTests
 		ScreenScene.At("Game");
 	}
 
-	private static void Press(float x, float y)
-	{
-		Input.SetMousePosition(new Vector3(x, 768f - y, 0f));
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Input.SetMouseButton(0, false);
-		Engine.Step();
-	}
-
 	private static string Text(string path)
 	{
 		return ScreenScene.Object("LeadAwayScreen", path).getText("textid");
@@ -64,7 +55,7 @@ public class LeadAwayTests
 		Assert.Equal(camera.position + new Vector3(0f, -0.5f, 0f), zib.Find("root/middleSpine/head/headTip").position);
 		Assert.Equal(new Rect(136f, 232f, 384f, 384f), camera.GetComponentInChildren<Camera>().pixelRect);
 
-		Press(300f, 620f);
+		ScreenScene.Press(300f, 620f);
 		Assert.False(ScreenScene.Dock("LeadAwayScreen").active);
 		Assert.True(ScreenScene.Dock("HUD").active);
 		Assert.False(zib.gameObject.activeInHierarchy);
@@ -96,7 +87,7 @@ public class LeadAwayTests
 		Engine.Step();
 		Assert.Equal("The preview is over. Upgrade to play on.", Text("contentPanel/textPanelBG/instructText"));
 
-		Press(600f, 620f);
+		ScreenScene.Press(600f, 620f);
 		Assert.Equal("LeadAway", Facades<FlowFacade>.Instance.PreviousLocation);
 		Assert.False(ScreenScene.Dock("LeadAwayScreen").active);
 		Assert.False(ScreenScene.Dock("BuildingScreen").active);

@@ -7,7 +7,7 @@ public class PickupTests
 
 	public PickupTests()
 	{
-		WorldScene.Start();
+		Brain.Start();
 		PickupManager.Instance = new PickupManager();
 		player = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
 		player.gameObject.AddComponent<BoxCollider>();

@@ -17,7 +17,6 @@ public static class ProfileScene
 		ResourceLoader loader = new GameObject("ResourceLoader").AddComponent<ResourceLoader>();
 		loader.heroIndicator = new GameObject("HeroIndicator");
 		loader.heroIndicator.AddComponent<ShadowFollow>();
-		Resources.Register("HeroIndicator", loader.heroIndicator);
 		GameObject hero = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero).gameObject;
 		hero.name = "Armour_05";
 		Transform wrist = hero.transform.Find("root/waist");

@@ -31,6 +31,23 @@ public class SceneHelperTests
 	}
 
 	[Fact]
+	public void SpawnedObjectSelfDestroysBackIntoThePoolAndIsReused()
+	{
+		GameObject prefab = new GameObject("Spark");
+		prefab.AddComponent<ManagedSelfDestroy>().delay = 0.5f;
+		Resources.Register("Spark", prefab);
+
+		GameObject spark = PrefabSpawner.Spawn(prefab, Vector3.one, Quaternion.identity);
+		Engine.Run(0.6f);
+		Assert.Equal("Spark(Clone)", spark.name);
+		Assert.False(spark.activeSelf);
+		Assert.Same(spark, PrefabSpawner.Spawn(prefab, Vector3.zero, Quaternion.identity));
+		Assert.True(spark.activeSelf);
+		Engine.Run(0.6f);
+		Assert.False(spark.activeSelf);
+	}
+
+	[Fact]
 	public void ChildResetterRestoresChildrenWhenEnabledAgain()
 	{
 		GameObject parent = new GameObject("parent");

@@ -26,6 +26,15 @@ public static class ScreenScene
 		return Dock(dockName).tryGetNeuron(path) as GUIObject;
 	}
 
+	public static void Press(float x, float y)
+	{
+		Input.SetMousePosition(new Vector3(x, 768f - y, 0f));
+		Input.SetMouseButton(0, true);
+		Engine.Step();
+		Input.SetMouseButton(0, false);
+		Engine.Step();
+	}
+
 	public static void At(string location)
 	{
 		Neuron flow = Facades<FlowFacade>.Instance;

@@ -5,7 +5,7 @@ public class SetPieceTests
 {
 	public SetPieceTests()
 	{
-		WorldScene.Start();
+		Brain.Start();
 	}
 
 	private static RoadAndRailBridge Bridge(float x)

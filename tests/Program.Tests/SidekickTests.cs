@@ -18,7 +18,6 @@ public class SidekickTests
 		}
 		GameObject carousel = new GameObject("SidekickSelect");
 		carousel.AddComponent<SidekickSelect>();
-		carousel.AddComponent<Light>();
 		Transform tether = new GameObject("CameraTether").transform;
 		tether.parent = carousel.transform;
 		new GameObject("Camera").AddComponent<Camera>().transform.parent = tether;
@@ -58,15 +57,6 @@ public class SidekickTests
 		return null;
 	}
 
-	private static void PressSelect()
-	{
-		Input.SetMousePosition(new Vector3(900f, 68f, 0f));
-		Input.SetMouseButton(0, true);
-		Engine.Step();
-		Input.SetMouseButton(0, false);
-		Engine.Step();
-	}
-
 	[Fact]
 	public void AlliesAreShownAndCycledTheChoiceIsStoredAndSavedAndTheButtonsFollowTheSignedOutState()
 	{
@@ -93,7 +83,7 @@ public class SidekickTests
 		Assert.Equal("Furno_HD(Clone)", ModelAt("PositionTwo").name);
 		Assert.Equal(GameObject.Find("PositionZero").transform.rotation, ModelAt("PositionZero").transform.rotation);
 
-		PressSelect();
+		ScreenScene.Press(900f, 700f);
 		Assert.Equal("Play", ScreenManagerSavingScreen.PostSaveLink);
 		Assert.False(ScreenScene.Dock("SidekickSelect").active);
 		Assert.False(ScreenScene.Dock("BuildingScreen").active);
@@ -106,7 +96,7 @@ public class SidekickTests
 		Show();
 		Engine.Step();
 
-		PressSelect();
+		ScreenScene.Press(900f, 700f);
 		Engine.Run(0.3f);
 
 		Assert.True(ScreenScene.Dock("BuildingScreen").active);

@@ -1,23 +1,13 @@
 using UnityEngine;
 using Xunit;
 
-public static class WorldScene
-{
-	public static void Start()
-	{
-		Engine.Reset();
-		new GameObject("ResourceLoader").AddComponent<ResourceLoader>();
-		Brain.Load();
-	}
-}
-
 public class WaveTests
 {
 	private GameObject enemy;
 
 	public WaveTests()
 	{
-		WorldScene.Start();
+		Brain.Start();
 		enemy = CombatScene.MakeActor<Actor>("Enemy", 11, Vector3.zero).gameObject;
 		Resources.Register("Enemy", enemy);
 	}

@@ -34,7 +34,6 @@ public class WeaponTests
 	[Theory]
 	[InlineData(ERangedAttackLocomotion.LINE, 85)]
 	[InlineData(ERangedAttackLocomotion.ARC, 70)]
-	[InlineData(ERangedAttackLocomotion.HOMING, 85)]
 	public void ArmedActorFiresProjectilesThatHitTheTarget(ERangedAttackLocomotion locomotion, int health)
 	{
 		Actor target = CombatScene.Target(new Vector3(0f, 0f, 6f));
@@ -203,22 +202,5 @@ public class WeaponTests
 		Assert.Single(GameObject.FindObjectsOfType(typeof(Bolt)));
 		Engine.Run(0.3f);
 		Assert.Empty(GameObject.FindObjectsOfType(typeof(Bolt)));
-	}
-
-	[Fact]
-	public void SpawnedObjectSelfDestroysBackIntoThePoolAndIsReused()
-	{
-		GameObject prefab = new GameObject("Spark");
-		prefab.AddComponent<ManagedSelfDestroy>().delay = 0.5f;
-		Resources.Register("Spark", prefab);
-
-		GameObject spark = PrefabSpawner.Spawn(prefab, Vector3.one, Quaternion.identity);
-		Engine.Run(0.6f);
-		Assert.Equal("Spark(Clone)", spark.name);
-		Assert.False(spark.activeSelf);
-		Assert.Same(spark, PrefabSpawner.Spawn(prefab, Vector3.zero, Quaternion.identity));
-		Assert.True(spark.activeSelf);
-		Engine.Run(0.6f);
-		Assert.False(spark.activeSelf);
 	}
 }

@@ -6,7 +6,7 @@ public class GUIEd_Screen : MonoBehaviour
 
 	public GUIScreenDock dock
 	{
-		get{ return Facades<GUILayoutFacade>.Instance == null ? null : Facades<GUILayoutFacade>.Instance.GetDock(dockName);}
+		get{ return Facades<GUILayoutFacade>.Instance.GetDock(dockName);}
 	}
 
 	public GUIEd_Object GetGUIObject(string path)

@@ -47,8 +47,6 @@ public class ScreenManagerBase : MonoBehaviour
 	#region Protected Methods
 	protected virtual void initialise()
 	{
-		if(_screen == null)
-			_screen = GetComponent<GUIEd_Screen>();
 		fadeInScreenDock = Facades<GUILayoutFacade>.Instance.GetDock(FADE_IN_DOCK_STRING);
 		isInitialised = true;
 	}

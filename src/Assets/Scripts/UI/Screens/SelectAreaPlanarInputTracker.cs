@@ -9,7 +9,6 @@ public class SelectAreaPlanarInputTracker {
 	private SwipeDirectionReturnFunction onRightSwipe;
 	private bool isTracking;
 	private Vector2 startPosition;
-	private Vector2 dragAmount;
 	
 	public void setOnLeftSwipeFunction(SwipeDirectionReturnFunction onSwipe) {
 		onLeftSwipe = onSwipe;
@@ -28,7 +27,7 @@ public class SelectAreaPlanarInputTracker {
 		if (!isTracking) {
 			return Vector2.zero;
 		}
-		dragAmount = new Vector2((inputPosition.x - startPosition.x) / area.width, (inputPosition.y - startPosition.y) / area.height);
+		Vector2 dragAmount = new Vector2((inputPosition.x - startPosition.x) / area.width, (inputPosition.y - startPosition.y) / area.height);
 		if (!Input.GetMouseButton(0)) {
 			stopTracking();
 			if (dragAmount.x <= -SWIPE_DISTANCE_DECIMAL) {

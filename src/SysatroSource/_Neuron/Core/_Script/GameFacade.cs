@@ -18,7 +18,6 @@ public class GameFacade : Neuron
 	public static bool DO_ENABLE_SPORTS_PACK_WEAPONS = true;
 	#endregion
 
-	public int pickupsCollected;
 	private string currentLevelName = string.Empty;
 
 	public GameFacade(Neuron parent, CreationParameters parameters) : base(parent, parameters) { }
@@ -65,7 +64,6 @@ public class GameFacade : Neuron
 
 	public void pickupCollected()
 	{
-		pickupsCollected++;
 	}
 
 	public override void onMessage(Neuron messageItem, Neuron resultItem)

@@ -19,11 +19,11 @@ namespace DeepThought
 		#endregion
 
 		#region Private Members
-		private static readonly Dictionary<string, string[]> SHORT_TAGS = new Dictionary<string, string[]> {
-			{ "stat", new[] { "StatNeuron" } },
-			{ "relay", new[] { "Relay" } },
-			{ "uiobj", new[] { "GUIObject" } },
-			{ "achievement", new[] { "Achievement", "AchievementNode" } },
+		private static readonly Dictionary<string, string> SHORT_TAGS = new Dictionary<string, string> {
+			{ "stat", "StatNeuron" },
+			{ "relay", "Relay" },
+			{ "uiobj", "GUIObject" },
+			{ "achievement", "AchievementNode" },
 		};
 		private string name;
 		private string type;
@@ -274,15 +274,13 @@ namespace DeepThought
 
 		private static Type findType(string typeName)
 		{
-			string[] classNames;
-			if(!SHORT_TAGS.TryGetValue(typeName, out classNames))
-				classNames = new[] { typeName };
+			string className;
+			if(!SHORT_TAGS.TryGetValue(typeName, out className))
+				className = typeName;
 			var assembly = typeof(Neuron).Assembly;
-			foreach(string className in classNames){
-				var found = assembly.GetType(className) ?? assembly.GetType("DeepThought." + className);
-				if(found != null && typeof(Neuron).IsAssignableFrom(found) && !found.IsAbstract)
-					return found;
-			}
+			var found = assembly.GetType(className) ?? assembly.GetType("DeepThought." + className);
+			if(found != null && typeof(Neuron).IsAssignableFrom(found))
+				return found;
 			return typeof(Neuron);
 		}
 		#endregion
