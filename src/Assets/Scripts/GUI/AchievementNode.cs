@@ -2,10 +2,10 @@ using DeepThought;
 
 public class AchievementNode : Neuron
 {
-	public Achievement AchievementReference;
+    public Achievement AchievementReference;
 
-	public AchievementNode(Neuron parent, CreationParameters parameters) : base(parent, parameters)
-	{
-		AchievementReference = new Achievement(this);
-	}
+    public AchievementNode(Neuron parent, CreationParameters parameters) : base(parent, parameters)
+    {
+        AchievementReference = new Achievement(this);
+    }
 }

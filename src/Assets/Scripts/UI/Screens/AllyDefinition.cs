@@ -3,8 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 [Serializable]
-public class AllyDefinition
-{
+public class AllyDefinition {
 	public string allyName;
 	public string allyArmourName;
 	public string hdAllyName;
@@ -17,53 +16,42 @@ public class AllyDefinition
 	private GameObject _hdPrefab;
 	private GameObject _currentInstance;
 
-	public static bool isArmourAllyArmour(string armourName)
-	{
+	public static bool isArmourAllyArmour(string armourName) {
 		return AllyManager.Instance != null && AllyManager.Instance.getAllyFromArmourName(armourName) != null;
 	}
 
-	public bool IsSpawned
-	{
-		get
-		{
+	public bool IsSpawned {
+		get {
 			return _currentInstance != null && _currentInstance.active;
 		}
 	}
 
-	public GameObject getCurrentInstance()
-	{
+	public GameObject getCurrentInstance() {
 		return _currentInstance;
 	}
 
-	public string getAllyArmourName()
-	{
+	public string getAllyArmourName() {
 		return allyArmourName;
 	}
 
-	public int speed()
-	{
+	public int speed() {
 		return Facades<ArmourFacade>.Instance.GetArmour(allyArmourName).speedValue;
 	}
 
-	public float health()
-	{
+	public float health() {
 		return Facades<ArmourFacade>.Instance.GetArmour(allyArmourName).armourValue;
 	}
 
-	public int power()
-	{
+	public int power() {
 		return Facades<ArmourFacade>.Instance.GetArmour(allyArmourName).powerValue;
 	}
 
-	public float powerLevel()
-	{
+	public float powerLevel() {
 		return Facades<ArmourFacade>.Instance.GetArmour(allyArmourName).armourPowerLevel;
 	}
 
-	public bool getPrefab()
-	{
-		if (_prefab != null)
-		{
+	public bool getPrefab() {
+		if (_prefab != null) {
 			return true;
 		}
 		_prefab = Resources.Load(prefabLocation) as GameObject;
@@ -71,10 +59,8 @@ public class AllyDefinition
 		return _prefab != null;
 	}
 
-	private bool getHDPrefab()
-	{
-		if (_hdPrefab != null)
-		{
+	private bool getHDPrefab() {
+		if (_hdPrefab != null) {
 			return true;
 		}
 		_hdPrefab = Resources.Load(hdPrefabLocation) as GameObject;
@@ -82,50 +68,40 @@ public class AllyDefinition
 		return _hdPrefab != null;
 	}
 
-	public IEnumerator prepopulatePrefab()
-	{
-		if (_prefab != null)
-		{
+	public IEnumerator prepopulatePrefab() {
+		if (_prefab != null) {
 			IEnumerator routine = PrefabSpawner.PrePopulateCache(_prefab, 1);
 
-			while (routine.MoveNext())
-			{
+			while (routine.MoveNext()) {
 				yield return routine.Current;
 			}
 		}
 	}
 
-	public GameObject InstantiateHDPrefab(Vector3 position, Quaternion rotation, bool doUsePrefabSpawner)
-	{
-		if (!getHDPrefab())
-		{
+	public GameObject InstantiateHDPrefab(Vector3 position, Quaternion rotation, bool doUsePrefabSpawner) {
+		if (!getHDPrefab()) {
 			return null;
 		}
-		if (doUsePrefabSpawner)
-		{
+		if (doUsePrefabSpawner) {
 			return PrefabSpawner.Spawn(_hdPrefab, position, rotation);
 		}
 		return (GameObject)GameObject.Instantiate(_hdPrefab, position, rotation);
 	}
 
-	public GameObject spawn(Vector3 position, Quaternion rotation)
-	{
-		if (!getPrefab())
-		{
+	public GameObject spawn(Vector3 position, Quaternion rotation) {
+		if (!getPrefab()) {
 			return null;
 		}
 		_currentInstance = PrefabSpawner.Spawn(_prefab, position, rotation);
 
 		Actor actor = _currentInstance.GetComponent<Actor>();
-		if (actor != null)
-		{
+		if (actor != null) {
 			actor.init();
 		}
 		return _currentInstance;
 	}
 
-	public void clearPrefabs()
-	{
+	public void clearPrefabs() {
 		_prefab = null;
 		_hdPrefab = null;
 	}
