@@ -99,6 +99,7 @@ public class Bolt : Projectile
 			PrefabSpawner.Spawn(rangedAttack.impactPrefab, transform.position, transform.rotation);
 		}
 		targetTransform = null;
+		targetActorScript = null;
 		PrefabSpawner.Destroy( gameObject );
 	}
 }

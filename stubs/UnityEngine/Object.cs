@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -232,7 +233,7 @@ namespace UnityEngine
 			}
 			if (depth >= 7)
 				return null;
-			object nested = Activator.CreateInstance(t, true);
+			object nested = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 			CopyFields(value, nested, t, map, depth + 1, true);
 			return nested;
 		}

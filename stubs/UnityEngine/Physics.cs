@@ -174,7 +174,7 @@ namespace UnityEngine
 					if (a.gameObject == b.gameObject || (ra != null && ra == rb) || !a.bounds.Intersects(b.bounds))
 						continue;
 					(Collider, Collider) pair = (a, b);
-					if (a.isTrigger || b.isTrigger)
+					if ((a.isTrigger || b.isTrigger) && (ra != null || rb != null || a is CharacterController || b is CharacterController))
 					{
 						triggers.Add(pair);
 						if (!triggerPairs.Contains(pair))

@@ -211,6 +211,11 @@ namespace UnityEngine
 			positions[index] = position;
 		}
 
+		public void SetVertexCount(int count)
+		{
+			System.Array.Resize(ref positions, count);
+		}
+
 		internal override void AfterClone()
 		{
 			base.AfterClone();

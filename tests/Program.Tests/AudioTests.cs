@@ -38,7 +38,9 @@ public class AudioTests
 
 		bool faded = false;
 		audio.fadeOutMusic(0.5f, () => faded = true);
-		Engine.Run(1f);
+		Engine.Run(0.25f);
+		Assert.True(music.isPlaying);
+		Engine.Run(0.75f);
 		Assert.True(faded);
 		Assert.False(music.isPlaying);
 	}

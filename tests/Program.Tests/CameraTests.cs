@@ -14,7 +14,7 @@ public class CameraTests
 		follow = cam.AddComponent<CameraFollowScript>();
 		follow.defaultStyle = EFollowStyle.STATIC;
 		player = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
-		player.gameObject.AddComponent<BoxCollider>();
+		player.gameObject.AddComponent<CharacterController>();
 		Engine.Step();
 	}
 
@@ -69,5 +69,29 @@ public class CameraTests
 		Assert.Equal(EFollowStyle.STATIC, follow.currentStyle);
 		Assert.Null(follow.currentCameraZone);
 		Assert.Equal(-4.4f, back.x, 1);
+	}
+
+	[Fact]
+	public void TunnelZoneFollowsAHeroSpawnedAfterIt()
+	{
+		Object.DestroyImmediate(player.gameObject);
+		GameObject zoneObject = new GameObject("tunnel");
+		BoxCollider box = zoneObject.AddComponent<BoxCollider>();
+		box.size = new Vector3(20f, 4f, 4f);
+		box.isTrigger = true;
+		CameraZoneTunnel tunnel = zoneObject.AddComponent<CameraZoneTunnel>();
+		tunnel.waypoints = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			tunnel.waypoints[i] = new GameObject("waypoint").transform;
+			tunnel.waypoints[i].position = new Vector3(i * 10f - 10f, 3f, -5f);
+		}
+		Engine.Step();
+		player = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
+		player.gameObject.AddComponent<CharacterController>();
+
+		Vector3 position = Settle(new Vector3(5f, 0f, 0f));
+		Assert.Empty(Engine.Errors);
+		Assert.True(Vector3.Distance(position, tunnel.waypoints[2].position) < 1f);
 	}
 }

@@ -119,6 +119,13 @@ public class HazardTests
 		Engine.Run(1f);
 
 		Assert.True(rider.transform.position.z > 1f);
+		rider.gameObject.SetActive(false);
+		Engine.Step();
+		rider.transform.position = new Vector3(20f, 0f, 0f);
+		rider.gameObject.SetActive(true);
+		rider.init();
+		Engine.Run(1f);
+		Assert.Equal(0f, rider.transform.position.z);
 	}
 
 	[Fact]
@@ -127,6 +134,7 @@ public class HazardTests
 		Actor skater = Walker("Player", Vector3.zero);
 		Actor walker = Walker("Player", new Vector3(0f, 0f, 20f));
 		Area<IceRink>(Vector3.zero, new Vector3(40f, 4f, 4f), true);
+		skater.friction = walker.friction = 12f;
 		Engine.Step();
 
 		skater.applyForce(Vector3.right, 1f, false, false);
@@ -136,7 +144,7 @@ public class HazardTests
 		Assert.True(skater.transform.position.x > 1.5f * walker.transform.position.x);
 		skater.transform.position = new Vector3(0f, 0f, -20f);
 		Engine.Step();
-		Assert.Equal(Actor.DEFAULT_FRICTION, skater.friction);
+		Assert.Equal(12f, skater.friction);
 	}
 
 	[Fact]

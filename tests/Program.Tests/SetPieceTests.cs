@@ -86,7 +86,7 @@ public class SetPieceTests
 		pillar.sharedMaterial = new Material((Shader)null);
 		section.AddComponent<SimpleFadeout>().objectsToFade = new GameObject[] { pillar.gameObject };
 		GameObject walker = new GameObject("walker");
-		walker.AddComponent<BoxCollider>();
+		walker.AddComponent<CharacterController>();
 		walker.transform.position = new Vector3(10f, 0f, 0f);
 		Engine.Step();
 

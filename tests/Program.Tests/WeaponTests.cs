@@ -195,12 +195,15 @@ public class WeaponTests
 	public void BoltDamagesItsTargetAtOnceAndDespawns()
 	{
 		Actor target = CombatScene.Target(new Vector3(0f, 0f, 6f));
-		CombatScene.Armed(CombatScene.Ranged(CombatScene.Prefab<Bolt>("Bolt"), ERangedAttackLocomotion.LINE, 25f), Vector3.zero);
+		GameObject bolt = CombatScene.Prefab<Bolt>("Bolt");
+		CombatScene.Armed(WithSubs(CombatScene.Ranged(bolt, ERangedAttackLocomotion.LINE, 25f), ESubProjectileType.SPREAD, 2, CombatScene.Ranged(bolt, ERangedAttackLocomotion.LINE, 5f)), Vector3.zero);
 
 		Engine.Run(0.65f);
 		Assert.Equal(75, target.currentHealth);
-		Assert.Single(GameObject.FindObjectsOfType(typeof(Bolt)));
+		Assert.Equal(3, GameObject.FindObjectsOfType(typeof(Bolt)).Length);
 		Engine.Run(0.3f);
 		Assert.Empty(GameObject.FindObjectsOfType(typeof(Bolt)));
+		Engine.Run(1f);
+		Assert.Equal(25, target.currentHealth);
 	}
 }

@@ -141,6 +141,10 @@ public class CameraZoneTunnel : CameraZone {
 	}
 	
 	public override Transform getCameraTransform() {
+		if (!findPlayer()) {
+			return cameraTransform;
+		}
+		
 		float progress = measureProgress(playerTransform);
 		
 		//the int to decrement, and the int to interpolate
@@ -169,6 +173,9 @@ public class CameraZoneTunnel : CameraZone {
 	protected override void OnTriggerEnter() {
 	    base.OnTriggerEnter();
 		isPlayerInside = true;
+		if (!findPlayer()) {
+			return;
+		}
 		
 		//find closest waypoints in terms of distance
 		int indexClosest = -1;

@@ -103,8 +103,6 @@ public class Escallator : MonoBehaviour {
             if(warpActor == null) {
                 continue;
             }
-            escalatorBounds.center = warpNode.transform.position;
-
             if (escalatorBounds.Contains(warpNode.transform.position)) {
                 warpActor.applyForce(transform.forward, strength, false, true);
         	}

@@ -29,7 +29,7 @@ public class IceRink : MonoBehaviour {
 
     public void Reset() {
         foreach (Actor actor in _objectsOnIce.Keys) {
-            actor.friction = Actor.DEFAULT_FRICTION;
+            actor.friction = actor.friction / 0.475f;
         }
         _objectsOnIce.Clear();
     }
@@ -47,7 +47,7 @@ public class IceRink : MonoBehaviour {
         if (actor == null || !_objectsOnIce.ContainsKey(actor)) {
             return;
         }
-        actor.friction = Actor.DEFAULT_FRICTION;
+        actor.friction = actor.friction / 0.475f;
         _objectsOnIce.Remove(actor);
     }
 

@@ -238,6 +238,7 @@ public class AudioFacade : Neuron
 		}else{
 			Debug.Log ("AUDIO FACADE: Playing new track.");
 			musicSource.volume = musicVolume;
+			fadeRatio = 1.0f;
 		}
 		musicSource.Play();
 		musicSource.time = playbackTime;
