@@ -8,9 +8,10 @@ public static class Host
 
 	public static int Main(string[] args)
 	{
-		Engine.Reset();
 		BuildFirstScene();
 		RunBoot();
+		if(args.Length > 1)
+			ChangeProfile(args[0], int.Parse(args[1]));
 		Engine.Run(RUN_SECONDS);
 
 		var root = Facades<DeepThoughtRoot>.Instance;
@@ -21,7 +22,29 @@ public static class Host
 		var audio = Facades<AudioFacade>.Instance;
 		Console.WriteLine("Host: AudioFacade " + (audio == null ? "missing" : "music volume " + audio.musicVolume + ", sfx volume " + audio.sfxVolume + ", mute " + audio.isMute + ", last tick " + AudioFacade.REAL_DELTA_TIME + "s"));
 		Console.WriteLine("Host: GameFacade " + (Facades<GameFacade>.Instance == null ? "missing" : "registered"));
+		var player = Facades<PlayerDataFacade>.Instance;
+		var secret = player.tryGetNeuron("persistantData/settings/secret") as EncryptedNeuron;
+		var teamPlayer = Facades<GUILayoutFacade>.Instance.GetDock("Achievements").getNeuron("TeamPlayer");
+		Console.WriteLine("Host: profile ally " + player.currentAllyName + ", armour " + player.currentArmour + ", weapons " + player.currentWeaponOne + "/" + player.currentWeaponTwo
+			+ ", encrypted secret " + (secret == null ? "none" : new EncryptedNeuronHandler(secret).safeInt.ToString()) + ", achievement list TeamPlayer "
+			+ teamPlayer.getNeuron("AchievementProgress/textid").Text + " " + teamPlayer.getNeuron("CompletedIcon/image").Text);
 		return 0;
+	}
+
+	public static void ChangeProfile(string allyName, int secret)
+	{
+		Neuron flow = Facades<FlowFacade>.Instance;
+		flow.getChild("start").Text = "SidekickSelect";
+		flow.broadcast(Neuron.INITIALISE_STRING);
+		Facades<PlayerDataFacade>.Instance.currentAllyName = allyName;
+		var settings = Facades<PlayerDataFacade>.Instance.getNeuron("persistantData/settings");
+		if(settings.getChild("secret") == null)
+			settings.merge("<EncryptedNeuron name=\"secret\"/>");
+		new EncryptedNeuronHandler(settings.getChild("secret") as EncryptedNeuron).safeInt = secret;
+		Facades<StatisticsFacade>.Instance.modifyStat("Global", "teammatesTried", 4);
+		Engine.Step();
+		ScreenManagerSavingScreen.PostSaveLink = "Play";
+		Facades<FlowFacade>.Instance.FollowLink("SaveGame");
 	}
 
 	public static void BuildFirstScene()
@@ -31,7 +54,18 @@ public static class Host
 		mainCamera.AddComponent<Camera>();
 		mainCamera.AddComponent<AudioListener>();
 
-		new GameObject("ResourceLoader").AddComponent<ResourceLoader>();
+		var resourceLoader = new GameObject("ResourceLoader").AddComponent<ResourceLoader>();
+		resourceLoader.armourDefinitions = new ArmourDefinition[] { new ArmourDefinition() };
+		resourceLoader.armourDefinitions[0].armourName = "Armour_05";
+		resourceLoader.armourDefinitions[0].armourCategory = "default";
+		resourceLoader.armourDefinitions[0].startingAvalibility = StartingAvalibilty.OWNED_BY_DEFAULT;
+		resourceLoader.weaponDefinitions = new WeaponDefinition[] { new WeaponDefinition() };
+		resourceLoader.weaponDefinitions[0].weaponName = "Weapon_01";
+		resourceLoader.weaponDefinitions[0].weaponCategoryName = "default";
+		resourceLoader.weaponDefinitions[0].startingAvalibility = StartingAvalibilty.OWNED_BY_DEFAULT;
+		var allyManager = new GameObject("AllyManager").AddComponent<AllyManager>();
+		allyManager.allies = AllyManager.SEASON_ONE_ALLIES.ConvertAll(name => new AllyDefinition { allyName = name });
+		new GameObject("AchievementNotification").AddComponent<AchievementNotification>();
 		new GameObject("DeepThought").AddComponent<DeepThoughtBehaviour>();
 
 		var loadingBar = new GameObject("LoadingBar").AddComponent<LoadingBarGUITexture>();
@@ -41,6 +75,9 @@ public static class Host
 		var copyrightScreen = new GameObject("CopyrightScreen");
 		copyrightScreen.AddComponent<GUIEd_Screen>().dockName = "CopyrightScreen";
 		copyrightScreen.AddComponent<ScreenManagerCopyrightScreen>();
+		var savingScreen = new GameObject("SavingScreen");
+		savingScreen.AddComponent<GUIEd_Screen>().dockName = "SavingScreen";
+		savingScreen.AddComponent<ScreenManagerSavingScreen>();
 	}
 
 	public static void RunBoot()

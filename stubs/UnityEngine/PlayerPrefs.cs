@@ -1,11 +1,32 @@
-// Stand-in for the Unity 4 engine (UnityEngine): PlayerPrefs kept in memory.
+// Stand-in for the Unity 4 engine (UnityEngine): PlayerPrefs kept in a file under Application.persistentDataPath, read at first use.
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Linq;
 
 namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		private static Dictionary<string, object> prefs = new Dictionary<string, object>();
+		private static Dictionary<string, object> loaded;
+
+		private static string file { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.xml"); } }
+
+		private static Dictionary<string, object> prefs
+		{
+			get
+			{
+				if (loaded == null)
+				{
+					loaded = new Dictionary<string, object>();
+					if (File.Exists(file))
+					{
+						foreach (XElement pref in XElement.Load(file).Elements())
+							loaded[(string)pref.Attribute("name")] = (string)pref.Attribute("type") == "float" ? (object)(float)pref : pref.Value;
+					}
+				}
+				return loaded;
+			}
+		}
 
 		private static T Get<T>(string key, T defaultValue)
 		{
@@ -18,7 +39,19 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
+
+		public static void DeleteAll()
+		{
+			File.Delete(file);
+			loaded = null;
+		}
+
+		public static void Save()
+		{
+			XElement root = new XElement("unity_prefs");
+			foreach (KeyValuePair<string, object> pref in prefs)
+				root.Add(new XElement("pref", new XAttribute("name", pref.Key), new XAttribute("type", pref.Value is float ? "float" : "string"), pref.Value));
+			root.Save(file);
+		}
 	}
 }

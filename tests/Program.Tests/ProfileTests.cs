@@ -190,36 +190,4 @@ public class ProfileTests
 		Assert.Equal(5, player.getCurrency());
 		Assert.Contains("SidekickSelectInviteButton", PlayerPrefs.GetString("persistantData/purchases"));
 	}
-
-	[Fact]
-	public void SavedProfileLoadsBackIntoANewBrain()
-	{
-		ProfileScene.Start();
-		PlayerDataFacade player = Facades<PlayerDataFacade>.Instance;
-		player.changeCurrency(70);
-		player.gainExperience(400);
-		player.unlockWeaponCategory("weaponPackOne");
-		Facades<WeaponFacade>.Instance.GetWeapon("Weapon_27").IsAvailible = true;
-		player.currentWeaponTwo = "Weapon_27";
-		player.currentAllyName = "Furno";
-		Facades<StatisticsFacade>.Instance.modifyStat("Global", "teammatesTried", 4);
-		Engine.Run(2f);
-		foreach (string category in new[] { "earnings", "settings", "purchases", "levels", "achievementsAndStatistics" })
-		{
-			Facades<SaveDataFacade>.Instance.Save(category);
-		}
-
-		Object.Destroy(GameObject.Find("DeepThought"));
-		Engine.Step();
-		Brain.Load();
-		player = Facades<PlayerDataFacade>.Instance;
-
-		Assert.Equal(70, player.getCurrency());
-		Assert.Equal(2, player.coreLevel);
-		Assert.Equal("Weapon_27", player.currentWeaponTwo);
-		Assert.Equal("Furno", player.currentAllyName);
-		Assert.True(player.hasDoneTutorial);
-		Assert.Equal(4f, Facades<StatisticsFacade>.Instance.getStatisticForCurrentPlayer("Global", "teammatesTried").StatValue);
-		Assert.True(Facades<AchievementsFacade>.Instance.GetAchievementByKey("TeamPlayer").HasCompleted);
-	}
 }

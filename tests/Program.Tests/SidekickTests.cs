@@ -5,7 +5,7 @@ public class SidekickTests
 {
 	private static readonly string[] POSITIONS = { "PositionZero", "PositionOne", "PositionTwo", "PositionThree", "PositionFour" };
 
-	private static void Show()
+	public static void Show()
 	{
 		ProfileScene.Build();
 		foreach (AllyDefinition ally in AllyManager.Instance.allies)

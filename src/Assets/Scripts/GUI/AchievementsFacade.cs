@@ -78,6 +78,13 @@ public class AchievementsFacade : Neuron
         {
             notificationObject.onMessage(messageItem, null);
         }
+        if (message == COMPLETE_MESSAGE)
+        {
+            foreach (AchievementNotification notification in UnityEngine.Object.FindObjectsOfType(typeof(AchievementNotification)))
+            {
+                notification.OnAchievementComplete(messageItem);
+            }
+        }
     }
 
     public Achievement GetAchievementByKey(string key)
@@ -107,6 +114,13 @@ public class AchievementsFacade : Neuron
 
     public void RegisterNotificationObject(Neuron notificationObject)
     {
+        foreach (Achievement achievement in achievements)
+        {
+            string message = achievement.HasCompleted ? COMPLETE_FROM_SAVE_MESSAGE : UPDATE_MESSAGE;
+            Neuron messageItem = Extensions.CreateNode(message, message, null, string.Empty);
+            messageItem.VerifyProperty(ACHIEVEMENT_NAME_STRING, achievement.Key);
+            notificationObject.onMessage(messageItem, null);
+        }
         notificationObjects.Add(notificationObject);
     }
 
