@@ -10,8 +10,6 @@ public static class Host
 	{
 		BuildFirstScene();
 		RunBoot();
-		if(args.Length > 1)
-			ChangeProfile(args[0], int.Parse(args[1]));
 		Engine.Run(RUN_SECONDS);
 
 		var root = Facades<DeepThoughtRoot>.Instance;
@@ -29,22 +27,6 @@ public static class Host
 			+ ", encrypted secret " + (secret == null ? "none" : new EncryptedNeuronHandler(secret).safeInt.ToString()) + ", achievement list TeamPlayer "
 			+ teamPlayer.getNeuron("AchievementProgress/textid").Text + " " + teamPlayer.getNeuron("CompletedIcon/image").Text);
 		return 0;
-	}
-
-	public static void ChangeProfile(string allyName, int secret)
-	{
-		Neuron flow = Facades<FlowFacade>.Instance;
-		flow.getChild("start").Text = "SidekickSelect";
-		flow.broadcast(Neuron.INITIALISE_STRING);
-		Facades<PlayerDataFacade>.Instance.currentAllyName = allyName;
-		var settings = Facades<PlayerDataFacade>.Instance.getNeuron("persistantData/settings");
-		if(settings.getChild("secret") == null)
-			settings.merge("<EncryptedNeuron name=\"secret\"/>");
-		new EncryptedNeuronHandler(settings.getChild("secret") as EncryptedNeuron).safeInt = secret;
-		Facades<StatisticsFacade>.Instance.modifyStat("Global", "teammatesTried", 4);
-		Engine.Step();
-		ScreenManagerSavingScreen.PostSaveLink = "Play";
-		Facades<FlowFacade>.Instance.FollowLink("SaveGame");
 	}
 
 	public static void BuildFirstScene()
