@@ -41,6 +41,37 @@ public static class Host
 		var copyrightScreen = new GameObject("CopyrightScreen");
 		copyrightScreen.AddComponent<GUIEd_Screen>().dockName = "CopyrightScreen";
 		copyrightScreen.AddComponent<ScreenManagerCopyrightScreen>();
+		BuildMenuScreens();
+	}
+
+	private static void BuildMenuScreens()
+	{
+		AddScreen<ScreenManagerIntroMenu>("IntroMenu");
+		var sidekickSelect = new GameObject("SidekickSelect").AddComponent<SidekickSelect>();
+		var cameraTether = new GameObject("CameraTether");
+		cameraTether.transform.parent = sidekickSelect.transform;
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = cameraTether.transform;
+		foreach(string position in new string[]{ "PositionZero", "PositionOne", "PositionTwo", "PositionThree", "PositionFour" })
+			new GameObject(position).transform.parent = sidekickSelect.transform;
+		AddScreen<ScreenManagerSideKickSelect>("SidekickSelect").shadowPrefab = new GameObject("Shadow").AddComponent<ShadowFollow>().gameObject;
+		AddScreen<ScreenManagerIncentivePopUp>("IncentivePopUp");
+		AddScreen<ScreenManagerUpgradeScreen>("UpgradeScreen");
+		UnityEngine.Object.DontDestroyOnLoad(AddScreen<ScreenManagerQuestionPopUp>("QuestionPopUp"));
+		UnityEngine.Object.DontDestroyOnLoad(AddScreen<ScreenManagerFadeIn>("FadeIn"));
+		var buildingScreen = AddScreen<ScreenManagerBuildingScreen>("BuildingScreen");
+		buildingScreen.sceneLoader = buildingScreen.gameObject.AddComponent<SceneLoader>();
+		buildingScreen.sceneLoader.onLoadComplete = new SignalSender();
+		buildingScreen.sceneLoader.onLoadComplete.receivers = new ReceiverItem[]{ new ReceiverItem() };
+		buildingScreen.sceneLoader.onLoadComplete.receivers[0].action = "OnLevelLoaded";
+		buildingScreen.sceneLoader.onLoadComplete.receivers[0].receiver = buildingScreen.gameObject;
+		UnityEngine.Object.DontDestroyOnLoad(buildingScreen);
+	}
+
+	private static T AddScreen<T>(string dockName) where T : ScreenManagerBase
+	{
+		var screen = new GameObject(dockName);
+		screen.AddComponent<GUIEd_Screen>().dockName = dockName;
+		return screen.AddComponent<T>();
 	}
 
 	public static void RunBoot()

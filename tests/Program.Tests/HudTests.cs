@@ -44,6 +44,7 @@ public class HudTests
 		Engine.Run(1f);
 
 		Assert.True(bossHud.active);
+		Assert.Equal("Pyrox", ScreenScene.Object("HUD", "BossHUD/BossNameLabel").getText("textid"));
 		Assert.Equal(768f * 0.0208f, bossHud.bounds.rect.y, 2);
 		Assert.Equal(9, ActiveChevrons());
 		boss.currentHealth = 0;

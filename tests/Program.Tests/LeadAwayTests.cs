@@ -76,21 +76,30 @@ public class LeadAwayTests
 	}
 
 	[Fact]
-	public void AfterAPreviewWaveAcceptingWithoutTheStoreShowsTheUnableToConnectPopUp()
+	public void AfterAPreviewWaveAcceptingWithoutTheStoreShowsTheUnableToConnectPopUpAndClosingItReturnsWithThe3DViewOn()
 	{
 		Build();
 		ScreenScene.Add<ScreenManagerFadeIn>("FadeIn");
 		ScreenScene.Add<ScreenManagerHUD>("HUD");
+		ScreenScene.Add<ScreenManagerQuestionPopUp>("QuestionPopUp");
 		Engine.Step();
 		Facades<GameFacade>.Instance.isLevelPreview = true;
 		ScreenManagerHUD.Instance.waveComplete();
 		Engine.Step();
 		Assert.Equal("The preview is over. Upgrade to play on.", Text("contentPanel/textPanelBG/instructText"));
+		Camera heroCam = GameObject.Find("CamAndPosition(Clone)").GetComponentInChildren<Camera>();
 
 		ScreenScene.Press(600f, 620f);
 		Assert.Equal("LeadAway", Facades<FlowFacade>.Instance.PreviousLocation);
-		Assert.False(ScreenScene.Dock("LeadAwayScreen").active);
+		Assert.Equal("Unable to connect to the shop. Please try again later.", ScreenScene.Object("QuestionPopUp", "QuestionLabel").getText("textid"));
+		Assert.False(heroCam.gameObject.activeInHierarchy);
 		Assert.False(ScreenScene.Dock("BuildingScreen").active);
+
+		ScreenScene.Press(500f, 430f);
+		Assert.False(ScreenScene.Dock("QuestionPopUp").active);
+		Assert.True(ScreenScene.Dock("LeadAwayScreen").active);
+		Assert.True(heroCam.enabled && heroCam.gameObject.activeInHierarchy);
+		Assert.Equal("The preview is over. Upgrade to play on.", Text("contentPanel/textPanelBG/instructText"));
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -104,14 +104,21 @@ public class ShopTests
 		firingRange.destructableItemPrefabs = new GameObject[] { target.gameObject };
 		Engine.Step();
 
-		firingRange.IsBeingViewed = true;
+		ScreenScene.Add<ScreenManagerShop>("Shop");
+		ScreenScene.Load("MenuScreens");
+		ScreenScene.Dock("Shop").active = true;
 		Engine.Run(1.6f);
 		Actor item = GameObject.Find("Enemy(Clone)").GetComponent<Actor>();
 		Assert.Equal(firingRange.targetPosition.position, item.transform.position);
 		Engine.Run(2f);
 
 		Assert.True(item.currentHealth < 1000);
-		Assert.NotNull(GameObject.Find("Armour_05(Clone)").transform.Find("root/waist/middleSpine/rightArm/rightElbow/rightWrist/Weapon_01(Clone)"));
+		Transform hand = GameObject.Find("Armour_05(Clone)").transform.Find("root/waist/middleSpine/rightArm/rightElbow/rightWrist");
+		Assert.NotNull(hand.Find("Weapon_01(Clone)"));
+		ScreenScene.Press(630f, 530f);
+		Engine.Run(0.5f);
+		Assert.Null(hand.Find("Weapon_01(Clone)"));
+		Assert.NotNull(hand.Find(view.CurrentWeaponName + "(Clone)"));
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -26,7 +26,6 @@ public class GUIEd_Object
 
 	#region Public Members
 	public GUIObject _object;
-	public string textid;
 	public Color topLeft;
 	public Color topRight;
 	public Color bottomLeft;
@@ -39,7 +38,6 @@ public class GUIEd_Object
 	public GUIEd_Object(GUIObject guiObject)
 	{
 		_object = guiObject;
-		textid = guiObject.getText(TEXT_ID_STRING);
 		topLeft = guiObject.topLeft;
 		topRight = guiObject.topRight;
 		bottomLeft = guiObject.bottomLeft;
@@ -54,6 +52,12 @@ public class GUIEd_Object
 	{
 		GUIObject guiObject = parent.tryGetNeuron(path) as GUIObject;
 		return guiObject == null ? null : new GUIEd_Object(guiObject);
+	}
+
+	public string textid
+	{
+		get{ return _object.getText(TEXT_ID_STRING);}
+		set{ _object.VerifyProperty(TEXT_ID_STRING, string.Empty).Text = value;}
 	}
 
 	public bool isActive

@@ -108,6 +108,11 @@ public class ScreenManagerBase : MonoBehaviour
 		updateScreen();
 	}
 
+	void OnLocationChange(string[] param)
+	{
+		gameObject.SendMessage("OnRefresh", null, SendMessageOptions.DontRequireReceiver);
+	}
+
 	private bool pressButton(Neuron parent, Vector2 point)
 	{
 		foreach(Neuron child in parent){

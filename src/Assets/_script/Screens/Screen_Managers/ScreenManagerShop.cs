@@ -8,6 +8,7 @@ public class ScreenManagerShop : ScreenManagerBase {
 	private ArmourResistanceDisplayManager resistanceDisplay;
 	
 	private string displayedArmourName;
+	private string displayedWeaponName;
 	
 	//-------------------------------------------------------------------------
 	protected override void initialise()
@@ -32,11 +33,27 @@ public class ScreenManagerShop : ScreenManagerBase {
 	{
 		displayedArmourName = null;
 		ArmourViewManager.Instance.refreshArmours();
+		if( TestFireManager.Instance != null ) {
+			TestFireManager.Instance.IsBeingViewed = true;
+		}
+	}
+	
+	//-------------------------------------------------------------------------
+	protected override void onHide()
+	{
+		if( TestFireManager.Instance != null ) {
+			TestFireManager.Instance.IsBeingViewed = false;
+		}
 	}
 	
 	//-------------------------------------------------------------------------
 	protected override void updateScreen()
 	{
+		if( ArmourViewManager.Instance.CurrentWeaponName != displayedWeaponName && TestFireManager.Instance != null ) {
+			displayedWeaponName = ArmourViewManager.Instance.CurrentWeaponName;
+			TestFireManager.Instance.refreshWeapon();
+		}
+		
 		if( ArmourViewManager.Instance.CurrentArmourName == displayedArmourName ) {
 			return;
 		}

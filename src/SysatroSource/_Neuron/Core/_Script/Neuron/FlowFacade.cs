@@ -7,10 +7,12 @@ public class FlowFacade : Neuron
 	private const string START_STRING = "start";
 	private const string TARGET_STRING = "target";
 	private const string DOCKS_STRING = "docks";
+	private const string POPUP_STRING = "popup";
 	#endregion
 
 	#region Private Members
 	private Neuron currentLocation;
+	private Neuron popUpOpener;
 	private string previousLocation = string.Empty;
 	#endregion
 
@@ -42,16 +44,30 @@ public class FlowFacade : Neuron
 			Debug.LogWarning("FlowFacade: No link [" + linkName + "] from [" + currentLocation.getName() + "]");
 			return;
 		}
-		Neuron target = getChild(link.getText(TARGET_STRING));
+		bool isClosingPopUp = link.getChild(TARGET_STRING) == null;
+		Neuron target = isClosingPopUp ? popUpOpener : getChild(link.getText(TARGET_STRING));
 		Debug.Log("FlowFacade: Following [" + linkName + "] from [" + currentLocation.getName() + "] to [" + target.getName() + "]");
-		setDocksActive(currentLocation, false);
+		if(target.getBoolean(POPUP_STRING))
+			popUpOpener = currentLocation;
+		else
+			setDocksActive(currentLocation, false);
 		previousLocation = currentLocation.getName();
 		currentLocation = target;
 		setDocksActive(currentLocation, true);
+		if(isClosingPopUp)
+			sendLocationChange();
 	}
 	#endregion
 
 	#region Private Methods
+	private void sendLocationChange()
+	{
+		foreach(GUIEd_Screen screen in Object.FindObjectsOfType(typeof(GUIEd_Screen))){
+			if(screen.dock != null && screen.dock.active)
+				screen.gameObject.SendMessage("OnLocationChange", new string[]{ previousLocation }, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
 	private void setDocksActive(Neuron location, bool active)
 	{
 		foreach(string dockName in location.getText(DOCKS_STRING).Split(',')){

@@ -1,0 +1,122 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	// The menu screens of the host's first scene (host/Program.cs BuildMenuScreens), over the profile's content.
+	private static void Boot()
+	{
+		ProfileScene.Build();
+		foreach (string name in new string[] { "ResourceLoader", "AllyManager", "EnemyManager" })
+			Object.DontDestroyOnLoad(GameObject.Find(name));
+		ResourceLoader.Instance.hitFxPrefab = new GameObject("HitFx");
+		Resources.Register("Shadow", new GameObject("Shadow"));
+		Resources.Register("ShadowBrain", new GameObject("ShadowBrain"));
+		foreach (AllyDefinition ally in AllyManager.Instance.allies)
+		{
+			ally.weapon = CombatScene.Ranged(CombatScene.Prefab<Projectile>("AllyShot"), ERangedAttackLocomotion.LINE, 5f);
+			ally.hdAllyName = ally.allyName + "_HD";
+			ally.hdPrefabLocation = "Allies/" + ally.hdAllyName;
+			GameObject hd = new GameObject(ally.hdAllyName);
+			new GameObject("waist").transform.parent = new GameObject("root") { transform = { parent = hd.transform } }.transform;
+			Resources.Register(ally.hdPrefabLocation, hd);
+		}
+		foreach (WeaponDefinition weapon in ResourceLoader.Instance.weaponDefinitions)
+			weapon.rangedAttack = ((GameObject)Resources.Load(weapon.prefabLocation)).GetComponent<Weapon>().rangedAttack;
+		Application.RegisterScene("Level_City", () => new GameObject("Waves").AddComponent<EnemyWaveManager>().waves = new Wave[0]);
+		ScreenManagerBuildingScreen.DO_SHOW_HINTS = false;
+
+		ScreenScene.Add<ScreenManagerIntroMenu>("IntroMenu");
+		GameObject carousel = new GameObject("SidekickSelect");
+		carousel.AddComponent<SidekickSelect>();
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = new GameObject("CameraTether") { transform = { parent = carousel.transform } }.transform;
+		foreach (string position in new string[] { "PositionZero", "PositionOne", "PositionTwo", "PositionThree", "PositionFour" })
+			new GameObject(position).transform.parent = carousel.transform;
+		ScreenScene.Add<ScreenManagerSideKickSelect>("SidekickSelect").shadowPrefab = new GameObject("Shadow").AddComponent<ShadowFollow>().gameObject;
+		ScreenScene.Add<ScreenManagerIncentivePopUp>("IncentivePopUp");
+		ScreenScene.Add<ScreenManagerUpgradeScreen>("UpgradeScreen");
+		Object.DontDestroyOnLoad(ScreenScene.Add<ScreenManagerQuestionPopUp>("QuestionPopUp"));
+		Object.DontDestroyOnLoad(ScreenScene.Add<ScreenManagerFadeIn>("FadeIn"));
+		ScreenManagerBuildingScreen buildingScreen = ScreenScene.Add<ScreenManagerBuildingScreen>("BuildingScreen");
+		buildingScreen.sceneLoader = buildingScreen.gameObject.AddComponent<SceneLoader>();
+		buildingScreen.sceneLoader.onLoadComplete = new SignalSender();
+		buildingScreen.sceneLoader.onLoadComplete.receivers = new ReceiverItem[] { new ReceiverItem() };
+		buildingScreen.sceneLoader.onLoadComplete.receivers[0].action = "OnLevelLoaded";
+		buildingScreen.sceneLoader.onLoadComplete.receivers[0].receiver = buildingScreen.gameObject;
+		Object.DontDestroyOnLoad(buildingScreen);
+		Brain.Load();
+		ScreenScene.Load("MenuScreens");
+		ScreenScene.At("IntroMenu");
+		Engine.Step();
+	}
+
+	private static string Text(string dockName, string path)
+	{
+		return ScreenScene.Object(dockName, path).getText("textid");
+	}
+
+	[Fact]
+	public void IntroMenuRefusesALockedLevelAndLeadsAnUnlockedOneThroughTheSidekickAndBuildingScreensIntoTheLevel()
+	{
+		Boot();
+		ScreenScene.Press(790f, 330f);
+		ScreenScene.Press(790f, 330f);
+		Assert.Equal("Shopping Mall", Text("IntroMenu", "LevelLabel"));
+		Assert.True(ScreenScene.Object("IntroMenu", "LockedIcon").active);
+		ScreenScene.Press(500f, 630f);
+		Assert.True(ScreenScene.Dock("IntroMenu").active);
+
+		ScreenScene.Press(230f, 330f);
+		ScreenScene.Press(230f, 330f);
+		Assert.Equal("City", Text("IntroMenu", "LevelLabel"));
+		Assert.False(ScreenScene.Object("IntroMenu", "LockedIcon").active);
+		ScreenScene.Press(500f, 630f);
+		Assert.True(ScreenScene.Dock("SidekickSelect").active);
+		Assert.True(ScreenScene.Object("IncentivePopUp", "Incentives/SidekickSelectInviteButton").active);
+		Engine.Run(0.3f);
+		ScreenScene.Press(900f, 700f);
+		Assert.Equal("Continue", Text("BuildingScreen", "ContinueButtonDisabled/Label"));
+		Engine.Run(2f);
+
+		Assert.Equal("Level_City", Application.loadedLevelName);
+		Assert.Equal("City", Facades<GameFacade>.Instance.getCurrentLevelName());
+		Assert.True(ScreenScene.Dock("HUD").active);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void SidekickComingSoonPopUpClosesBackToTheSidekickScreenWhichRefreshes()
+	{
+		Boot();
+		Facades<FlowFacade>.Instance.FollowLink("SidekickSelect");
+		Engine.Run(0.3f);
+		GameFacade.IS_DEMO_MODE = true;
+		ScreenScene.Press(770f, 630f);
+		Assert.Equal("Coming soon!", Text("QuestionPopUp", "QuestionLabel"));
+		ScreenScene.Press(500f, 430f);
+		GameFacade.IS_DEMO_MODE = false;
+
+		Assert.False(ScreenScene.Dock("QuestionPopUp").active);
+		Assert.True(ScreenScene.Dock("SidekickSelect").active);
+		Assert.False(ScreenScene.Object("SidekickSelect", "inviteLockedButton").active);
+		Assert.Equal("[2/2]", Text("SidekickSelect", "wingmanCount"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void UpgradePageShowsThePageAskedForAndItsButtonGoesBackToTheMenu()
+	{
+		Boot();
+		Application.RegisterScene("Loading", () => ScreenScene.Add<ScreenManagerUpgradeScreen>("UpgradeScreen"));
+		ScreenScene.At("LeadAway");
+		ScreenManagerUpgradeScreen.SetCurrentPage("LevelPackOne");
+		ScreenManagerBuildingScreen.setForMenuLoad("Upgrade");
+		Facades<FlowFacade>.Instance.FollowLink("BuildingScreen");
+		Engine.Run(1f);
+
+		Assert.Equal("Level Pack One", Text("UpgradeScreen", "titleBar/TitleLabel"));
+		ScreenScene.Press(500f, 700f);
+		Assert.True(ScreenScene.Dock("IntroMenu").active);
+		Assert.Empty(Engine.Errors);
+	}
+}
