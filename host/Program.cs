@@ -54,12 +54,39 @@ public static class Host
 		loadingBar.initialWidth = 1024;
 		loadingBar.initialHeight = 768;
 		new GameObject("SceneMusic").AddComponent<SceneMusicStarter>();
-		var copyrightScreen = new GameObject("CopyrightScreen");
-		copyrightScreen.AddComponent<GUIEd_Screen>().dockName = "CopyrightScreen";
-		copyrightScreen.AddComponent<ScreenManagerCopyrightScreen>();
-		var savingScreen = new GameObject("SavingScreen");
-		savingScreen.AddComponent<GUIEd_Screen>().dockName = "SavingScreen";
-		savingScreen.AddComponent<ScreenManagerSavingScreen>();
+		AddScreen<ScreenManagerCopyrightScreen>("CopyrightScreen");
+		BuildMenuScreens();
+	}
+
+	public static void BuildMenuScreens()
+	{
+		AddScreen<ScreenManagerIntroMenu>("IntroMenu");
+		var sidekickSelect = new GameObject("SidekickSelect").AddComponent<SidekickSelect>();
+		var cameraTether = new GameObject("CameraTether");
+		cameraTether.transform.parent = sidekickSelect.transform;
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = cameraTether.transform;
+		foreach(string position in new string[]{ "PositionZero", "PositionOne", "PositionTwo", "PositionThree", "PositionFour" })
+			new GameObject(position).transform.parent = sidekickSelect.transform;
+		AddScreen<ScreenManagerSideKickSelect>("SidekickSelect").shadowPrefab = new GameObject("Shadow").AddComponent<ShadowFollow>().gameObject;
+		AddScreen<ScreenManagerSavingScreen>("SavingScreen");
+		AddScreen<ScreenManagerIncentivePopUp>("IncentivePopUp");
+		AddScreen<ScreenManagerUpgradeScreen>("UpgradeScreen");
+		UnityEngine.Object.DontDestroyOnLoad(AddScreen<ScreenManagerQuestionPopUp>("QuestionPopUp"));
+		UnityEngine.Object.DontDestroyOnLoad(AddScreen<ScreenManagerFadeIn>("FadeIn"));
+		var buildingScreen = AddScreen<ScreenManagerBuildingScreen>("BuildingScreen");
+		buildingScreen.sceneLoader = buildingScreen.gameObject.AddComponent<SceneLoader>();
+		buildingScreen.sceneLoader.onLoadComplete = new SignalSender();
+		buildingScreen.sceneLoader.onLoadComplete.receivers = new ReceiverItem[]{ new ReceiverItem() };
+		buildingScreen.sceneLoader.onLoadComplete.receivers[0].action = "OnLevelLoaded";
+		buildingScreen.sceneLoader.onLoadComplete.receivers[0].receiver = buildingScreen.gameObject;
+		UnityEngine.Object.DontDestroyOnLoad(buildingScreen);
+	}
+
+	private static T AddScreen<T>(string dockName) where T : ScreenManagerBase
+	{
+		var screen = new GameObject(dockName);
+		screen.AddComponent<GUIEd_Screen>().dockName = dockName;
+		return screen.AddComponent<T>();
 	}
 
 	public static void RunBoot()
