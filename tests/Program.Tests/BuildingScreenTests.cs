@@ -3,19 +3,19 @@ using Xunit;
 
 public class BuildingScreenTests
 {
-	private static void Build(string from)
+	public static void Build(string from)
 	{
 		ProfileScene.Build();
-		foreach (string name in new string[] { "ResourceLoader", "AllyManager", "EnemyManager" })
+		foreach (string name in new string[] { "ResourceLoader", "AllyManager", "EnemyManager", "HeroIndicator" })
 			Object.DontDestroyOnLoad(GameObject.Find(name));
 		ResourceLoader.Instance.hitFxPrefab = new GameObject("HitFx");
-		Resources.Register("Shadow", new GameObject("Shadow"));
-		Resources.Register("ShadowBrain", new GameObject("ShadowBrain"));
+		Resources.Register("Shadow", new GameObject("Shadow").AddComponent<ShadowFollow>().gameObject);
+		Resources.Register("ShadowBrain", new GameObject("ShadowBrain").AddComponent<ShadowFollow>().gameObject);
 		foreach (AllyDefinition ally in AllyManager.Instance.allies)
 			ally.weapon = CombatScene.Ranged(CombatScene.Prefab<Projectile>("AllyShot"), ERangedAttackLocomotion.LINE, 5f);
 		foreach (WeaponDefinition weapon in ResourceLoader.Instance.weaponDefinitions)
 			weapon.rangedAttack = ((GameObject)Resources.Load(weapon.prefabLocation)).GetComponent<Weapon>().rangedAttack;
-		Application.RegisterScene("Level_City", () => new GameObject("Waves").AddComponent<EnemyWaveManager>().waves = new Wave[0]);
+		Application.RegisterScene("Level_City", () => new GameObject("Waves").AddComponent<EnemyWaveManager>().playerStart = new GameObject("PlayerStart").transform);
 		ScreenManagerBuildingScreen screen = ScreenScene.Add<ScreenManagerBuildingScreen>("BuildingScreen");
 		screen.sceneLoader = new GameObject("SceneLoader").AddComponent<SceneLoader>();
 		screen.sceneLoader.onLoadComplete = new SignalSender();

@@ -83,7 +83,8 @@ public static class ProfileScene
 	{
 		GameObject gun = new GameObject(name);
 		Weapon weapon = gun.AddComponent<Weapon>();
-		weapon.projectileSpawnpoint = gun.transform;
+		weapon.projectileSpawnpoint = new GameObject("spawn").transform;
+		weapon.projectileSpawnpoint.parent = gun.transform;
 		weapon.rangedAttack = CombatScene.Ranged(CombatScene.Prefab<Projectile>(projectile), ERangedAttackLocomotion.LINE, 20f);
 		weapon.meleeAttack = new MeleeAttack();
 		weapon.meleeAttack.specialEffects = new SpecialEffect[0];

@@ -40,6 +40,14 @@ public class WaveTests
 		return wave;
 	}
 
+	private static EnemyWaveManager Manager(params Wave[] waves)
+	{
+		EnemyWaveManager manager = new GameObject("waves").AddComponent<EnemyWaveManager>();
+		manager.waves = waves;
+		manager.isActive = true;
+		return manager;
+	}
+
 	private static GameObject[] Enemies()
 	{
 		return GameObject.FindGameObjectsWithTag("Enemy");
@@ -57,8 +65,7 @@ public class WaveTests
 	public void WaveSpawnsAtItsEntryPointOnTimeEndsWhenAllAreDeadAndTheNextBegins()
 	{
 		WaveEntryPoint entry = Entry<WaveEntryPoint>(new Vector3(5f, 0f, 0f), new Vector3(-5f, 0f, 0f));
-		EnemyWaveManager manager = new GameObject("waves").AddComponent<EnemyWaveManager>();
-		manager.waves = new Wave[] { Wave(1f, entry, 2), Wave(0f, entry, 1) };
+		EnemyWaveManager manager = Manager(Wave(1f, entry, 2), Wave(0f, entry, 1));
 
 		Engine.Run(0.9f);
 		Assert.Empty(Enemies());
@@ -82,8 +89,7 @@ public class WaveTests
 		{
 			points[i] = new Vector3(i * 2f, 0f, 0f);
 		}
-		EnemyWaveManager manager = new GameObject("waves").AddComponent<EnemyWaveManager>();
-		manager.waves = new Wave[] { Wave(0f, Entry<WaveEntryPoint>(points), 10, 10) };
+		EnemyWaveManager manager = Manager(Wave(0f, Entry<WaveEntryPoint>(points), 10, 10));
 
 		Engine.Run(1f);
 		Assert.Equal(10, Enemies().Length);
@@ -104,8 +110,7 @@ public class WaveTests
 		PlayerRelativeEntryPoint entry = Entry<PlayerRelativeEntryPoint>(new Vector3(1f, 0f, 0f), new Vector3(0f, 0f, 5f), new Vector3(50f, 0f, 0f));
 		entry.minDistanceFromPlayer = 2f;
 		entry.maxDistanceFromPlayer = 20f;
-		EnemyWaveManager manager = new GameObject("waves").AddComponent<EnemyWaveManager>();
-		manager.waves = new Wave[] { Wave(0f, entry, 2) };
+		EnemyWaveManager manager = Manager(Wave(0f, entry, 2));
 
 		Engine.Run(2f);
 

@@ -184,9 +184,12 @@ public class WeaponTests
 		Actor target = CombatScene.Target(new Vector3(0f, 0f, 6f));
 		RangedAttack attack = CombatScene.Ranged(CombatScene.Prefab<Lazer>("Lazer"), ERangedAttackLocomotion.LAZER, 5f);
 		attack.rateOfFire = 0.2f;
-		CombatScene.Armed(attack, Vector3.zero);
+		PlayerController hero = CombatScene.Armed(attack, Vector3.zero);
 
 		Engine.Run(1.25f);
+		Assert.Equal(80, target.currentHealth);
+		hero.AutoFire = false;
+		Engine.Run(1.5f);
 
 		Assert.Equal(80, target.currentHealth);
 	}

@@ -123,6 +123,7 @@ public class ArmourDefinition
 			{
 				playerController.heroIndicator = PrefabSpawner.Spawn(ResourceLoader.Instance.heroIndicator,
 				                                              			hero.transform.position, hero.transform.rotation);
+				playerController.heroIndicator.transform.parent = hero.transform;
 
 				ShadowFollow shadowFollow = playerController.heroIndicator.GetComponent<ShadowFollow>();
 				shadowFollow.heightMarkTransform = null;

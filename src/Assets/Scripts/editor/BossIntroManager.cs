@@ -73,6 +73,11 @@ public class BossIntroManager
 		ScreenManagerBase.changeGUIObjectTexture(bossSwipeObj, BLACK_TEXTURE_RESOURCES_LOCATION);
 	}
 
+	public bool isBoss(GameObject bossObject)
+	{
+		return bossNameAndSpecialAnim.ContainsKey(bossObject.name.Replace("(Clone)", string.Empty));
+	}
+
 	public void showBossSplat(GameObject bossObject)
 	{
 		this.bossObject = bossObject;

@@ -322,6 +322,8 @@ public class ScreenManagerBuildingScreen : ScreenManagerBase {
 	//-------------------------------------------------------------------------
 	private void OnLevelLoadedTwo()
 	{		
+		Facades<PlayerDataFacade>.Instance.getPlayer(EnemyWaveManager.Instance.playerStart);
+		Facades<PlayerDataFacade>.Instance.spawnPlayerAlly();
 		EnemyWaveManager.Instance.currentWaveIdx = Facades<GameFacade>.Instance.currentWaveNumber-1;
 		EnemyWaveManager.Instance.initialise();
 		StartCoroutine( EnemyWaveManager.Instance.prePopulateCache(OnLevelLoadedThree) );

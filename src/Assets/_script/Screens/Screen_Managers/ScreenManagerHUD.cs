@@ -8,6 +8,10 @@ public class ScreenManagerHUD : ScreenManagerBase {
 		get { return _instance; }
 	}
 
+	public bool IsShown {
+		get { return isVisible; }
+	}
+
 	private BossHudManager bossHud;
 	private BossIntroManager bossIntro;
 	private ControlStickManager controlStick;
@@ -26,6 +30,10 @@ public class ScreenManagerHUD : ScreenManagerBase {
 		bossHud.onHUDShown();
 		bossIntro.onHudShow();
 		controlStick.enableDisable(true);
+		if (EnemyWaveManager.Instance != null)
+		{
+			EnemyWaveManager.Instance.isActive = true;
+		}
 	}
 
 	protected override void onHide()
@@ -38,10 +46,20 @@ public class ScreenManagerHUD : ScreenManagerBase {
 		bossHud.update();
 		bossIntro.update();
 		Vector2 stickDirection = controlStick.update();
+		Vector2 pressPosition;
 		if (PlayerController.Instance != null)
 		{
 			PlayerController.Instance.desiredFacingDirection = new Vector3(stickDirection.x, 0.0f, -stickDirection.y);
+			if (controlStick.getPressOutsideStick(out pressPosition))
+			{
+				PlayerController.Instance.pressAt(pressPosition);
+			}
 		}
+	}
+
+	void onItemButtonPressed()
+	{
+		PickupManager.Instance.useStoredItem(PlayerController.Instance.gameObject);
 	}
 
 	public void showBoss(Actor boss)
@@ -55,9 +73,30 @@ public class ScreenManagerHUD : ScreenManagerBase {
 		_instance = null;
 	}
 
+	public void actorSpawned(Actor actor)
+	{
+		if (bossIntro.isBoss(actor.gameObject))
+		{
+			showBoss(actor);
+		}
+	}
+
 	public void waveComplete()
 	{
-		if (ScreenManagerLeadAwayScreen.gameEnded(true))
+		GameFacade game = Facades<GameFacade>.Instance;
+		string levelName = game.getCurrentLevelName();
+		float progress = 0.0f;
+		for (int i = 0; i < game.currentWaveNumber; i++)
+		{
+			progress += Facades<LevelSettingsFacade>.Instance.getWaveSettings(levelName, i).completionValue;
+		}
+		Statistic levelProgress = Facades<StatisticsFacade>.Instance.getStatisticForCurrentPlayer(levelName, "progress");
+		levelProgress.modifyStat(Mathf.Max(0.0f, progress - levelProgress.StatValue));
+		Facades<StatisticsFacade>.Instance.modifyStat(levelName, "wave" + game.currentWaveNumber.ToString("D2"), 1.0f);
+
+		bool isLeadAwayShown = ScreenManagerLeadAwayScreen.gameEnded(true);
+		game.setWaveNumber(game.currentWaveNumber + 1);
+		if (isLeadAwayShown)
 		{
 			Facades<FlowFacade>.Instance.FollowLink("LeadAway");
 		}

@@ -55,6 +55,27 @@ public class ControlStickManager
 		}
 	}
 
+	public bool getPressOutsideStick(out Vector2 pressPosition)
+	{
+		pressPosition = Input.mousePosition;
+
+		if (Application.isEditor)
+		{
+			return Input.GetMouseButton(0) && !isMouseTracked;
+		}
+
+		foreach (Touch finger in Input.touches)
+		{
+			if (finger.fingerId != touchTracked)
+			{
+				pressPosition = finger.position;
+				return true;
+			}
+		}
+
+		return false;
+	}
+
 	public Vector2 update()
 	{
 		if (!isEnabled)

@@ -11,6 +11,8 @@ public class PlayerController : Actor
     private bool isFiringEnabled = true;
     private float maxWeaponRange;
     private List<GameObject> targets = new List<GameObject>();
+    private GameObject pressedTarget;
+    private Transform pressedPoint;
 
     public static PlayerController Instance
     {
@@ -26,6 +28,7 @@ public class PlayerController : Actor
     {
         _instance = this;
         base.init();
+        navMeshAgent = gameObject.GetComponent<NavMeshAgent>();
         refreshMaxWeaponRange();
     }
 
@@ -39,23 +42,58 @@ public class PlayerController : Actor
 
     void LateUpdate()
     {
-        if (!AutoFire || !isFiringEnabled)
+        if (navMeshAgent != null && navMeshAgent.enabled)
         {
-            return;
+            navMeshAgent.destination = transform.position + desiredFacingDirection;
         }
 
-        targets.Clear();
-        PrefabSpawner.FindGameObjectsWithTags(firingTargetTags, ref targets);
-        List<GameObjectAndDistance> targetsInRange = SortList.GetTargetsInRangeSorted(targets, gameObject, maxWeaponRange, true);
-        currentAimTarget = targetsInRange.Count > 0 ? targetsInRange[0].objectInQuestion : null;
-        if (currentAimTarget == null)
+        currentAimTarget = pressedTarget;
+        pressedTarget = null;
+        if (AutoFire && isFiringEnabled)
         {
+            targets.Clear();
+            PrefabSpawner.FindGameObjectsWithTags(firingTargetTags, ref targets);
+            List<GameObjectAndDistance> targetsInRange = SortList.GetTargetsInRangeSorted(targets, gameObject, maxWeaponRange, true);
+            currentAimTarget = targetsInRange.Count > 0 ? targetsInRange[0].objectInQuestion : null;
+        }
+        if (currentAimTarget == null || !isFiringEnabled)
+        {
+            ceaseFire();
             return;
         }
 
         for (int i = 0; i < weaponAutoFireScripts.Length; i++)
         {
             weaponAutoFireScripts[i].updateFiring(currentAimTarget);
+        }
+    }
+
+    public void pressAt(Vector3 screenPosition)
+    {
+        RaycastHit raycastHit;
+        if (Physics.Raycast(CameraFollowScript.Instance.camera.ScreenPointToRay(screenPosition), out raycastHit, 100f, Weapon.GetLayerMaskFromLayerForTargetingRaycast(gameObject.layer)))
+        {
+            Actor pressedActor = raycastHit.collider.GetComponent<Actor>();
+            if (pressedActor != null)
+            {
+                pressedTarget = pressedActor.gameObject;
+                return;
+            }
+            if (pressedPoint == null)
+            {
+                pressedPoint = new GameObject("PressedPoint").transform;
+            }
+            pressedPoint.position = raycastHit.point;
+            pressedTarget = pressedPoint.gameObject;
+        }
+    }
+
+    protected override void onDeath()
+    {
+        base.onDeath();
+        if (ScreenManagerLeadAwayScreen.gameEnded(false))
+        {
+            Facades<FlowFacade>.Instance.FollowLink("LeadAway");
         }
     }
 

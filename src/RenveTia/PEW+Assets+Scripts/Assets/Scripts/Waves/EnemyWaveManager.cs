@@ -6,6 +6,7 @@ public class EnemyWaveManager : WaveManager
 	private static EnemyWaveManager _instance;
 	
 	public float killHeight = -10.0f;
+	public Transform playerStart;
 	
 	public static EnemyWaveManager Instance
 	{
@@ -15,6 +16,7 @@ public class EnemyWaveManager : WaveManager
 	void Awake()
 	{
 		_instance = this;
+		isActive = false;
 	}
 	
 	void OnDestroy()
@@ -34,6 +36,11 @@ public class EnemyWaveManager : WaveManager
 		{
 			foreach (WaveGroup group in wave.waveGroups)
 			{
+				if (group.spawnPrefab == null)
+				{
+					continue;
+				}
+				
 				IEnumerator routine = PrefabSpawner.PrePopulateCache(group.spawnPrefab, group.numToSpawn);
 				while (routine.MoveNext())
 				{
@@ -51,6 +58,6 @@ public class EnemyWaveManager : WaveManager
 	protected override void endOfWave()
 	{
 		base.endOfWave();
-		isActive = true;
+		isActive = ScreenManagerHUD.Instance == null || ScreenManagerHUD.Instance.IsShown;
 	}
 }

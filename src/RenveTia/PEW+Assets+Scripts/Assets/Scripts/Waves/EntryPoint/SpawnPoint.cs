@@ -91,6 +91,10 @@ public class SpawnPoint
 		if (spawnedActor != null)
 		{
 			spawnedActor.init();
+			if (ScreenManagerHUD.Instance != null)
+			{
+				ScreenManagerHUD.Instance.actorSpawned(spawnedActor);
+			}
 		}
 		
 		objectsSpawned.Add(spawnedObj);
