@@ -9,6 +9,7 @@ public class PlayerController : Actor
     public Vector3 desiredFacingDirection;
 
     private bool isFiringEnabled = true;
+    private bool isMovingEnabled = true;
     private float maxWeaponRange;
     private List<GameObject> targets = new List<GameObject>();
     private GameObject pressedTarget;
@@ -44,7 +45,7 @@ public class PlayerController : Actor
     {
         if (navMeshAgent != null && navMeshAgent.enabled)
         {
-            navMeshAgent.destination = transform.position + desiredFacingDirection;
+            navMeshAgent.destination = isMovingEnabled ? transform.position + desiredFacingDirection : transform.position;
         }
 
         currentAimTarget = pressedTarget;
@@ -117,6 +118,11 @@ public class PlayerController : Actor
         {
             maxWeaponRange = Mathf.Max(w.nextRangedAttack.range, maxWeaponRange);
         }
+    }
+
+    public override void setCanMove(bool canMove)
+    {
+        isMovingEnabled = canMove;
     }
 
     public override void setCanFire(bool canFire)
