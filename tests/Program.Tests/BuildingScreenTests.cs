@@ -3,7 +3,7 @@ using Xunit;
 
 public class BuildingScreenTests
 {
-	public static void Build(string from)
+	public static void Content()
 	{
 		ProfileScene.Build();
 		foreach (string name in new string[] { "ResourceLoader", "AllyManager", "EnemyManager", "HeroIndicator" })
@@ -16,6 +16,11 @@ public class BuildingScreenTests
 		foreach (WeaponDefinition weapon in ResourceLoader.Instance.weaponDefinitions)
 			weapon.rangedAttack = ((GameObject)Resources.Load(weapon.prefabLocation)).GetComponent<Weapon>().rangedAttack;
 		Application.RegisterScene("Level_City", () => new GameObject("Waves").AddComponent<EnemyWaveManager>().playerStart = new GameObject("PlayerStart").transform);
+	}
+
+	public static void Build(string from)
+	{
+		Content();
 		ScreenManagerBuildingScreen screen = ScreenScene.Add<ScreenManagerBuildingScreen>("BuildingScreen");
 		screen.sceneLoader = new GameObject("SceneLoader").AddComponent<SceneLoader>();
 		screen.sceneLoader.onLoadComplete = new SignalSender();

@@ -6,24 +6,15 @@ public class MenuTests
 	// The menu screens of the host's first scene (host/Program.cs BuildMenuScreens), over the profile's content.
 	private static void Boot()
 	{
-		ProfileScene.Build();
-		foreach (string name in new string[] { "ResourceLoader", "AllyManager", "EnemyManager" })
-			Object.DontDestroyOnLoad(GameObject.Find(name));
-		ResourceLoader.Instance.hitFxPrefab = new GameObject("HitFx");
-		Resources.Register("Shadow", new GameObject("Shadow"));
-		Resources.Register("ShadowBrain", new GameObject("ShadowBrain"));
+		BuildingScreenTests.Content();
 		foreach (AllyDefinition ally in AllyManager.Instance.allies)
 		{
-			ally.weapon = CombatScene.Ranged(CombatScene.Prefab<Projectile>("AllyShot"), ERangedAttackLocomotion.LINE, 5f);
 			ally.hdAllyName = ally.allyName + "_HD";
 			ally.hdPrefabLocation = "Allies/" + ally.hdAllyName;
 			GameObject hd = new GameObject(ally.hdAllyName);
 			new GameObject("waist").transform.parent = new GameObject("root") { transform = { parent = hd.transform } }.transform;
 			Resources.Register(ally.hdPrefabLocation, hd);
 		}
-		foreach (WeaponDefinition weapon in ResourceLoader.Instance.weaponDefinitions)
-			weapon.rangedAttack = ((GameObject)Resources.Load(weapon.prefabLocation)).GetComponent<Weapon>().rangedAttack;
-		Application.RegisterScene("Level_City", () => new GameObject("Waves").AddComponent<EnemyWaveManager>().waves = new Wave[0]);
 		ScreenManagerBuildingScreen.DO_SHOW_HINTS = false;
 
 		Host.BuildMenuScreens();
