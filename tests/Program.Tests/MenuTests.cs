@@ -7,14 +7,6 @@ public class MenuTests
 	private static void Boot()
 	{
 		BuildingScreenTests.Content();
-		foreach (AllyDefinition ally in AllyManager.Instance.allies)
-		{
-			ally.hdAllyName = ally.allyName + "_HD";
-			ally.hdPrefabLocation = "Allies/" + ally.hdAllyName;
-			GameObject hd = new GameObject(ally.hdAllyName);
-			new GameObject("waist").transform.parent = new GameObject("root") { transform = { parent = hd.transform } }.transform;
-			Resources.Register(ally.hdPrefabLocation, hd);
-		}
 		ScreenManagerBuildingScreen.DO_SHOW_HINTS = false;
 
 		Host.BuildMenuScreens();

@@ -97,6 +97,11 @@ public static class ProfileScene
 		ally.allyName = name;
 		ally.allyArmourName = armour;
 		ally.prefabLocation = "Allies/" + name;
+		ally.hdAllyName = name + "_HD";
+		ally.hdPrefabLocation = "Allies/" + ally.hdAllyName;
+		GameObject hd = new GameObject(ally.hdAllyName);
+		new GameObject("waist").transform.parent = new GameObject("root") { transform = { parent = hd.transform } }.transform;
+		Resources.Register(ally.hdPrefabLocation, hd);
 		GameObject prefab = CombatScene.MakeActor<PlayerAlly>("Squadmate", 10, Vector3.zero).gameObject;
 		prefab.AddComponent<NavMeshAgent>();
 		prefab.AddComponent<BoxCollider>();

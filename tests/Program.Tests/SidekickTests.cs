@@ -8,14 +8,6 @@ public class SidekickTests
 	public static void Show()
 	{
 		ProfileScene.Build();
-		foreach (AllyDefinition ally in AllyManager.Instance.allies)
-		{
-			ally.hdAllyName = ally.allyName + "_HD";
-			ally.hdPrefabLocation = "Allies/" + ally.hdAllyName;
-			GameObject hd = new GameObject(ally.hdAllyName);
-			new GameObject("waist").transform.parent = new GameObject("root") { transform = { parent = hd.transform } }.transform;
-			Resources.Register(ally.hdPrefabLocation, hd);
-		}
 		GameObject carousel = new GameObject("SidekickSelect");
 		carousel.AddComponent<SidekickSelect>();
 		Transform tether = new GameObject("CameraTether").transform;
