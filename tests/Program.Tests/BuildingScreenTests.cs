@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class BuildingScreenTests
+public static class BuildingScene
 {
 	public static void Content()
 	{
@@ -35,6 +35,10 @@ public class BuildingScreenTests
 		ScreenScene.At(from);
 	}
 
+}
+
+public class BuildingScreenTests
+{
 	private static GUIObject Gui(string path)
 	{
 		return ScreenScene.Object("BuildingScreen", path);
@@ -43,7 +47,7 @@ public class BuildingScreenTests
 	[Fact]
 	public void LevelLoadShowsAHintLoadsTheSceneThePrefabsAndTheGameScreensThenStartsTheLevel()
 	{
-		Build("SidekickSelect");
+		BuildingScene.Build("SidekickSelect");
 		Facades<GameFacade>.Instance.setLevelName("City");
 		ScreenManagerBuildingScreen.setForLevelLoad("Level_City");
 		ScreenManagerBuildingScreen.DO_SHOW_HINTS = true;
@@ -75,7 +79,7 @@ public class BuildingScreenTests
 	[Fact]
 	public void MenuLoadWithoutHintsClearsTheGameScreensLoadsTheMenuScreensAndOpensTheMenu()
 	{
-		Build("LeadAway");
+		BuildingScene.Build("LeadAway");
 		ScreenManagerBuildingScreen.setForMenuLoad("Shop");
 		ScreenManagerBuildingScreen.DO_SHOW_HINTS = false;
 

@@ -48,7 +48,7 @@ public class LevelTests
 	[Fact]
 	public void LevelStartsWithHeroAndSidekickThenWavesBossItemsExperienceProgressWinAndDefeat()
 	{
-		BuildingScreenTests.Build("SidekickSelect");
+		BuildingScene.Build("SidekickSelect");
 		GameObject heroPrefab = (GameObject)Resources.Load("Armours/Armour_05");
 		heroPrefab.AddComponent<NavMeshAgent>();
 		heroPrefab.AddComponent<BoxCollider>().center = Vector3.up;

@@ -6,7 +6,7 @@ public class MenuTests
 	// The menu screens of the host's first scene (host/Program.cs BuildMenuScreens), over the profile's content.
 	private static void Boot()
 	{
-		BuildingScreenTests.Content();
+		BuildingScene.Content();
 		ScreenManagerBuildingScreen.DO_SHOW_HINTS = false;
 
 		Host.BuildMenuScreens();

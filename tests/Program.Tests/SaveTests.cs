@@ -8,7 +8,7 @@ public class SaveTests
 	[Fact]
 	public void SavingScreenSavesTheChosenSidekickAndEveryCategoryThenFollowsItsLink()
 	{
-		SidekickTests.Show();
+		SidekickScene.Show();
 		ScreenScene.Add<ScreenManagerSavingScreen>("SavingScreen");
 		Engine.Run(0.3f);
 		Input.SetKey(KeyCode.RightArrow, true);

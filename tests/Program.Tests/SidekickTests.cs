@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class SidekickTests
+public static class SidekickScene
 {
 	private static readonly string[] POSITIONS = { "PositionZero", "PositionOne", "PositionTwo", "PositionThree", "PositionFour" };
 
@@ -28,6 +28,10 @@ public class SidekickTests
 		ScreenScene.At("SidekickSelect");
 	}
 
+}
+
+public class SidekickTests
+{
 	private static string Text(string path)
 	{
 		return ScreenScene.Object("SidekickSelect", path).getText("textid");
@@ -52,7 +56,7 @@ public class SidekickTests
 	[Fact]
 	public void AlliesAreShownAndCycledTheChoiceIsStoredAndSavedAndTheButtonsFollowTheSignedOutState()
 	{
-		Show();
+		SidekickScene.Show();
 		Engine.Run(0.3f);
 
 		Assert.Equal("Breeze_HD(Clone)", ModelAt("PositionTwo").name);
@@ -85,7 +89,7 @@ public class SidekickTests
 	[Fact]
 	public void LeavingWithTheSameAllyWhileTheyLoadFollowsPlayAndLeavesNoAllyBehind()
 	{
-		Show();
+		SidekickScene.Show();
 		Engine.Step();
 
 		ScreenScene.Press(900f, 700f);
