@@ -84,7 +84,6 @@ public class GUIEd_Object
 
 	public void PollTextProperties()
 	{
-		_object.VerifyProperty(TEXT_ID_STRING, string.Empty).Text = textid;
 	}
 
 	public void PollVertexColors()
