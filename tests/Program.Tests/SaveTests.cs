@@ -6,28 +6,6 @@ using Xunit;
 public class SaveTests
 {
 	[Fact]
-	public void SavingScreenSavesTheChosenSidekickAndEveryCategoryThenFollowsItsLink()
-	{
-		SidekickScene.Show();
-		ScreenScene.Add<ScreenManagerSavingScreen>("SavingScreen");
-		Engine.Run(0.3f);
-		Input.SetKey(KeyCode.RightArrow, true);
-		Engine.Step();
-		Input.SetKey(KeyCode.RightArrow, false);
-		Engine.Run(0.5f);
-
-		ScreenScene.Press(900f, 700f);
-
-		Assert.Contains("lastAlly=\"Furno\"", PlayerPrefs.GetString("persistantData/settings"));
-		Assert.Contains("teammatesTried=%1%", PlayerPrefs.GetString("persistantData/achievementsAndStatistics"));
-		foreach (string category in new[] { "earnings", "purchases", "levels" })
-			Assert.True(PlayerPrefs.HasKey("persistantData/" + category));
-		Assert.False(ScreenScene.Dock("SavingScreen").active);
-		Assert.True(ScreenScene.Dock("BuildingScreen").active);
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
 	public void SavedProfileIsReadBackAfterARestartAndTheBootAndAchievementListShowIt()
 	{
 		ProfileScene.Start();

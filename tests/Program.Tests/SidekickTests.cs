@@ -57,6 +57,7 @@ public class SidekickTests
 	public void AlliesAreShownAndCycledTheChoiceIsStoredAndSavedAndTheButtonsFollowTheSignedOutState()
 	{
 		SidekickScene.Show();
+		ScreenScene.Add<ScreenManagerSavingScreen>("SavingScreen");
 		Engine.Run(0.3f);
 
 		Assert.Equal("Breeze_HD(Clone)", ModelAt("PositionTwo").name);
@@ -81,8 +82,13 @@ public class SidekickTests
 
 		ScreenScene.Press(900f, 700f);
 		Assert.Equal("Play", ScreenManagerSavingScreen.PostSaveLink);
+		Assert.Contains("lastAlly=\"Furno\"", PlayerPrefs.GetString("persistantData/settings"));
+		Assert.Contains("teammatesTried=%1%", PlayerPrefs.GetString("persistantData/achievementsAndStatistics"));
+		foreach (string category in new[] { "earnings", "purchases", "levels" })
+			Assert.True(PlayerPrefs.HasKey("persistantData/" + category));
 		Assert.False(ScreenScene.Dock("SidekickSelect").active);
-		Assert.False(ScreenScene.Dock("BuildingScreen").active);
+		Assert.False(ScreenScene.Dock("SavingScreen").active);
+		Assert.True(ScreenScene.Dock("BuildingScreen").active);
 		Assert.Empty(Engine.Errors);
 	}
 
