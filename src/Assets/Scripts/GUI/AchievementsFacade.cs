@@ -70,10 +70,16 @@ public class AchievementsFacade : Neuron
         }
     }
 
-    private void notify(string message, Achievement achievement)
+    private Neuron createMessage(string message, Achievement achievement)
     {
         Neuron messageItem = Extensions.CreateNode(message, message, null, string.Empty);
         messageItem.VerifyProperty(ACHIEVEMENT_NAME_STRING, achievement.Key);
+        return messageItem;
+    }
+
+    private void notify(string message, Achievement achievement)
+    {
+        Neuron messageItem = createMessage(message, achievement);
         foreach (Neuron notificationObject in notificationObjects)
         {
             notificationObject.onMessage(messageItem, null);
@@ -116,10 +122,7 @@ public class AchievementsFacade : Neuron
     {
         foreach (Achievement achievement in achievements)
         {
-            string message = achievement.HasCompleted ? COMPLETE_FROM_SAVE_MESSAGE : UPDATE_MESSAGE;
-            Neuron messageItem = Extensions.CreateNode(message, message, null, string.Empty);
-            messageItem.VerifyProperty(ACHIEVEMENT_NAME_STRING, achievement.Key);
-            notificationObject.onMessage(messageItem, null);
+            notificationObject.onMessage(createMessage(achievement.HasCompleted ? COMPLETE_FROM_SAVE_MESSAGE : UPDATE_MESSAGE, achievement), null);
         }
         notificationObjects.Add(notificationObject);
     }
