@@ -21,10 +21,8 @@ public static class Host
 		Console.WriteLine("Host: AudioFacade " + (audio == null ? "missing" : "music volume " + audio.musicVolume + ", sfx volume " + audio.sfxVolume + ", mute " + audio.isMute + ", last tick " + AudioFacade.REAL_DELTA_TIME + "s"));
 		Console.WriteLine("Host: GameFacade " + (Facades<GameFacade>.Instance == null ? "missing" : "registered"));
 		var player = Facades<PlayerDataFacade>.Instance;
-		var secret = player.tryGetNeuron("persistantData/settings/secret") as EncryptedNeuron;
 		var teamPlayer = Facades<GUILayoutFacade>.Instance.GetDock("Achievements").getNeuron("TeamPlayer");
-		Console.WriteLine("Host: profile ally " + player.currentAllyName + ", armour " + player.currentArmour + ", weapons " + player.currentWeaponOne + "/" + player.currentWeaponTwo
-			+ ", encrypted secret " + (secret == null ? "none" : new EncryptedNeuronHandler(secret).safeInt.ToString()) + ", achievement list TeamPlayer "
+		Console.WriteLine("Host: profile ally " + player.currentAllyName + ", armour " + player.currentArmour + ", weapons " + player.currentWeaponOne + "/" + player.currentWeaponTwo + ", achievement list TeamPlayer "
 			+ teamPlayer.getNeuron("AchievementProgress/textid").Text + " " + teamPlayer.getNeuron("CompletedIcon/image").Text);
 		return 0;
 	}
