@@ -45,7 +45,6 @@ public static class Host
 		resourceLoader.weaponDefinitions[0].startingAvalibility = StartingAvalibilty.OWNED_BY_DEFAULT;
 		var allyManager = new GameObject("AllyManager").AddComponent<AllyManager>();
 		allyManager.allies = AllyManager.SEASON_ONE_ALLIES.ConvertAll(name => new AllyDefinition { allyName = name });
-		new GameObject("AchievementNotification").AddComponent<AchievementNotification>();
 		new GameObject("DeepThought").AddComponent<DeepThoughtBehaviour>();
 
 		var loadingBar = new GameObject("LoadingBar").AddComponent<LoadingBarGUITexture>();
@@ -69,6 +68,7 @@ public static class Host
 		AddScreen<ScreenManagerSavingScreen>("SavingScreen");
 		AddScreen<ScreenManagerIncentivePopUp>("IncentivePopUp");
 		AddScreen<ScreenManagerUpgradeScreen>("UpgradeScreen");
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("AchievementNotification").AddComponent<AchievementNotification>());
 		UnityEngine.Object.DontDestroyOnLoad(AddScreen<ScreenManagerQuestionPopUp>("QuestionPopUp"));
 		UnityEngine.Object.DontDestroyOnLoad(AddScreen<ScreenManagerFadeIn>("FadeIn"));
 		var buildingScreen = AddScreen<ScreenManagerBuildingScreen>("BuildingScreen");

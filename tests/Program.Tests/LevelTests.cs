@@ -64,8 +64,8 @@ public class LevelTests
 			entry.spawnPoints[0].spawnTransform = entry.transform;
 			manager.waves = new Wave[] { Wave(entry, grunt), Wave(entry, grunt), Wave(entry, grunt), Wave(entry, grunt, null), Wave(entry, boss) };
 			new GameObject("Camera").AddComponent<Camera>().gameObject.AddComponent<CameraFollowScript>();
+			ScreenScene.Add<ScreenManagerHUD>("HUD");
 		});
-		Object.DontDestroyOnLoad(ScreenScene.Add<ScreenManagerHUD>("HUD"));
 		GameFacade game = Facades<GameFacade>.Instance;
 		PlayerDataFacade player = Facades<PlayerDataFacade>.Instance;
 		for (int wave = 1; wave <= 5; wave++)
@@ -122,14 +122,33 @@ public class LevelTests
 		Assert.True(ScreenScene.Dock("LeadAwayScreen").active);
 		Assert.False(EnemyWaveManager.Instance.isActive);
 		Facades<FlowFacade>.Instance.FollowLink("EndOfWave");
-		Engine.Step();
-		Assert.True(EnemyWaveManager.Instance.isActive);
+		Engine.Run(1f);
+		Assert.True(ScreenScene.Dock("IntroMenu").active);
 
-		for (int loss = 0; loss < 2; loss++)
-			ScreenManagerLeadAwayScreen.gameEnded(false);
-		hero.takeDamage(int.MaxValue);
+		for (int lossesBefore = 0; lossesBefore <= 2; lossesBefore += 2)
+		{
+			while (!ScreenManagerLeadAwayScreen.gameEnded(false)) { } // the repeat-death hint clears the session's lose streak
+			for (int loss = 0; loss < lossesBefore; loss++)
+				ScreenManagerLeadAwayScreen.gameEnded(false);
+			game.setWaveNumber(1);
+			ScreenManagerBuildingScreen.setForLevelLoad("Level_City");
+			Facades<FlowFacade>.Instance.FollowLink("SidekickSelect");
+			Facades<FlowFacade>.Instance.FollowLink("Play");
+			Engine.Run(2f);
+			Input.SetKey(KeyCode.Return, true);
+			Engine.Step();
+			Input.SetKey(KeyCode.Return, false);
+			Engine.Step();
+			Assert.True(EnemyWaveManager.Instance.isActive);
+			PlayerController.Instance.takeDamage(int.MaxValue);
+			Assert.Equal(lossesBefore > 0, ScreenScene.Dock("LeadAwayScreen").active);
+			Engine.Step();
+			if (lossesBefore > 0)
+				Facades<FlowFacade>.Instance.FollowLink("EndOfWave");
+			Engine.Run(1f);
+			Assert.True(ScreenScene.Dock("IntroMenu").active);
+		}
 		GameFacade.IS_DEMO_MODE = false;
-		Assert.True(ScreenScene.Dock("LeadAwayScreen").active);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -26,6 +26,10 @@ public class MenuTests
 	{
 		Boot();
 		ScreenScene.Press(790f, 330f);
+		Assert.Equal("Stadium", Text("IntroMenu", "LevelLabel"));
+		Assert.True(ScreenScene.Object("IntroMenu", "LockedIcon").active);
+		ScreenScene.Press(500f, 630f);
+		Assert.True(ScreenScene.Dock("IntroMenu").active);
 		ScreenScene.Press(790f, 330f);
 		Assert.Equal("Shopping Mall", Text("IntroMenu", "LevelLabel"));
 		Assert.True(ScreenScene.Object("IntroMenu", "LockedIcon").active);
@@ -47,6 +51,13 @@ public class MenuTests
 		Assert.Equal("Level_City", Application.loadedLevelName);
 		Assert.Equal("City", Facades<GameFacade>.Instance.getCurrentLevelName());
 		Assert.True(ScreenScene.Dock("HUD").active);
+		System.IO.TextWriter output = System.Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
+		Facades<StatisticsFacade>.Instance.modifyStat("Global", "teammatesTried", 4f);
+		Engine.Step();
+		System.Console.SetOut(output);
+		Assert.Contains("Achievement TeamPlayer Completed", log.ToString());
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -70,16 +81,19 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void UpgradePageShowsThePageAskedForAndItsButtonGoesBackToTheMenu()
+	public void UpgradePageShowsThePageAskedForAfterTheContinueTapAndItsButtonGoesBackToTheMenu()
 	{
 		Boot();
 		Application.RegisterScene("Loading", () => ScreenScene.Add<ScreenManagerUpgradeScreen>("UpgradeScreen"));
 		ScreenScene.At("LeadAway");
 		ScreenManagerUpgradeScreen.SetCurrentPage("LevelPackOne");
 		ScreenManagerBuildingScreen.setForMenuLoad("Upgrade");
+		ScreenManagerBuildingScreen.DO_SHOW_HINTS = true;
 		Facades<FlowFacade>.Instance.FollowLink("BuildingScreen");
 		Engine.Run(1f);
+		ScreenScene.Press(500f, 700f);
 
+		Assert.True(ScreenScene.Dock("UpgradeScreen").active);
 		Assert.Equal("Level Pack One", Text("UpgradeScreen", "titleBar/TitleLabel"));
 		ScreenScene.Press(500f, 700f);
 		Assert.True(ScreenScene.Dock("IntroMenu").active);

@@ -80,6 +80,7 @@ public class AchievementsFacade : Neuron
     private void notify(string message, Achievement achievement)
     {
         Neuron messageItem = createMessage(message, achievement);
+        notificationObjects.RemoveAll(notificationObject => notificationObject.getRoot() != getRoot());
         foreach (Neuron notificationObject in notificationObjects)
         {
             notificationObject.onMessage(messageItem, null);

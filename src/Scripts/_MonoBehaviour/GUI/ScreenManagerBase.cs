@@ -90,6 +90,7 @@ public class ScreenManagerBase : MonoBehaviour
 		if(screenDock == null)
 			return;
 
+		bool wasVisible = isVisible;
 		if(screenDock.active != isVisible){
 			if(screenDock.active){
 				isVisible = true;
@@ -103,7 +104,7 @@ public class ScreenManagerBase : MonoBehaviour
 
 		if(!isVisible)
 			return;
-		if(Input.GetMouseButtonDown(0))
+		if(wasVisible && Input.GetMouseButtonDown(0))
 			pressButton(screenDock, new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
 		updateScreen();
 	}

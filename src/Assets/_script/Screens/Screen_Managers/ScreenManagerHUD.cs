@@ -27,6 +27,10 @@ public class ScreenManagerHUD : ScreenManagerBase {
 
 	protected override void onShow()
 	{
+		if (endPlayIfOver())
+		{
+			return;
+		}
 		bossHud.onHUDShown();
 		bossIntro.onHudShow();
 		controlStick.enableDisable(true);
@@ -79,6 +83,20 @@ public class ScreenManagerHUD : ScreenManagerBase {
 		{
 			showBoss(actor);
 		}
+	}
+
+	// A play that is over (the hero dead, or the last wave won) goes back to the menu, as a finished preview does
+	public static bool endPlayIfOver()
+	{
+		GameFacade game = Facades<GameFacade>.Instance;
+		PlayerController hero = PlayerController.Instance;
+		if (hero == null || !hero.IsDead && game.currentWaveNumber <= Facades<LevelSettingsFacade>.Instance.getLevelSettings(game.getCurrentLevelName()).numberOfWaves)
+		{
+			return false;
+		}
+		ScreenManagerBuildingScreen.setForMenuLoad("Exit");
+		Facades<FlowFacade>.Instance.FollowLink("BuildingScreen");
+		return true;
 	}
 
 	public void waveComplete()

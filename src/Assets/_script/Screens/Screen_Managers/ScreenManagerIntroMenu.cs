@@ -27,7 +27,9 @@ public class ScreenManagerIntroMenu : ScreenManagerBase {
 	//-------------------------------------------------------------------------
 	private bool isLevelLocked( string levelName )
 	{
-		return Facades<LevelSettingsFacade>.Instance.getIsLevelLocked( levelName, Facades<PlayerDataFacade>.Instance.getGameProgressDecimal() );
+		string levelCategory = Facades<LevelSettingsFacade>.Instance.getLevelSettings( levelName ).levelCategory;
+		return Facades<LevelSettingsFacade>.Instance.getIsLevelLocked( levelName, Facades<PlayerDataFacade>.Instance.getGameProgressDecimal() )
+			|| System.Array.IndexOf( Facades<PlayerDataFacade>.Instance.getLevelCategories( true ), levelCategory ) < 0;
 	}
 	
 	//-------------------------------------------------------------------------

@@ -96,6 +96,10 @@ public class PlayerController : Actor
         {
             Facades<FlowFacade>.Instance.FollowLink("LeadAway");
         }
+        else
+        {
+            ScreenManagerHUD.endPlayIfOver();
+        }
     }
 
     public void useItem(string itemName)
