@@ -66,6 +66,7 @@ public class LevelTests
 			new GameObject("Camera").AddComponent<Camera>().gameObject.AddComponent<CameraFollowScript>();
 			ScreenScene.Add<ScreenManagerHUD>("HUD");
 		});
+		Application.RegisterScene("Loading", () => ScreenScene.Add<ScreenManagerIntroMenu>("IntroMenu"));
 		GameFacade game = Facades<GameFacade>.Instance;
 		PlayerDataFacade player = Facades<PlayerDataFacade>.Instance;
 		for (int wave = 1; wave <= 5; wave++)
@@ -130,9 +131,7 @@ public class LevelTests
 			while (!ScreenManagerLeadAwayScreen.gameEnded(false)) { } // the repeat-death hint clears the session's lose streak
 			for (int loss = 0; loss < lossesBefore; loss++)
 				ScreenManagerLeadAwayScreen.gameEnded(false);
-			game.setWaveNumber(1);
-			ScreenManagerBuildingScreen.setForLevelLoad("Level_City");
-			Facades<FlowFacade>.Instance.FollowLink("SidekickSelect");
+			ScreenScene.Press(500f, 630f);
 			Facades<FlowFacade>.Instance.FollowLink("Play");
 			Engine.Run(2f);
 			Input.SetKey(KeyCode.Return, true);

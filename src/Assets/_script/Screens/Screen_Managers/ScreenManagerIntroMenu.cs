@@ -56,6 +56,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase {
 		
 		Facades<GameFacade>.Instance.isLevelPreview = false;
 		Facades<GameFacade>.Instance.setLevelName( levelName );
+		Facades<GameFacade>.Instance.setWaveNumber( 1 );
 		ScreenManagerBuildingScreen.setForLevelLoad( Facades<LevelSettingsFacade>.Instance.getLevelSettings( levelName ).sceneId );
 		Facades<FlowFacade>.Instance.FollowLink( "SidekickSelect" );
 	}
