@@ -107,7 +107,12 @@ public class LevelSettingsFacade : Neuron
 		int xIndex = LEVEL_ORDER.IndexOf(x);
 		int yIndex = LEVEL_ORDER.IndexOf(y);
 		
-		if(xIndex == -1 || xIndex > yIndex)
+		if(xIndex == yIndex)
+		{
+			return 0;
+		}
+		
+		if(xIndex == -1 || (yIndex != -1 && xIndex > yIndex))
 		{
 			return 1;
 		}

@@ -59,7 +59,7 @@ public class CategoryHandler
         if(trueIndex > 0)
         {
             string xmlDef = "<stat rule=\"Increment\" type=\"csv\" name=\"armour\" values=\"";
-            xmlDef += string.Join(",", trueValues) + "\"/>";
+            xmlDef += string.Join(",", trueValues, 0, trueIndex) + "\"/>";
             var tempStat = Neuron.generate(xmlDef) as StatNeuron;
             _categoryRootNeuron.ModifyCSVStat(tempStat);
         }

@@ -51,7 +51,7 @@ public class LoadingBarGUITexture : MonoBehaviour
 		
 		barRect 	= new Rect(_initialX + Screen.width / 2f,	Screen.height * 0.9f, localWidth, localHeight);
 		
-		barCoverRect= new Rect(_initialX + _lastProgress*unmodifiedSize.width + Screen.width / 2f, 	Screen.height * 0.9f, localWidth, localHeight);
+		barCoverRect= new Rect(_initialX + _lastProgress*localWidth + Screen.width / 2f, 	Screen.height * 0.9f, localWidth, localHeight);
 	}
 	
 	private void setUpSplashRect()

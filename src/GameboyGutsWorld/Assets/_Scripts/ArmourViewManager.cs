@@ -708,6 +708,7 @@ public class ArmourViewManager : MonoBehaviour {
 			Gizmos.DrawSphere(lineTransforms[i].position, .15f);
 			Gizmos.DrawLine(lineTransforms[i].position, lineTransforms[i+1].position);
 		}
-		Gizmos.DrawSphere(lineTransforms[lineTransforms.Length -1].position, .15f);
+		if(lineTransforms.Length > 0)
+			Gizmos.DrawSphere(lineTransforms[lineTransforms.Length -1].position, .15f);
 	}
 }

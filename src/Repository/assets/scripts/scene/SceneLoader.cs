@@ -51,7 +51,7 @@ public class SceneLoader : MonoBehaviour
 		while (!levelLoader.isDone)
 		{
 			UpdateLoadingFeedback();
-			yield return new WaitForSeconds(0.01f);
+			yield return new WaitForSeconds(timeStep);
 		}
 		
 		if (loadingBar == null && searchForBar)

@@ -61,7 +61,7 @@ public class WaveManager : MonoBehaviour
 		
 		foreach (WaveEntryPoint entryPoint in GetAllEntryPointsUsedSoFarThisWave())
 		{
-			numStillAlive += entryPoint.NumSpawnedObjects;
+			numStillAlive += entryPoint.NumSpawnedObjects + entryPoint.spawnQueue.Count;
 		}
 		
 		numStillAlive += objectsSpawned.Count;
@@ -189,7 +189,7 @@ public class WaveManager : MonoBehaviour
 			{
 				case EEntryType.ALL_IN_ONE_RANDOM:
 				{
-					entryPoint = nextGroup.potentialEntryPoints[Mathf.FloorToInt(nextGroup.potentialEntryPoints.Length * UnityEngine.Random.value)];
+					entryPoint = nextGroup.potentialEntryPoints[UnityEngine.Random.Range(0, nextGroup.potentialEntryPoints.Length)];
 					entryPoint.ConfigureSpawnPoints();
 					entryPoint.Spawn(nextGroup);
 					break;
@@ -208,7 +208,7 @@ public class WaveManager : MonoBehaviour
 				{
 					for (int idx = 0; idx < nextGroup.numToSpawn; ++idx)
 					{
-						entryPoint = nextGroup.potentialEntryPoints[Mathf.FloorToInt(nextGroup.potentialEntryPoints.Length * UnityEngine.Random.value)];
+						entryPoint = nextGroup.potentialEntryPoints[UnityEngine.Random.Range(0, nextGroup.potentialEntryPoints.Length)];
 						entryPoint.ConfigureSpawnPoints();
 						entryPoint.Spawn(nextGroup.spawnPrefab);
 					}
@@ -270,6 +270,13 @@ public class WaveManager : MonoBehaviour
 	{
 		isActive = false;
 		additionalSpawnsDead = 0;
+		foreach (WaveEntryPoint entryPoint in GetAllEntryPointsUsedSoFarThisWave())
+		{
+			foreach (SpawnPoint spawnPoint in entryPoint.spawnPoints)
+			{
+				spawnPoint.NumSpawnedDeadOrDisabled = 0;
+			}
+		}
 		currentWaveIdx++;
 		lastWaveCompleteTime = currentWaveTime;
 		currentWaveTime = 0.0f;

@@ -9,7 +9,7 @@ public class FlameThrowerAnimCycle : MonoBehaviour
 	
 	private bool _doUpdate = false;
 	
-	void Start()
+	void OnEnable()
 	{
 		StartCoroutine(WaitForNextFrame());
 	}

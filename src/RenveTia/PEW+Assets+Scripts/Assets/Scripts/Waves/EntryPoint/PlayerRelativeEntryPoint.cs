@@ -224,7 +224,7 @@ public class PlayerRelativeEntryPoint : WaveEntryPoint
 		
 		Gizmos.color = colour;
 		float referenceAngle = 360.0f / numSegments;
-		for (int segment = 0 ; segment < numSegments - 1; ++segment)
+		for (int segment = 0 ; segment < numSegments; ++segment)
 		{
 			Vector3 startPoint = tempDrawingGyro.position + (tempDrawingGyro.forward * radius);
 			tempDrawingGyro.eulerAngles += new Vector3(0, referenceAngle, 0);
