@@ -100,7 +100,7 @@ public class DamagePoints : MonoBehaviour {
 	public static void setColourOnAllChildernOf( GameObject gObject, Color colour, bool justDoAlpha )
 	{
 		Component[] meshRenderers = gObject.GetComponentsInChildren(typeof(MeshRenderer));
-		if( meshRenderers != null )
+		if( meshRenderers.Length > 0 )
 		{
 			foreach( MeshRenderer meshRenderer in meshRenderers )
 			{

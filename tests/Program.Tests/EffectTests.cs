@@ -109,6 +109,22 @@ public class EffectTests
 	}
 
 	[Fact]
+	public void DanceFrenzyOnAHeroWithNoDanceEnds()
+	{
+		typeof(DanceFrenzy).GetField("DANCE_DURATION", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
+		Actor target = CombatScene.Target(new Vector3(0f, 0f, 3f));
+		PlayerController hero = CombatScene.Armed(Bullets(5f), Vector3.zero);
+		Engine.Run(1f);
+		Gain(hero, ESpecialType.DANCE_FRENZY, 0);
+
+		Engine.Run(0.4f);
+		int health = target.currentHealth;
+		Engine.Run(2f);
+
+		Assert.True(target.currentHealth < health);
+	}
+
+	[Fact]
 	public void StunnedEnemyStandsStillForTwoSeconds()
 	{
 		CombatScene.Hero(new Vector3(0f, 0f, 40f));

@@ -160,6 +160,22 @@ public class WeaponTests
 	}
 
 	[Fact]
+	public void ShotRunningOutOfRangeBesideATargetBlastsOnce()
+	{
+		Actor target = CombatScene.Target(new Vector3(0f, 0f, 4.9f));
+		RangedAttack attack = Attack(ERangedAttackLocomotion.LINE, 15f);
+		attack.targetTags = new string[] { "Enemy" };
+		attack.range = 3.9f;
+		attack.primaryDamageRadius = 1.5f;
+		Engine.Step();
+
+		Weapon.FireRangedAttack(Spawner(), attack, null, new Vector3(0f, 1f, 9f));
+		Engine.Run(1f);
+
+		Assert.Equal(85, target.currentHealth);
+	}
+
+	[Fact]
 	public void MeleeDamagesOnlyWithinReach()
 	{
 		Actor inReach = CombatScene.Target(new Vector3(0f, 0f, 1.8f));

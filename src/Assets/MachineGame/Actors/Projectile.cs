@@ -151,11 +151,13 @@ public class Projectile : ProjectileSpawner
 			if (this.totalDistanceTravelled.sqrMagnitude > this.squaredRange)
 			{
 				this.OnCollisionEnter(null);
+				return;
 			}
 		}
 		else if (this.currentVelocity.y < 0f && base.transform.position.y < this.targetLocation.y)
 		{
 			this.OnCollisionEnter(null);
+			return;
 		}
 		this.targetsCollidedWith.Clear();
 		this.targetList.Clear();

@@ -6,7 +6,7 @@ public class DanceFrenzy : Effect
 
 	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage)
 	{
-		return DanceFrenzy.DANCE_DURATION != -1f && currentEffectTime + Time.deltaTime > DanceFrenzy.DANCE_DURATION;
+		return currentEffectTime + Time.deltaTime > DanceFrenzy.DANCE_DURATION;
 	}
 
 	public override void startEffect(GameObject affectedObject)

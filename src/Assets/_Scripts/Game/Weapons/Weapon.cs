@@ -548,7 +548,7 @@ public class Weapon : ProjectileSpawner
             return existingTarget.transform;
         }
 
-        return consideredObjects.Count == 0 ? null : consideredObjects[Mathf.FloorToInt(Random.value * consideredObjects.Count)].transform;
+        return consideredObjects.Count == 0 ? null : consideredObjects[Random.Range(0, consideredObjects.Count)].transform;
     }
 
     /// <summary>
