@@ -117,6 +117,33 @@ public class EnemyTests
 		Assert.Equal(Vector3.zero, turret.transform.position);
 	}
 
+	[Fact]
+	public void RandomTurretTakesATargetOnATopRoll()
+	{
+		Actor hero = CombatScene.Hero(new Vector3(0f, 0f, 4f));
+		Turret turret = CombatScene.MakeActor<Turret>("Enemy", 11, Vector3.zero);
+		turret.gameObject.AddComponent<BoxCollider>().center = Vector3.up;
+		CombatScene.Gun(turret, "spawn", Shots(ERangedAttackLocomotion.LINE, 5f));
+		turret.targetPriority = ETargetPriority.RANDOM_VALID;
+		System.Reflection.FieldInfo rng = typeof(Random).GetField("s_Rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		object seeded = rng.GetValue(null);
+		rng.SetValue(null, new TopRoll());
+
+		Engine.Run(3f);
+		rng.SetValue(null, seeded);
+
+		Assert.Empty(Engine.Errors);
+		Assert.True(hero.currentHealth < 100);
+	}
+
+	private class TopRoll : System.Random
+	{
+		public override int Next(int maxValue)
+		{
+			return maxValue - 1;
+		}
+	}
+
 	[Theory]
 	[InlineData(5f, 30)]
 	[InlineData(-5f, 1)]

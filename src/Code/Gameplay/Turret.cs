@@ -63,7 +63,7 @@ public class Turret : CombatAI
             {
                 do
                 {
-                    GameObjectAndDistance gameObjectRandomTargetd = targetsInRange[Mathf.FloorToInt((targetsInRange.Count) * UnityEngine.Random.value)];
+                    GameObjectAndDistance gameObjectRandomTargetd = targetsInRange[UnityEngine.Random.Range(0, targetsInRange.Count)];
                     targetsInRange.Remove(gameObjectRandomTargetd);
                     
                     if (hasIndirectAttack || checkLineOfSight(gameObjectRandomTargetd.objectInQuestion, maxWeaponRange))
