@@ -69,10 +69,17 @@ public class SidekickTests
 		Assert.False(Active("DeleteButton"));
 		Assert.True(Active("DeleteLockedButton"));
 
-		Input.SetKey(KeyCode.RightArrow, true);
-		Engine.Step();
-		Input.SetKey(KeyCode.RightArrow, false);
-		Engine.Run(0.5f);
+		Resources.Register("Shadow", new GameObject("ModelShadow").AddComponent<ShadowFollow>().gameObject);
+		ObjectPositionManager.addShadow(ModelAt("PositionZero"));
+		GameObject modelShadow = GameObject.Find("ModelShadow(Clone)");
+		foreach (KeyCode key in new[] { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.RightArrow })
+		{
+			Input.SetKey(key, true);
+			Engine.Step();
+			Input.SetKey(key, false);
+			Engine.Run(0.5f);
+		}
+		Assert.False(modelShadow.activeSelf);
 
 		Assert.Equal("Furno", Facades<PlayerDataFacade>.Instance.currentAllyName);
 		Assert.Equal("[1/2]", Text("wingmanCount"));

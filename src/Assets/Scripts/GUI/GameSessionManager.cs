@@ -9,6 +9,7 @@ public class GameSessionManager : Neuron
 	private DeepThoughtBehaviour _deepThought;
     private string _currentLevel = "Main";
 	private bool _isLoadingLevel;
+	private string _pendingLevel;
 
     public GameSessionManager(Neuron parent, CreationParameters parameters)
         : base(parent, parameters)
@@ -57,13 +58,14 @@ public class GameSessionManager : Neuron
 
     private void LoadLevel( string level )
     {
-        if (this._currentLevel == level)
+        if (this._currentLevel == level && !_isLoadingLevel)
         {
             return;
         }
 
 		if (_isLoadingLevel)
 		{
+			_pendingLevel = level;
 			return;
 		}
 		
@@ -86,6 +88,12 @@ public class GameSessionManager : Neuron
 				Debug.Log("Dismissing loading message");
 			}
 			_loadingMessage.active = false;
+		}
+		
+		if (_pendingLevel != null)
+		{
+			LoadLevel(_pendingLevel);
+			_pendingLevel = null;
 		}
 	}
 

@@ -317,10 +317,12 @@ public class ScreenManagerSideKickSelect : ScreenManagerBase {
 		
 		AllyDefinition allyDef = AllyManager.Instance.GetAlly(allAllyNames[switchIn]);
 		GameObject newAlly = allyDef.InstantiateHDPrefab(sidekickPositions[0].position.position, sidekickPositions[0].position.rotation, true);
+		ObjectPositionManager.removeShadow(newAlly);
 		GameObject shadow = PrefabSpawner.Spawn(shadowPrefab, newAlly.transform.position, newAlly.transform.rotation);
 		shadow.transform.parent = newAlly.transform;
 		ShadowFollow shadowFollow = shadow.GetComponent<ShadowFollow>();
 		shadowFollow.transformToFollow = newAlly.transform.Find("root/waist");
+		shadowFollow.heightMarkTransform = newAlly.transform;
 		sidekickPositions[0].manageNewGameObject(newAlly);
 	}
 	
