@@ -43,6 +43,10 @@ public class AudioTests
 		Engine.Run(0.75f);
 		Assert.True(faded);
 		Assert.False(music.isPlaying);
+
+		faded = false;
+		audio.fadeOutMusic(0f, () => faded = true);
+		Assert.True(faded);
 	}
 
 	[Fact]

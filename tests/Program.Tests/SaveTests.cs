@@ -19,6 +19,7 @@ public class SaveTests
 		player.currentArmour = "Armour_19";
 		player.currentAllyName = "Furno";
 		player.getNeuron("persistantData/settings").merge("<EncryptedNeuron name=\"secret\" data=\"4096\"/>");
+		player.getNeuron("persistantData/settings").merge("<note name=\"motto\" lang=\"en\">Go</note>");
 		Facades<StatisticsFacade>.Instance.modifyStat("Global", "teammatesTried", 4);
 		Engine.Run(2f);
 		foreach (Neuron category in player.getNeuron("persistantData"))
@@ -42,6 +43,7 @@ public class SaveTests
 		Assert.Equal("Armour_19", player.currentArmour);
 		Assert.Equal("Furno", player.currentAllyName);
 		Assert.True(player.hasDoneTutorial);
+		Assert.Equal("Go", player.getNeuron("persistantData/settings/motto").Text);
 		Assert.Equal(4096, new EncryptedNeuronHandler(player.getNeuron("persistantData/settings/secret") as EncryptedNeuron).safeInt);
 		Assert.Equal(4f, Facades<StatisticsFacade>.Instance.getStatisticForCurrentPlayer("Global", "teammatesTried").StatValue);
 		Assert.True(Facades<AchievementsFacade>.Instance.GetAchievementByKey("TeamPlayer").HasCompleted);

@@ -246,7 +246,7 @@ namespace DeepThought
 				else
 					element.AppendChild(child.writeElement(document));
 			}
-			if(children.Count == 0 && text.Length > 0)
+			if(!element.HasChildNodes && text.Length > 0)
 				element.InnerText = text;
 			return element;
 		}

@@ -117,7 +117,7 @@ public class AudioFacade : Neuron
 					musicSource.Stop();
 					musicSource.clip = null;
 					if(nextMusicClip != null){
-						playNewMusicClip(nextMusicClip, doFadeInNext, 0.5f, 0.0f, false);
+						playNewMusicClip(nextMusicClip, doFadeInNext, fadeTime, 0.0f, false);
 						nextMusicClip = null;
 					}
 					if(fadeOutMusicCallback != null){
@@ -221,6 +221,7 @@ public class AudioFacade : Neuron
 			doFadeInMusic = false;
 			doFadeInNext = doFadeIn;
 			nextMusicClip = newMusicClip;
+			this.fadeTime = fadeTime;
 			Debug.Log ("AUDIO FACADE: Fading out current track.");
 			return true;
 		}
@@ -252,6 +253,8 @@ public class AudioFacade : Neuron
 		if(fadeTime <= 0.0f){
 			musicSource.Stop();
 			musicSource.clip = null;
+			fadeOutMusicCallback = null;
+			if(returnFn != null) returnFn();
 			return;
 		}
 		
