@@ -90,6 +90,7 @@ public class TestFireManager : MonoBehaviour
 	
 	private void disableFiringRange()
 	{
+		StopAllCoroutines();
 		testFireCamera.enabled = false;
 		if( shooterInstance != null )
 		{

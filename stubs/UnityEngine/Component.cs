@@ -123,5 +123,10 @@ namespace UnityEngine
 		{
 			Engine.StopCoroutines(go, c => c.owner == this && c.method == methodName);
 		}
+
+		public void StopAllCoroutines()
+		{
+			Engine.StopCoroutines(go, c => c.owner == this);
+		}
 	}
 }
