@@ -51,6 +51,17 @@ public class CameraTests
 	}
 
 	[Fact]
+	public void SmoothCameraFollowsOnAfterAPause()
+	{
+		follow.currentStyle = EFollowStyle.SMOOTH_BEHIND_MOTION_THROTTLED;
+		Time.timeScale = 0f;
+		Engine.Run(0.1f);
+		Time.timeScale = 1f;
+
+		Assert.Equal(20f, Settle(new Vector3(20f, 0f, 20f)).x, 1);
+	}
+
+	[Fact]
 	public void ZoneTakesOverTheCameraAndHandsItBack()
 	{
 		GameObject zoneObject = new GameObject("zone");
@@ -64,6 +75,9 @@ public class CameraTests
 		Vector3 zoned = Settle(new Vector3(50f, 0f, 0f));
 		Assert.Equal(EFollowStyle.ZONE_CONTROLLED, follow.currentStyle);
 		Assert.True(Vector3.Distance(zoned, zone.cameraTransform.position) < 1f);
+		follow.enterZone(zone);
+		follow.exitZone(zone);
+		Assert.NotNull(CameraFollowScript.CurrentCamera);
 
 		Vector3 back = Settle(Vector3.zero);
 		Assert.Equal(EFollowStyle.STATIC, follow.currentStyle);

@@ -183,7 +183,9 @@ public class HazardTests
 		Cable cable = new Cable();
 		cable.cablePath = new Transform[] { Point(new Vector3(cableStartX, 3f, 0f)), Point(new Vector3(30f, 3f, 0f)) };
 		ElectricCableHazard hazard = new GameObject("cables").AddComponent<ElectricCableHazard>();
-		hazard.cables = new System.Collections.Generic.List<Cable> { cable };
+		Cable single = new Cable();
+		single.cablePath = new Transform[] { Point(Vector3.zero) };
+		hazard.cables = new System.Collections.Generic.List<Cable> { cable, single };
 		hazard.sparkPrefab = spark;
 		hazard.sparkDischargeAttack = CombatScene.Ranged(CombatScene.Prefab<Projectile>("discharge"), ERangedAttackLocomotion.ARC, 30f);
 		hazard.sparkDischargeAttack.primaryDamageRadius = 1f;
@@ -202,6 +204,7 @@ public class HazardTests
 		Assert.InRange(GameObject.Find("spark(Clone)").transform.position.x, 1.5f, 3f);
 		Engine.Run(0.3f);
 		Assert.True(victim.currentHealth < 100);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

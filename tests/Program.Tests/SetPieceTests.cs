@@ -50,6 +50,26 @@ public class SetPieceTests
 	}
 
 	[Fact]
+	public void BridgeTurnedBackMidwayEndsWhereItWasSent()
+	{
+		RoadAndRailBridge bridge = Bridge(0f);
+		int bridgeLayer = 1 << NavMesh.GetNavMeshLayerFromName("Bridge");
+		Engine.Step();
+		bridge.disable();
+		Engine.Run(2.5f);
+		bridge.enable();
+		Engine.Run(0.75f);
+		Assert.Equal(Vector3.zero, bridge.upperRailBridge.position);
+		Assert.Equal(bridgeLayer, PrefabSpawner.navMeshAgentWalkableMask & bridgeLayer);
+
+		bridge.disable();
+		Engine.Run(4.5f);
+		Assert.Equal(RoadAndRailBridgeState.DISABLED, bridge.currentState);
+		Assert.Equal(new Vector3(0f, 0f, 10f), bridge.upperRailBridge.position);
+		Assert.Equal(0, PrefabSpawner.navMeshAgentWalkableMask & bridgeLayer);
+	}
+
+	[Fact]
 	public void SlagPitClosesThenOpensAgainOnItsTimers()
 	{
 		SlagPitManager pit = new GameObject("pit").AddComponent<SlagPitManager>();
@@ -95,6 +115,12 @@ public class SetPieceTests
 		Assert.InRange(wall.material.GetColor("_Color").a, 0.1f, 0.9f);
 		Engine.Run(0.5f);
 		Assert.False(wall.enabled);
+		Assert.False(pillar.enabled);
+
+		walker.transform.position = new Vector3(10f, 0f, 0f);
+		Engine.Run(0.1f);
+		walker.transform.position = Vector3.zero;
+		Engine.Run(0.5f);
 		Assert.False(pillar.enabled);
 
 		walker.transform.position = new Vector3(10f, 0f, 0f);

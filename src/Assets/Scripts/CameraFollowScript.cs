@@ -151,7 +151,7 @@ public class CameraFollowScript : MonoBehaviour {
 		case EFollowStyle.SMOOTH_BEHIND:
 		case EFollowStyle.SMOOTH_BEHIND_MOTION_THROTTLED:
 			Vector3 targetPosition = target2;
-			float factor = Mathf.Clamp01(Vector3.Distance(targetLastPosition, targetPosition) / (4f * Time.deltaTime));
+			float factor = Time.deltaTime > 0f ? Mathf.Clamp01(Vector3.Distance(targetLastPosition, targetPosition) / (4f * Time.deltaTime)) : 0f;
 			
 			Quaternion newRotation = Quaternion.Lerp(lastRotation, target.rotation, currentStyle == EFollowStyle.SMOOTH_BEHIND_MOTION_THROTTLED ? delta * factor * 0.25f : delta * 0.25f);	
 			gyroscope.rotation = newRotation;
@@ -197,7 +197,7 @@ public class CameraFollowScript : MonoBehaviour {
 			
 			if (potentialFocii == null || potentialFocii.Count == 0) { //if none, just track black goo normally
 				targetPosition3 = target2;
-				float factor3 = Mathf.Clamp01(Vector3.Distance(targetLastPosition, targetPosition3) / (4f * Time.deltaTime));
+				float factor3 = Time.deltaTime > 0f ? Mathf.Clamp01(Vector3.Distance(targetLastPosition, targetPosition3) / (4f * Time.deltaTime)) : 0f;
 
 				Quaternion newRotation3 = Quaternion.Lerp(lastRotation, target.rotation, delta * factor3 * 0.25f);	
 				gyroscope.rotation = newRotation3;
@@ -375,7 +375,9 @@ public class CameraFollowScript : MonoBehaviour {
 		if (occupiedZones.Count != 0) {
 			
 			currentCameraZone = occupiedZones[0];
-			CurrentCamera = occupiedZones[0].zoneCamera;
+			if (occupiedZones[0].zoneCamera != null) {
+				CurrentCamera = occupiedZones[0].zoneCamera;
+			}
 			currentStyle = EFollowStyle.ZONE_CONTROLLED;
 		} else {
 			currentCameraZone = null;

@@ -11,7 +11,7 @@ public class Cable {
 
     public bool hasNecessaryAssets {
         get {
-            if(cablePath == null || cablePath.Length == 0) {
+            if(cablePath == null || cablePath.Length < 2) {
                 return false;
             }
             foreach(var wayPoint in cablePath) {

@@ -18,7 +18,7 @@ public class GeometryHideSection : MonoBehaviour {
     bool _fading;
 
     void OnTriggerEnter(Collider other) {
-        if (!_fading) {
+        if (!_fading || _lerpTarg == 1f) {
             _startTime = Time.time;
             _lerpTarg = 0f;
             _lerpStart = 1f;
@@ -38,7 +38,7 @@ public class GeometryHideSection : MonoBehaviour {
     }
 
     void OnTriggerExit(Collider other) {
-        if (!_fading) {
+        if (!_fading || _lerpTarg == 0f) {
             
             for (int i = 0; i < targetObjects.Length; i++) {
                 if (targetObjects[i].geometry == null) {

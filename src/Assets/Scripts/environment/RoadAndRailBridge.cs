@@ -53,7 +53,8 @@ public class RoadAndRailBridge : MonoBehaviour
                 currentState = RoadAndRailBridgeState.ENABLING_BRIDGE;
                 break;
             case RoadAndRailBridgeState.DISABLING_TUNNEL:
-                currentState = RoadAndRailBridgeState.ENABLING_TUNNEL;
+                currentStateProgress = 0f;
+                currentState = RoadAndRailBridgeState.ENABLING_BRIDGE;
                 break;
             default:
                 if (Debug.isDebugBuild)
@@ -73,7 +74,8 @@ public class RoadAndRailBridge : MonoBehaviour
                 currentState = RoadAndRailBridgeState.DISABLING_BRIDGE;
                 break;
             case RoadAndRailBridgeState.ENABLING_TUNNEL:
-                currentState = RoadAndRailBridgeState.DISABLING_TUNNEL;
+                currentStateProgress = 1.0f;
+                currentState = RoadAndRailBridgeState.DISABLING_BRIDGE;
                 break;
             default:
                 Debug.Log("RoadAndRailBridge: Bridge is already [" + currentState + "]. Disable command ignored.");

@@ -17,7 +17,7 @@ public class SimpleFadeout : MonoBehaviour
             _fadeoutObjects[i].renderer.enabled = true;
             _fadeoutObjects[i].renderer.material.SetFloat("_Alpha", 1f);
         }
-        StartCoroutine(FadeoutLoop());
+        StartCoroutine("FadeoutLoop");
     }
 
     private IEnumerator FadeoutLoop()
@@ -65,6 +65,7 @@ public class SimpleFadeout : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
+        StopCoroutine("FadeinLoop");
         if (_fadeoutObjects == null)
         {
             _fadeoutObjects = new GameObject[objectsToFade.Length];
@@ -79,7 +80,8 @@ public class SimpleFadeout : MonoBehaviour
 
     void OnTriggerExit(Collider col)
     {
-        StartCoroutine(FadeinLoop());
+        StopCoroutine("FadeoutLoop");
+        StartCoroutine("FadeinLoop");
     }
 
     private void ShowObjects()
