@@ -18,7 +18,7 @@ public class Turret : CombatAI
         attackEffects.rangedAttackRange -= 0.39999998f;
         attackEffects.rangedAttackProjectileSpeed = attackEffects.rangedAttackProjectileSpeed;
       
-        armourEffects.health -= (int)(0.0f * (float)startingHealth);
+        armourEffects.health -= (int)(0.0f * startingHealth);
 		
 		resetHealth();
 	}

@@ -74,7 +74,7 @@ public class Projectile : ProjectileSpawner
 		this.projectileSpawnpoint = base.transform;
 		this.startLocation = base.transform.position;
 		this.squaredRange = rangedAttack.range * rangedAttack.range;
-		this.invincibleTime = 0f;
+		this.invincibleTime = Projectile.INVINCIBLE_TIME;
 		this.updateMethods = new Projectile.UpdateProjectile[]
 		{
 			new Projectile.UpdateProjectile(this.updateLine),
@@ -95,9 +95,9 @@ public class Projectile : ProjectileSpawner
 				{
 					if (eRangedAttackLocomotion == ERangedAttackLocomotion.RANDOM)
 					{
-						float num = base.transform.eulerAngles.y;
-						num += rangedAttack.degreesOrDistanceVariation * 2f * UnityEngine.Random.value - rangedAttack.degreesOrDistanceVariation;
-						base.transform.eulerAngles = new Vector3(base.transform.eulerAngles.x, num, base.transform.eulerAngles.z);
+						float yaw = base.transform.eulerAngles.y;
+						yaw += rangedAttack.degreesOrDistanceVariation * 2f * UnityEngine.Random.value - rangedAttack.degreesOrDistanceVariation;
+						base.transform.eulerAngles = new Vector3(base.transform.eulerAngles.x, yaw, base.transform.eulerAngles.z);
 						this.currentVelocity = base.transform.forward * rangedAttack.projectileSpeed;
 					}
 				}
@@ -118,21 +118,21 @@ public class Projectile : ProjectileSpawner
 			else
 			{
 				this.doUseGravity = true;
-				float num2 = Vector3.Distance(targetLocation, base.transform.position) / rangedAttack.projectileSpeed;
-				Vector3 a = targetLocation - base.transform.position;
-				a /= num2;
-				a += 0.5f * -Physics.gravity * num2;
-				this.currentVelocity = a;
+				float flightTime = Vector3.Distance(targetLocation, base.transform.position) / rangedAttack.projectileSpeed;
+				Vector3 velocity = targetLocation - base.transform.position;
+				velocity /= flightTime;
+				velocity += 0.5f * -Physics.gravity * flightTime;
+				this.currentVelocity = velocity;
 			}
 		}
 		else
 		{
-			Vector3 a = base.transform.forward * rangedAttack.projectileSpeed;
-			if (-7f > a.y)
+			Vector3 velocity = base.transform.forward * rangedAttack.projectileSpeed;
+			if (Projectile.MAX_FALL_SPEED > velocity.y)
 			{
-				a /= a.y / -7f;
+				velocity /= velocity.y / Projectile.MAX_FALL_SPEED;
 			}
-			this.currentVelocity = a;
+			this.currentVelocity = velocity;
 		}
 	}
 
@@ -162,7 +162,7 @@ public class Projectile : ProjectileSpawner
 		this.targetsCollidedWith.Clear();
 		this.targetList.Clear();
 		PrefabSpawner.FindGameObjectsWithTags(this.targetTags, ref this.targetList);
-		this.targetsCollidedWith = SortList.GetTargetsInRange(this.targetList, this.projectileSpawnpoint.gameObject, 1f);
+		this.targetsCollidedWith = SortList.GetTargetsInRange(this.targetList, this.projectileSpawnpoint.gameObject, Projectile.COLLISION_DISTANCE);
 		if (this.targetsCollidedWith.Count > 0)
 		{
 			this.OnHitGameObject(this.targetsCollidedWith[0].objectInQuestion);
@@ -203,7 +203,7 @@ public class Projectile : ProjectileSpawner
 	{
 		if (this.invincibleTime > 0f)
 		{
-			if (objectHit != null && (objectHit.layer == 0 || objectHit.layer == 18))
+			if (objectHit != null && (objectHit.layer == 0 || objectHit.layer == Weapon.SCENERY_LAYER))
 			{
 				PrefabSpawner.Destroy(base.gameObject);
 				if (this.doDestroyHomingTarget && this.targetTransform != null)
@@ -218,63 +218,63 @@ public class Projectile : ProjectileSpawner
 			{
 				PrefabSpawner.Spawn(this.rangedAttack.impactPrefab, base.transform.position, Quaternion.identity);
 			}
-			float num = Mathf.Max(this.rangedAttack.primaryDamageRadius, this.rangedAttack.secondaryDamageRadius);
-			if (num > 0f)
+			float largestRadius = Mathf.Max(this.rangedAttack.primaryDamageRadius, this.rangedAttack.secondaryDamageRadius);
+			if (largestRadius > 0f)
 			{
-				List<GameObject> list = new List<GameObject>();
-				list.AddRange(PrefabSpawner.FindGameObjectsWithTag(this.rangedAttack.targetTags));
-				for (int i = 0; i < list.Count; i++)
+				List<GameObject> candidates = new List<GameObject>();
+				candidates.AddRange(PrefabSpawner.FindGameObjectsWithTag(this.rangedAttack.targetTags));
+				for (int i = 0; i < candidates.Count; i++)
 				{
-					if (list[i] == null)
+					if (candidates[i] == null)
 					{
-						list.RemoveAt(i);
+						candidates.RemoveAt(i);
 						i--;
 					}
 					else
 					{
-						Actor component = list[i].GetComponent<Actor>();
-						if (component == null || component.IsDead)
+						Actor actor = candidates[i].GetComponent<Actor>();
+						if (actor == null || actor.IsDead)
 						{
-							list.RemoveAt(i);
+							candidates.RemoveAt(i);
 							i--;
 						}
 					}
 				}
-				List<GameObjectAndDistance> list2 = SortList.SortListByDistance(list, base.gameObject, true);
-				float num2 = Mathf.Max(this.rangedAttack.primaryDamageRadius, this.rangedAttack.secondaryDamageRadius);
-				num2 = Mathf.Pow(num2, 2f);
-				float num3 = Mathf.Pow(this.rangedAttack.primaryDamageRadius, 2f);
-				float num4 = (this.rangedAttack.secondaryDamageRadius != 0f) ? Mathf.Pow(this.rangedAttack.secondaryDamageRadius, 2f) : 0f;
-				for (int j = 0; j < list2.Count; j++)
+				List<GameObjectAndDistance> sortedCandidates = SortList.SortListByDistance(candidates, base.gameObject, true);
+				float squaredLargestRadius = Mathf.Max(this.rangedAttack.primaryDamageRadius, this.rangedAttack.secondaryDamageRadius);
+				squaredLargestRadius = Mathf.Pow(squaredLargestRadius, 2f);
+				float squaredPrimaryRadius = Mathf.Pow(this.rangedAttack.primaryDamageRadius, 2f);
+				float squaredSecondaryRadius = (this.rangedAttack.secondaryDamageRadius != 0f) ? Mathf.Pow(this.rangedAttack.secondaryDamageRadius, 2f) : 0f;
+				for (int j = 0; j < sortedCandidates.Count; j++)
 				{
-					if (list2[j].squareDistanceToObject >= num2)
+					if (sortedCandidates[j].squareDistanceToObject >= squaredLargestRadius)
 					{
 						break;
 					}
-					if (list2[j].squareDistanceToObject < num3)
+					if (sortedCandidates[j].squareDistanceToObject < squaredPrimaryRadius)
 					{
-						Weapon.rangedAttackHit(true, list2[j].objectInQuestion, this.rangedAttack, (list2[j].objectInQuestion.transform.position - base.transform.position).normalized);
+						Weapon.rangedAttackHit(true, sortedCandidates[j].objectInQuestion, this.rangedAttack, (sortedCandidates[j].objectInQuestion.transform.position - base.transform.position).normalized);
 					}
-					else if (list2[j].squareDistanceToObject < num4 && (this.rangedAttack.primaryDamageRadius > 0f || objectHit == null || objectHit != list2[j].objectInQuestion))
+					else if (sortedCandidates[j].squareDistanceToObject < squaredSecondaryRadius && (this.rangedAttack.primaryDamageRadius > 0f || objectHit == null || objectHit != sortedCandidates[j].objectInQuestion))
 					{
-						Weapon.rangedAttackHit(false, list2[j].objectInQuestion, this.rangedAttack, (list2[j].objectInQuestion.transform.position - base.transform.position).normalized);
+						Weapon.rangedAttackHit(false, sortedCandidates[j].objectInQuestion, this.rangedAttack, (sortedCandidates[j].objectInQuestion.transform.position - base.transform.position).normalized);
 					}
 				}
 			}
 			if (objectHit != null)
 			{
-				Actor component2 = objectHit.GetComponent<Actor>();
-				if (component2 != null && !component2.IsDead)
+				Actor hitActor = objectHit.GetComponent<Actor>();
+				if (hitActor != null && !hitActor.IsDead)
 				{
 					if (this.doDestroyHomingTarget)
 					{
 						UnityEngine.Object.Destroy(this.targetTransform.gameObject);
 						this.doDestroyHomingTarget = false;
 					}
-					this.targetTransform = component2.gameObject.transform;
+					this.targetTransform = hitActor.gameObject.transform;
 					if (this.rangedAttack.primaryDamageRadius <= 0f)
 					{
-						Weapon.rangedAttackHit(true, component2.gameObject, this.rangedAttack, this.currentVelocity);
+						Weapon.rangedAttackHit(true, hitActor.gameObject, this.rangedAttack, this.currentVelocity);
 					}
 				}
 				if (this.rangedAttack.impactPrefab == null && ResourceLoader.Instance.hitFxPrefab != null)
@@ -317,28 +317,28 @@ public class Projectile : ProjectileSpawner
 		Gizmos.DrawLine(this.startLocation, this.targetLocation);
 		if (this.rangedAttack.primaryDamageRadius > 0f)
 		{
-			Transform transform = new GameObject().transform;
-			PlayerRelativeEntryPoint.drawCircle(transform, this.rangedAttack.primaryDamageRadius, base.transform, 18, Color.red, Vector3.zero);
+			Transform circleTransform = new GameObject().transform;
+			PlayerRelativeEntryPoint.drawCircle(circleTransform, this.rangedAttack.primaryDamageRadius, base.transform, 18, Color.red, Vector3.zero);
 			if (Application.isPlaying)
 			{
-				UnityEngine.Object.Destroy(transform.gameObject);
+				UnityEngine.Object.Destroy(circleTransform.gameObject);
 			}
 			else
 			{
-				UnityEngine.Object.DestroyImmediate(transform.gameObject);
+				UnityEngine.Object.DestroyImmediate(circleTransform.gameObject);
 			}
 		}
 		if (this.rangedAttack.secondaryDamageRadius > 0f)
 		{
-			Transform transform2 = new GameObject().transform;
-			PlayerRelativeEntryPoint.drawCircle(transform2, this.rangedAttack.secondaryDamageRadius, base.transform, 18, Color.yellow, Vector3.zero);
+			Transform circleTransform = new GameObject().transform;
+			PlayerRelativeEntryPoint.drawCircle(circleTransform, this.rangedAttack.secondaryDamageRadius, base.transform, 18, Color.yellow, Vector3.zero);
 			if (Application.isPlaying)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(circleTransform.gameObject);
 			}
 			else
 			{
-				UnityEngine.Object.DestroyImmediate(transform2.gameObject);
+				UnityEngine.Object.DestroyImmediate(circleTransform.gameObject);
 			}
 		}
 	}

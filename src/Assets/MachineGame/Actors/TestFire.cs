@@ -35,19 +35,19 @@ public class TestFire : MonoBehaviour
 	private void Start()
 	{
 		this.weaponPrefabs = new List<GameObject>();
-		int num = 0;
-		GameObject obj = null;
+		int weaponNumber = 0;
+		GameObject weaponPrefab = null;
 		do
 		{
-			if (obj != null)
+			if (weaponPrefab != null)
 			{
-				this.weaponPrefabs.Add(obj);
+				this.weaponPrefabs.Add(weaponPrefab);
 			}
-			num++;
-			string path = "Weapon_" + num.ToString("D2");
-			obj = (GameObject)Resources.Load(path);
+			weaponNumber++;
+			string path = "Weapon_" + weaponNumber.ToString("D2");
+			weaponPrefab = (GameObject)Resources.Load(path);
 		}
-		while (obj != null);
+		while (weaponPrefab != null);
 	}
 
 	private void Update()
@@ -76,10 +76,10 @@ public class TestFire : MonoBehaviour
 				this.currentIndex = this.weaponPrefabs.Count - 1;
 			}
 			this.weaponInstance = PrefabSpawner.Spawn(this.weaponPrefabs[this.currentIndex], this.handToAttachGunTo.position, this.handToAttachGunTo.rotation);
-			Weapon component = this.weaponInstance.GetComponent<Weapon>();
-			RangedAttack rangedAttack = component.generateBaseRangedAttack();
+			Weapon weapon = this.weaponInstance.GetComponent<Weapon>();
+			RangedAttack rangedAttack = weapon.generateBaseRangedAttack();
 			rangedAttack.targetTags = this.firingTargetTags;
-			component.projectileSpawnpoint.gameObject.active = true;
+			weapon.projectileSpawnpoint.gameObject.active = true;
 			if (rangedAttack.locomotion == ERangedAttackLocomotion.LAZER)
 			{
 				this.target = new GameObject().transform;
@@ -87,23 +87,23 @@ public class TestFire : MonoBehaviour
 			}
 			else
 			{
-				this.target = Weapon.SelectTarget(this.targets, 30f, component.projectileSpawnpoint, 0f, null);
+				this.target = Weapon.SelectTarget(this.targets, 30f, weapon.projectileSpawnpoint, 0f, null);
 			}
-			Actor component2 = this.target.GetComponent<Actor>();
+			Actor targetActor = this.target.GetComponent<Actor>();
 			if (rangedAttack.locomotion != ERangedAttackLocomotion.LAZER)
 			{
-				this.weaponInstance.transform.LookAt(component2.coreTransform.position);
-				component.projectileSpawnpoint.transform.LookAt(component2.coreTransform.position);
+				this.weaponInstance.transform.LookAt(targetActor.coreTransform.position);
+				weapon.projectileSpawnpoint.transform.LookAt(targetActor.coreTransform.position);
 			}
 			this.currentFiringTime = rangedAttack.rateOfFire;
 			this.firingTime = rangedAttack.rateOfFire;
 		}
 		else if (this.currentFiringTime <= 0f)
 		{
-			Weapon component3 = this.weaponInstance.GetComponent<Weapon>();
-			RangedAttack rangedAttack2 = component3.generateBaseRangedAttack();
-			rangedAttack2.targetTags = this.firingTargetTags;
-            if (rangedAttack2.locomotion == ERangedAttackLocomotion.LAZER)
+			Weapon weapon = this.weaponInstance.GetComponent<Weapon>();
+			RangedAttack rangedAttack = weapon.generateBaseRangedAttack();
+			rangedAttack.targetTags = this.firingTargetTags;
+            if (rangedAttack.locomotion == ERangedAttackLocomotion.LAZER)
 			{
 				Camera camera = CameraFollowScript.Instance.camera;
 				Ray ray = camera.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f));
@@ -111,27 +111,27 @@ public class TestFire : MonoBehaviour
 				if (Physics.Raycast(ray, out raycastHit, 100f, this.screenCastLayerMask))
 				{
 					Vector3 point = raycastHit.point;
-					point.y += component3.projectileSpawnpoint.position.y - base.transform.position.y;
+					point.y += weapon.projectileSpawnpoint.position.y - base.transform.position.y;
 					this.target.position = point;
 					this.weaponInstance.transform.LookAt(this.target.position);
-					component3.projectileSpawnpoint.transform.LookAt(this.target.position);
+					weapon.projectileSpawnpoint.transform.LookAt(this.target.position);
 				}
-				bool flag = false;
+				bool isLazerKeyHeld = false;
 				foreach (KeyCode key in RangedAttack.LAZER_KEYS)
 				{
 					if (Input.GetKey(key))
 					{
-						flag = true;
+						isLazerKeyHeld = true;
 						break;
 					}
 				}
-				component3.projectileSpawnpoint.gameObject.active = flag;
-				if (flag)
+				weapon.projectileSpawnpoint.gameObject.active = isLazerKeyHeld;
+				if (isLazerKeyHeld)
 				{
 					if (this.lazerAttack == null)
 					{
-						this.lazerAttack = rangedAttack2;
-						Weapon.FireRangedAttack(component3, rangedAttack2, this.target, this.target.position);
+						this.lazerAttack = rangedAttack;
+						Weapon.FireRangedAttack(weapon, rangedAttack, this.target, this.target.position);
 					}
 				}
 				else
@@ -141,8 +141,8 @@ public class TestFire : MonoBehaviour
 			}
 			else
 			{
-				Actor component4 = this.target.GetComponent<Actor>();
-				Weapon.FireRangedAttack(component3, rangedAttack2, this.target, (!(component4 == null)) ? component4.aimTargetTransform.position : this.target.position);
+				Actor targetActor = this.target.GetComponent<Actor>();
+				Weapon.FireRangedAttack(weapon, rangedAttack, this.target, (!(targetActor == null)) ? targetActor.aimTargetTransform.position : this.target.position);
 				this.currentFiringTime = this.firingTime;
 			}
 		}

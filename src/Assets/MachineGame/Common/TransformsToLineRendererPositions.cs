@@ -20,10 +20,10 @@ public class TransformsToLineRendererPositions : MonoBehaviour
 		this._lineRenderer.SetPosition(0, base.transform.position);
 		for (int i = 0; i < this.positions.Length; i++)
 		{
-			PointBetween component = (this.positions[i] == null) ? null : this.positions[i].GetComponent<PointBetween>();
-			if (component != null && !component.useBuiltInUpdate)
+			PointBetween pointBetween = (this.positions[i] == null) ? null : this.positions[i].GetComponent<PointBetween>();
+			if (pointBetween != null && !pointBetween.useBuiltInUpdate)
 			{
-				component.UpdatePosition();
+				pointBetween.UpdatePosition();
 			}
 			if (!(this.positions[i] == null))
 			{

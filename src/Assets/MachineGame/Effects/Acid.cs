@@ -17,22 +17,22 @@ public class Acid : Effect
 
 	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage)
 	{
-		float num = currentEffectTime % 0.6f;
-		if (num + Time.deltaTime > 0.6f)
+		float timeSinceLastTick = currentEffectTime % Acid.ACID_FREQUENCY;
+		if (timeSinceLastTick + Time.deltaTime > Acid.ACID_FREQUENCY)
 		{
-			int num2 = UnityEngine.Random.Range(Mathf.CeilToInt(0.2f * (float)weaponDamage), Mathf.CeilToInt(0.6f * (float)weaponDamage));
-			Actor component = affectedObject.GetComponent<Actor>();
-			if (component != null)
+			int damage = UnityEngine.Random.Range(Mathf.CeilToInt(Acid.ACID_MIN_DAMAGE_RATIO * weaponDamage), Mathf.CeilToInt(Acid.ACID_MAX_DAMAGE_RATIO * weaponDamage));
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if (actor != null)
 			{
-				SpecialEffect.applySpecialDamage(num2, component, Acid.DAMAGE_START_COLOUR, Acid.DAMAGE_END_COLOUR);
+				SpecialEffect.applySpecialDamage(damage, actor, Acid.DAMAGE_START_COLOUR, Acid.DAMAGE_END_COLOUR);
 			}
 		}
-		return currentEffectTime + Time.deltaTime > 3.6f;
+		return currentEffectTime + Time.deltaTime > Acid.ACID_DURATION;
 	}
 
 	public override float resetTime(float currentEffectTime)
 	{
-		return currentEffectTime % 0.6f;
+		return currentEffectTime % Acid.ACID_FREQUENCY;
 	}
 
 	public override GameObject getSpecialEffectPrefab()

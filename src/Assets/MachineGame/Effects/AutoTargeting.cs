@@ -8,21 +8,21 @@ public class AutoTargeting : Effect
 	{
 		if (currentEffectTime <= 0f)
 		{
-			PlayerController component = affectedObject.GetComponent<PlayerController>();
-			if (component != null)
+			PlayerController playerController = affectedObject.GetComponent<PlayerController>();
+			if (playerController != null)
 			{
-				component.AutoFire = true;
+				playerController.AutoFire = true;
 			}
 		}
-		if (currentEffectTime + Time.deltaTime > 15f)
+		if (currentEffectTime + Time.deltaTime > AutoTargeting.AUTO_FIRE_DURATION)
 		{
-			PlayerController component2 = affectedObject.GetComponent<PlayerController>();
-			if (component2 != null)
+			PlayerController playerController = affectedObject.GetComponent<PlayerController>();
+			if (playerController != null)
 			{
-				component2.AutoFire = false;
+				playerController.AutoFire = false;
 			}
 		}
-		return currentEffectTime + Time.deltaTime > 15f;
+		return currentEffectTime + Time.deltaTime > AutoTargeting.AUTO_FIRE_DURATION;
 	}
 
 	public override float resetTime(float currentEffectTime)

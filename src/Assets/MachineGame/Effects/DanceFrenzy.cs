@@ -11,17 +11,17 @@ public class DanceFrenzy : Effect
 
 	public override void startEffect(GameObject affectedObject)
 	{
-		Actor component = affectedObject.GetComponent<Actor>();
-		if (component != null)
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if (actor != null)
 		{
-			component.setCanMove(false);
-			component.setCanFire(false);
-			component.setCanMelee(false);
+			actor.setCanMove(false);
+			actor.setCanFire(false);
+			actor.setCanMelee(false);
 		}
-		AnimationControls component2 = affectedObject.GetComponent<AnimationControls>();
-		if (component2 != null)
+		AnimationControls animationControls = affectedObject.GetComponent<AnimationControls>();
+		if (animationControls != null)
 		{
-			component2.enabled = false;
+			animationControls.enabled = false;
 		}
 		if (affectedObject.animation != null)
 		{
@@ -48,17 +48,17 @@ public class DanceFrenzy : Effect
 
 	public override void endEffect(GameObject affectedObject)
 	{
-		Actor component = affectedObject.GetComponent<Actor>();
-		if (component != null)
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if (actor != null)
 		{
-			component.setCanMove(true);
-			component.setCanFire(true);
-			component.setCanMelee(true);
+			actor.setCanMove(true);
+			actor.setCanFire(true);
+			actor.setCanMelee(true);
 		}
-		AnimationControls component2 = affectedObject.GetComponent<AnimationControls>();
-		if (component2 != null)
+		AnimationControls animationControls = affectedObject.GetComponent<AnimationControls>();
+		if (animationControls != null)
 		{
-			component2.enabled = true;
+			animationControls.enabled = true;
 		}
 		if (affectedObject.animation != null)
 		{

@@ -17,22 +17,22 @@ public class Fire : Effect
 
 	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage)
 	{
-		float num = currentEffectTime % 1f;
-		if (num + Time.deltaTime > 1f)
+		float timeSinceLastTick = currentEffectTime % Fire.FIRE_FREQUENCY;
+		if (timeSinceLastTick + Time.deltaTime > Fire.FIRE_FREQUENCY)
 		{
-			int num2 = UnityEngine.Random.Range(Mathf.CeilToInt(0.4f * (float)weaponDamage), Mathf.CeilToInt(0.8f * (float)weaponDamage));
-			Actor component = affectedObject.GetComponent<Actor>();
-			if (component != null)
+			int damage = UnityEngine.Random.Range(Mathf.CeilToInt(Fire.FIRE_MIN_DAMAGE_RATIO * weaponDamage), Mathf.CeilToInt(Fire.FIRE_MAX_DAMAGE_RATIO * weaponDamage));
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if (actor != null)
 			{
-				SpecialEffect.applySpecialDamage(num2, component, Fire.DAMAGE_START_COLOUR, Fire.DAMAGE_END_COLOUR);
+				SpecialEffect.applySpecialDamage(damage, actor, Fire.DAMAGE_START_COLOUR, Fire.DAMAGE_END_COLOUR);
 			}
 		}
-		return currentEffectTime + Time.deltaTime > 3f;
+		return currentEffectTime + Time.deltaTime > Fire.FIRE_DURATION;
 	}
 
 	public override float resetTime(float currentEffectTime)
 	{
-		return currentEffectTime % 1f;
+		return currentEffectTime % Fire.FIRE_FREQUENCY;
 	}
 
 	public override GameObject getSpecialEffectPrefab()

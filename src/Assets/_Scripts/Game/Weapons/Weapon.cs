@@ -579,16 +579,16 @@ public class Weapon : ProjectileSpawner
     {
         switch (ownerLayer)
         {
-            case 8:  //player
-            case 9:  //player projectile
-            case 10: //player squadmate projectile
-                return 9; //player projectile
+            case PLAYER_LAYER:  //player
+            case PLAYER_PROJECTILE_LAYER:  //player projectile
+            case SQUADMATE_LAYER: //player squadmate projectile
+                return PLAYER_PROJECTILE_LAYER; //player projectile
 
-            case 11: //enemy
-            case 12: //enemy projectile
+            case ENEMY_LAYER: //enemy
+            case ENEMY_PROJECTILE_LAYER: //enemy projectile
                 return ENEMY_PROJECTILE_LAYER; //enemy projectile
 
-            case 18: //scenery
+            case SCENERY_LAYER: //scenery
             default:
                 return ENVIROMENT_PROJECTILE_LAYER; //scenery projectile
         }
