@@ -29,7 +29,7 @@ public class CombatAI : Actor {
     public float firingTargetUpdateTime = 1.5f;
     protected float currentMovementTargetUpdateTime;
     protected float currentFiringTargetUpdateTime;
-    protected float initialAnimationTimer = 2.0f;
+    protected float initialAnimationTimer = INITIAL_ANIM_DELAY;
     protected float deathConfirmation = 1.0f;
     protected List<GameObject> targets = new List<GameObject>();
     protected bool isFiringEnabled = true;
@@ -338,7 +338,7 @@ public class CombatAI : Actor {
                     weaponAutoFireScripts[i].updateFiring(currentAimTarget);
                 }
             }
-            Actor targetScript = currentAimTarget == null ? null : (Actor)currentAimTarget.GetComponent<Actor>();
+            Actor targetScript = currentAimTarget == null ? null : currentAimTarget.GetComponent<Actor>();
             if (targetScript != null && targetScript.IsDead) {
                 currentFiringTargetUpdateTime = 0;
             }
@@ -431,15 +431,15 @@ public class CombatAI : Actor {
         }
         direction.y = 0;
         direction = direction.normalized;
-        float t = force * 4f;
-        Vector3 retVec = direction * t;
+        float modForce = force * 4f;
+        Vector3 movementAmount = direction * modForce;
         if (doGoUp) {
-            retVec += 0.05f * -Physics.gravity * t;
+            movementAmount += 0.05f * -Physics.gravity * modForce;
         } else {
-            retVec.y = 0;
+            movementAmount.y = 0;
         }
 
-        movementOffset += retVec;
+        movementOffset += movementAmount;
 
         if (isDead) {
             return;
@@ -452,7 +452,7 @@ public class CombatAI : Actor {
             setCanMelee(false);
             isBeingKnockedBack = true;
             isBeingKnockedDown = true;
-            knockBackVelocity = retVec;
+            knockBackVelocity = movementAmount;
         }
     }
 

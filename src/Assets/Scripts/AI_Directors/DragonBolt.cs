@@ -91,7 +91,7 @@ public class DragonBolt : Enemy {
                 breathWeapon.updateFiring(currentAimTarget);
             }
 
-            Actor targetScript = currentAimTarget == null ? null : (Actor)currentAimTarget.GetComponent<Actor>();
+            Actor targetScript = currentAimTarget == null ? null : currentAimTarget.GetComponent<Actor>();
             if (targetScript != null && targetScript.IsDead) {
                 currentFiringTargetUpdateTime = 0;
             }

@@ -31,8 +31,8 @@ public class ExpendableItemFacade : Neuron
 
 	private void AddItem(ExpenadableItem item)
 	{
-		Neuron vValueNeuron = this.VerifyProperty( item.GetName(), "0" );
-		item.Init(vValueNeuron );
+		Neuron numberOwnedNeuron = this.VerifyProperty( item.GetName(), "0" );
+		item.Init(numberOwnedNeuron );
 		
 		if (items == null)
 		{

@@ -22,8 +22,8 @@ public class ExpendableItem_Strike : ExpenadableItem
 	
 	public override void UseItem(Actor playerActor, Transform aimTarget)
 	{
-		Vector3 position = new Vector3( -5.0f, 20.0f, -5.0f );
-		GameObject strikeInstance = PrefabSpawner.Spawn( strikePrefab, playerActor.aimTargetTransform.position + position, playerActor.aimTargetTransform.rotation );
+		Vector3 spawnOffset = new Vector3( -5.0f, 20.0f, -5.0f );
+		GameObject strikeInstance = PrefabSpawner.Spawn( strikePrefab, playerActor.aimTargetTransform.position + spawnOffset, playerActor.aimTargetTransform.rotation );
 
 		ExpendableItem_StrikeMono strike = strikeInstance.GetComponent<ExpendableItem_StrikeMono>();
 		if (strike == null)

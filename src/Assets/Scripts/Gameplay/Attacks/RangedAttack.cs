@@ -94,11 +94,11 @@ public class RangedAttack {
 	public void CopyValuesToSubprojectiles(){
 		copyFromParent = false;
 		
-		foreach(RangedAttack subprojectiles in subProjectiles){
-			if(subprojectiles.copyFromParent){
-				CopyValuesTo(subprojectiles, false);
+		foreach(RangedAttack subprojectile in subProjectiles){
+			if(subprojectile.copyFromParent){
+				CopyValuesTo(subprojectile, false);
 			}
-			subprojectiles.CopyValuesToSubprojectiles();
+			subprojectile.CopyValuesToSubprojectiles();
 		}
 	}
 	
@@ -168,7 +168,7 @@ public class RangedAttack {
 		
 		if(rangedAttack.numberOfSubProjectiles != 0 && rangedAttack.subProjectiles.Length != 0){
 
-			float newMultiplier = (float)rangedAttack.numberOfSubProjectiles / (float)rangedAttack.subProjectiles.Length;
+			float newMultiplier = (float)rangedAttack.numberOfSubProjectiles / rangedAttack.subProjectiles.Length;
 					
 			foreach(RangedAttack subRangedAttack in rangedAttack.subProjectiles){
 				getProjectilesToPrepopulate(ref objectsToPrepopulate, subRangedAttack, newMultiplier, parentROF);

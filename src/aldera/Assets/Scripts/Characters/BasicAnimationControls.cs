@@ -18,9 +18,9 @@ public class BasicAnimationControls : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		AnimationState tempAnim = animation[idleAnimName];
-		if(tempAnim != null){
-			tempAnim.wrapMode = WrapMode.Loop;
+		AnimationState idleAnim = animation[idleAnimName];
+		if(idleAnim != null){
+			idleAnim.wrapMode = WrapMode.Loop;
 		}
 	}
 	

@@ -361,16 +361,16 @@ public class Actor : MonoBehaviour
 
         Transform targetTr = currentAimTarget.transform;
 
-        Actor playerActor = currentAimTarget.GetComponent<Actor>();
-        if (playerActor != null)
+        Actor targetActor = currentAimTarget.GetComponent<Actor>();
+        if (targetActor != null)
         {
             if (weaponScripts != null && weaponScripts.Length > 0 && weaponScripts[0].rangedAttack.projectileSpeed != 0)
             {
-                targetTr = playerActor.getAimTarget(coreTransform, aimingAccuracy, weaponScripts[0].rangedAttack.projectileSpeed);
+                targetTr = targetActor.getAimTarget(coreTransform, aimingAccuracy, weaponScripts[0].rangedAttack.projectileSpeed);
             }
             else
             {
-                targetTr = playerActor.aimTargetTransform;
+                targetTr = targetActor.aimTargetTransform;
             }
         }
 
@@ -424,8 +424,8 @@ public class Actor : MonoBehaviour
 
     protected virtual void updateSpecialConditions()
     {
-        AnimationControls playerAnimController = transform.GetComponent<AnimationControls>();
-        if (playerAnimController != null && floorProbe != null)
+        AnimationControls animControls = transform.GetComponent<AnimationControls>();
+        if (animControls != null && floorProbe != null)
         {
             Vector3 floorProbeMovementDelta = floorProbe.position - prevFloorProbePos;
             transform.position += floorProbeMovementDelta;
@@ -546,10 +546,10 @@ public class Actor : MonoBehaviour
     {
         foreach (Armour aScript in armourScripts)
         {
-            foreach (SpecialEffect temp in aScript.defenseProperties.specialResistances)
+            foreach (SpecialEffect resistance in aScript.defenseProperties.specialResistances)
             {
-                if (temp.specialType == specialType
-                    && temp.doesEffect())
+                if (resistance.specialType == specialType
+                    && resistance.doesEffect())
                 {
                     return true;
                 }
@@ -770,14 +770,13 @@ public class Actor : MonoBehaviour
         Destroy(go.GetComponent<AnimationControls>());
         Destroy(go.GetComponent<NavMeshAgent>());
         Destroy(go.GetComponent<CharacterController>());
-        Actor enemy = go.GetComponent<Actor>();
-        Destroy(enemy);
+        Destroy(go.GetComponent<Actor>());
         go.tag = "Untagged";
         go.layer = LayerMask.NameToLayer("debris");
         var transforms = go.GetComponentsInChildren<Transform>();
-        foreach (Transform i in transforms)
+        foreach (Transform t in transforms)
         {
-            i.gameObject.layer = LayerMask.NameToLayer("debris");
+            t.gameObject.layer = LayerMask.NameToLayer("debris");
         }
         TimedDestroyer timObj = go.AddComponent<TimedDestroyer>();
         timObj.startTimer(Mathf.Min(3f + UnityEngine.Random.value, maxTime), false);

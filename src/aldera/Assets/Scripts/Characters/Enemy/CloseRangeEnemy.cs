@@ -95,10 +95,10 @@ public class CloseRangeEnemy : Enemy
             }
         }
 
-        Actor tempActor = currentAimTarget == null ? null : currentAimTarget.GetComponent<Actor>();
-        if (tempActor != null)
+        Actor targetActor = currentAimTarget == null ? null : currentAimTarget.GetComponent<Actor>();
+        if (targetActor != null)
         {
-            if (tempActor.IsDead)
+            if (targetActor.IsDead)
             {
                 currentFiringTargetUpdateTime = 0;
             }

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class Invincibility : Effect{
 
-	private const float AUTO_FIRE_DURATION = 15f;
+	private const float INVINCIBILITY_DURATION = 15f;
 
 	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage){
-        return currentEffectTime + Time.deltaTime > AUTO_FIRE_DURATION;				
+        return currentEffectTime + Time.deltaTime > INVINCIBILITY_DURATION;				
 	}
 	
 	public override float resetTime(float currentEffectTime){
