@@ -114,7 +114,7 @@ public class CameraFollowScript : MonoBehaviour {
 		updateCameraLimitAreaDetection();
 	}
 	
-	private Vector3 target2 {
+	private Vector3 focusPosition {
 		get {
 			if (PlayerController.Instance == null || target == null) {
 				return transform.position + transform.forward * distanceInFrontOfPlayerToFocus;
@@ -138,8 +138,8 @@ public class CameraFollowScript : MonoBehaviour {
 
 		switch (currentStyle) {
 		case EFollowStyle.STATIC:
-			desiredCameraTransform.position = target2 + heightAndLateralDistance;
-			desiredCameraTransform.LookAt(target2);
+			desiredCameraTransform.position = focusPosition + heightAndLateralDistance;
+			desiredCameraTransform.LookAt(focusPosition);
 			break;
 		case EFollowStyle.ZONE_CONTROLLED:
 			delta = Mathf.Clamp01(Time.deltaTime / currentCameraZone.moveTime);
@@ -150,7 +150,7 @@ public class CameraFollowScript : MonoBehaviour {
 			break;
 		case EFollowStyle.SMOOTH_BEHIND:
 		case EFollowStyle.SMOOTH_BEHIND_MOTION_THROTTLED:
-			Vector3 targetPosition = target2;
+			Vector3 targetPosition = focusPosition;
 			float factor = Time.deltaTime > 0f ? Mathf.Clamp01(Vector3.Distance(targetLastPosition, targetPosition) / (4f * Time.deltaTime)) : 0f;
 			
 			Quaternion newRotation = Quaternion.Lerp(lastRotation, target.rotation, currentStyle == EFollowStyle.SMOOTH_BEHIND_MOTION_THROTTLED ? delta * factor * 0.25f : delta * 0.25f);	
@@ -168,19 +168,19 @@ public class CameraFollowScript : MonoBehaviour {
 			break;
 		case EFollowStyle.CENTER_MAP_PIVOT:
 		case EFollowStyle.INVERTED_CENTER_MAP_PIVOT:
-			Vector3 targetPosition2 = target2;
-			Vector3 pivotPoint = currentStyle == EFollowStyle.INVERTED_CENTER_MAP_PIVOT ? targetPosition2 : centerOfMap.position;
-			pivotPoint.y = currentStyle == EFollowStyle.INVERTED_CENTER_MAP_PIVOT ? centerOfMap.position.y : targetPosition2.y;
+			Vector3 pivotTargetPosition = focusPosition;
+			Vector3 pivotPoint = currentStyle == EFollowStyle.INVERTED_CENTER_MAP_PIVOT ? pivotTargetPosition : centerOfMap.position;
+			pivotPoint.y = currentStyle == EFollowStyle.INVERTED_CENTER_MAP_PIVOT ? centerOfMap.position.y : pivotTargetPosition.y;
 			
 			gyroscope.position = pivotPoint;
 			gyroscope.LookAt(currentStyle == EFollowStyle.INVERTED_CENTER_MAP_PIVOT ? centerOfMap.transform : target);
 			
-			Vector3 newPosition2 = targetPosition2;
-			newPosition2.y += heightAndLateralDistance.y;
-			newPosition2 += gyroscope.forward * heightAndLateralDistance.x;
+			Vector3 pivotNewPosition = pivotTargetPosition;
+			pivotNewPosition.y += heightAndLateralDistance.y;
+			pivotNewPosition += gyroscope.forward * heightAndLateralDistance.x;
 			
-			desiredCameraTransform.position = newPosition2;
-			desiredCameraTransform.LookAt(targetPosition2);
+			desiredCameraTransform.position = pivotNewPosition;
+			desiredCameraTransform.LookAt(pivotTargetPosition);
 			break;
 		case EFollowStyle.TAG_CONTEXTUAL_CLOSEST:
 		case EFollowStyle.TAG_CONTEXTUAL_AVERAGE:
@@ -193,14 +193,14 @@ public class CameraFollowScript : MonoBehaviour {
 				}
 			}
 			
-			Vector3 targetPosition3 = Vector3.zero;
+			Vector3 contextualTargetPosition = Vector3.zero;
 			
 			if (potentialFocii == null || potentialFocii.Count == 0) { //if none, just track black goo normally
-				targetPosition3 = target2;
-				float factor3 = Time.deltaTime > 0f ? Mathf.Clamp01(Vector3.Distance(targetLastPosition, targetPosition3) / (4f * Time.deltaTime)) : 0f;
+				contextualTargetPosition = focusPosition;
+				float contextualFactor = Time.deltaTime > 0f ? Mathf.Clamp01(Vector3.Distance(targetLastPosition, contextualTargetPosition) / (4f * Time.deltaTime)) : 0f;
 
-				Quaternion newRotation3 = Quaternion.Lerp(lastRotation, target.rotation, delta * factor3 * 0.25f);	
-				gyroscope.rotation = newRotation3;
+				Quaternion contextualNewRotation = Quaternion.Lerp(lastRotation, target.rotation, delta * contextualFactor * 0.25f);	
+				gyroscope.rotation = contextualNewRotation;
 			} else {
 				//if 1 focii or CLOSEST, pivot toward nearest, otherwise toward the distance-weighted average
 				Vector3 averageFacing = Vector3.zero;
@@ -221,19 +221,19 @@ public class CameraFollowScript : MonoBehaviour {
 				averageFacing.y = 0;
 				averageFacing = averageFacing.normalized;
 				
-				targetPosition3 = target.position;
+				contextualTargetPosition = target.position;
 				gyroscope.LookAt(transform.position + averageFacing * distanceInFrontOfPlayerToFocus);
 			}
 			
-			Vector3 newPosition3 = targetPosition3;
-			newPosition3.y += heightAndLateralDistance.y;
-			newPosition3 += gyroscope.forward * heightAndLateralDistance.x;
+			Vector3 contextualNewPosition = contextualTargetPosition;
+			contextualNewPosition.y += heightAndLateralDistance.y;
+			contextualNewPosition += gyroscope.forward * heightAndLateralDistance.x;
 			
-			desiredCameraTransform.position = newPosition3;
-			desiredCameraTransform.LookAt(targetPosition3);
+			desiredCameraTransform.position = contextualNewPosition;
+			desiredCameraTransform.LookAt(contextualTargetPosition);
 			
 			lastRotation = gyroscope.rotation;
-			targetLastPosition = targetPosition3;
+			targetLastPosition = contextualTargetPosition;
 			delta /= 3;
 			break;
 		}
@@ -274,8 +274,8 @@ public class CameraFollowScript : MonoBehaviour {
 	public void clampToPosition() {
 		switch (currentStyle) {
 		case EFollowStyle.STATIC:
-			desiredCameraTransform.position = target2 + heightAndLateralDistance;
-			desiredCameraTransform.LookAt(target2);
+			desiredCameraTransform.position = focusPosition + heightAndLateralDistance;
+			desiredCameraTransform.LookAt(focusPosition);
 			
 			transform.position = desiredCameraTransform.position;
 			transform.rotation = desiredCameraTransform.rotation;

@@ -89,21 +89,21 @@ public class CameraZoneMagnet : CameraZone {
 		
 		float percentPull = 1 - Mathf.Cos((1 - Mathf.Clamp01(Vector3.Distance(playerTransform.position, magnetPoint.position) / distanceFromCenter)) * 90 * Mathf.Deg2Rad);
 		Vector2 currentHeightAndLateralDistanceArc = Vector2.Lerp(CameraFollowScript.Instance.heightAndLateralDistance, heightAndLateralDistancePoint, percentPull);
-		Vector3 targetPosition2 = playerTransform.position + playerTransform.forward * (CameraFollowScript.Instance.distanceInFrontOfPlayerToFocus * (1 - percentPull));
+		Vector3 targetPosition = playerTransform.position + playerTransform.forward * (CameraFollowScript.Instance.distanceInFrontOfPlayerToFocus * (1 - percentPull));
 		
 		//find the closest y-rotation to the inverted magnetPoint
-		Vector3 pivotPoint = isNegative ? targetPosition2 : magnetPoint.position;
-		pivotPoint.y = isNegative ? magnetPoint.position.y : targetPosition2.y;
+		Vector3 pivotPoint = isNegative ? targetPosition : magnetPoint.position;
+		pivotPoint.y = isNegative ? magnetPoint.position.y : targetPosition.y;
 		
 		gyroscope.position = pivotPoint;
-		gyroscope.LookAt(isNegative ? magnetPoint.position : targetPosition2);
+		gyroscope.LookAt(isNegative ? magnetPoint.position : targetPosition);
 		
-		Vector3 newPosition2 = targetPosition2;
-		newPosition2.y += currentHeightAndLateralDistanceArc.y;
-		newPosition2 -= gyroscope.forward * currentHeightAndLateralDistanceArc.x;
+		Vector3 newPosition = targetPosition;
+		newPosition.y += currentHeightAndLateralDistanceArc.y;
+		newPosition -= gyroscope.forward * currentHeightAndLateralDistanceArc.x;
 		
-		gyroscope.position = newPosition2;
-		gyroscope.LookAt(targetPosition2);
+		gyroscope.position = newPosition;
+		gyroscope.LookAt(targetPosition);
 		return gyroscope;
 	}
 }
@@ -279,10 +279,10 @@ public class CameraZoneTunnel : CameraZone {
 			//how much of the interpolation to do
 			float decimalInInterpolate = isBehindThePlayerInTermsOfProgress ? lastProgress - Mathf.Floor(lastProgress) : 1 - (lastProgress - Mathf.Floor(lastProgress));
 			
-			Vector3 positionPosition = Vector3.Lerp(waypoints[decremented].position, waypoints[decrementInTermsOfProgres].position, decimalInInterpolate);
+			Vector3 cameraPosition = Vector3.Lerp(waypoints[decremented].position, waypoints[decrementInTermsOfProgres].position, decimalInInterpolate);
 			
 			Gizmos.color = Color.red;
-			Gizmos.DrawSphere(positionPosition, .3f);
+			Gizmos.DrawSphere(cameraPosition, .3f);
 		}
 	}
 }

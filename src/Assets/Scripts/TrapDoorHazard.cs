@@ -152,8 +152,8 @@ public class TrapDoorHazard : MonoBehaviour
                     objectsFalling.Add(newObject);
 
                     //if it's an enemy, stat it
-                    if (target.layer != 8
-                        && target.layer != 10
+                    if (target.layer != Weapon.PLAYER_LAYER
+                        && target.layer != Weapon.SQUADMATE_LAYER
                         && Facades<StatisticsFacade>.Instance != null)
                     {
                         Facades<StatisticsFacade>.Instance.modifyStat(Facades<GameFacade>.Instance.getCurrentLevelName(), "enemiesFallenThroughTrapdoor", 1);

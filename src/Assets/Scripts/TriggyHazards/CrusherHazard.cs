@@ -149,7 +149,7 @@ public class CrusherHazard : MonoBehaviour {
                     continue;
                 }
                 
-                if(collidableObjects[i].layer != 8 && collidableObjects[i].layer != 10) {
+                if(collidableObjects[i].layer != Weapon.PLAYER_LAYER && collidableObjects[i].layer != Weapon.SQUADMATE_LAYER) {
                     Facades<StatisticsFacade>.Instance.modifyStat(Facades<GameFacade>.Instance.getCurrentLevelName(), "enemiesDefeatedByCrusher", 1.0f);
                 }
                 actorScript.applyForce(collidableObjects[i].transform.position - transform.position, 3.0f, true, true);

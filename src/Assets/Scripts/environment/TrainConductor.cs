@@ -113,12 +113,12 @@ public class TrainConductor : MonoBehaviour
             case TrainConductorState.TRAIN_PASSING:
                 timer -= Time.deltaTime;
 
-                float transTime = Mathf.Clamp01(1.0f - timer / (float)TIME_FOR_TRAIN_TO_PASS);
+                float transTime = Mathf.Clamp01(1.0f - timer / TIME_FOR_TRAIN_TO_PASS);
 
-                Vector3 v0 = isTrainGoingLeftToRight ? trainLeftPosition.position : trainRightPosition.position;
-                Vector3 v1 = isTrainGoingLeftToRight ? trainRightPosition.position : trainLeftPosition.position;
+                Vector3 fromPosition = isTrainGoingLeftToRight ? trainLeftPosition.position : trainRightPosition.position;
+                Vector3 toPosition = isTrainGoingLeftToRight ? trainRightPosition.position : trainLeftPosition.position;
 
-                train.position = Vector3.Lerp(v0, v1, transTime);
+                train.position = Vector3.Lerp(fromPosition, toPosition, transTime);
 
                 if (transTime >= 1f)
                 {
