@@ -36,13 +36,13 @@ public class AchievementUI : Neuron
     {
         string key = (messageItem.getChild("achievementName")).Text;
         Achievement achievement = Facades<AchievementsFacade>.Instance.GetAchievementByKey(key);
-        Neuron obj = _dock.getChild(achievement.Key);
-        (obj.getChild("CompletedIcon").getChild("image")).Text = "Textures/Achievements/achiunlocked";
+        Neuron achievementEntry = _dock.getChild(achievement.Key);
+        (achievementEntry.getChild("CompletedIcon").getChild("image")).Text = "Textures/Achievements/achiunlocked";
         float progress = Mathf.Round(achievement.Progress * 100.0f);
-        (obj.getChild("AchievementProgress").getChild("textid")).Text = progress.ToString() + "%";
+        (achievementEntry.getChild("AchievementProgress").getChild("textid")).Text = progress.ToString() + "%";
         if (achievement.HasTag("showSubRequirements"))
         {
-            refeshSubRequirement(obj, achievement);
+            refeshSubRequirement(achievementEntry, achievement);
         }
     }
 
@@ -50,12 +50,12 @@ public class AchievementUI : Neuron
     {
         string key = (messageItem.getChild("achievementName")).Text;
         Achievement achievement = Facades<AchievementsFacade>.Instance.GetAchievementByKey(key);
-        Neuron obj = _dock.getChild(achievement.Key);
+        Neuron achievementEntry = _dock.getChild(achievement.Key);
         float progress = Mathf.Round(achievement.Progress * 100.0f);
-        (obj.getChild("AchievementProgress").getChild("textid")).Text = progress.ToString() + "%";
+        (achievementEntry.getChild("AchievementProgress").getChild("textid")).Text = progress.ToString() + "%";
         if (achievement.HasTag("showSubRequirements"))
         {
-            refeshSubRequirement(obj, achievement);
+            refeshSubRequirement(achievementEntry, achievement);
         }
     }
 
@@ -65,10 +65,10 @@ public class AchievementUI : Neuron
         {
             if (req.HasCompleted)
             {
-                Neuron temp = getRoot().getNeuron(req.Location);
-                if (temp.getType() == "achievement")
+                Neuron locatedNeuron = getRoot().getNeuron(req.Location);
+                if (locatedNeuron.getType() == "achievement")
                 {
-                    AchievementNode node = (AchievementNode)temp;
+                    AchievementNode node = (AchievementNode)locatedNeuron;
                     string subKey = node.AchievementReference.Key;
                     (guiObj.getChild("Subs").getChild(subKey).getChild("textid")).Text = subKey + "[X]";
                 }
@@ -99,10 +99,10 @@ public class AchievementUI : Neuron
 
                 foreach (AchievementRequirement req in achiList[i].Requirements)
                 {
-                    Neuron temp = getRoot().getNeuron(req.Location);
-                    if (temp.getType() == "achievement")
+                    Neuron locatedNeuron = getRoot().getNeuron(req.Location);
+                    if (locatedNeuron.getType() == "achievement")
                     {
-                        AchievementNode node = (AchievementNode)temp;
+                        AchievementNode node = (AchievementNode)locatedNeuron;
                         string subKey = node.AchievementReference.Key;
                         subtext += "<uiobj name=\"" + subKey + "\" zdepth=\"15.0\" textid=\"" + subKey + "[ ]\" textfont=\"Arial_32\" textalign=\"left\" textanchor=\"top\" textscale=\"1\"><anchor name=\"anchor\" left=\"true\" top=\"true\" right=\"false\" bottom=\"false\" anchorModeH=\"center\" anchorModeV=\"center\"/>" +
                         "<rect name=\"bounds\" xoffset=\"" + (10f + offset) + "\" yoffset=\"30\" width=\"502\" height=\"32\"/></uiobj>";

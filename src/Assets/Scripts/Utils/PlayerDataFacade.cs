@@ -454,12 +454,11 @@ public class PlayerDataFacade : Neuron
 			LevelSetting levelSetting = Facades<LevelSettingsFacade>.Instance.getLevelSettings(levelName);
 			for(int i = 0; i < levelSetting.numberOfWaves; i++)
 			{
-				string localLevelName = levelName;
 				string waveName = string.Format("wave{0:D2}", (i + 1));
 				Neuron waveNeuron = null;
 				foreach(Neuron levelNeuron in rootNeuron)
 				{
-					if(localLevelName == levelNeuron.getName())
+					if(levelName == levelNeuron.getName())
 					{
 						foreach(Neuron tempWaveNeuron in levelNeuron)
 						{
@@ -489,7 +488,7 @@ public class PlayerDataFacade : Neuron
 		int lastLevel = coreLevel;
 		int currentXP = coreXP;
 		int newXP = currentXP + experienceGained;
-		coreStatXP.ModifyStat((float)newXP, EStatisticsRule.NO_RULE);
+		coreStatXP.ModifyStat(newXP, EStatisticsRule.NO_RULE);
 		int newLevel = coreLevel;
 
 		if(lastLevel < newLevel)
@@ -535,8 +534,8 @@ public class PlayerDataFacade : Neuron
 		}
 		
 		float thisLevelProgress = getLevelProgress(levelName);
-		WaveSettings nextWave = Facades<LevelSettingsFacade>.Instance.getWaveSettings(levelName, waveNumber - 1);
-		return (nextWave == null) ? false : nextWave.unlockedAtProgress > thisLevelProgress;
+		WaveSettings wave = Facades<LevelSettingsFacade>.Instance.getWaveSettings(levelName, waveNumber - 1);
+		return (wave == null) ? false : wave.unlockedAtProgress > thisLevelProgress;
 
 	}
 
@@ -563,10 +562,10 @@ public class PlayerDataFacade : Neuron
 			WeaponDefinition w2 = Facades<WeaponFacade>.Instance.GetWeapon(currentWeaponTwo);
 
 			float armorPowerLevel = arm.armourPowerLevel;
-			float avgWeaponLevel = Mathf.Max(w1.powerLevel, w2.powerLevel);
+			float maxWeaponLevel = Mathf.Max(w1.powerLevel, w2.powerLevel);
 
 			float coreModifier = ((armorPowerLevel + coreArmour*.1f + coreSpeed)/10);
-			float modifiedPowerLevel = (avgWeaponLevel + avgWeaponLevel * (Facades<PlayerDataFacade>.Instance.corePower*.01f))*(coreModifier);
+			float modifiedPowerLevel = (maxWeaponLevel + maxWeaponLevel * (Facades<PlayerDataFacade>.Instance.corePower*.01f))*(coreModifier);
 
 			AllyDefinition ally = AllyManager.Instance.GetAlly(currentAllyName);
 			modifiedPowerLevel += ally.powerLevel();

@@ -203,7 +203,7 @@ public class ArmourViewManager : MonoBehaviour {
 	}
 	
 	private void setArmourAtPosition(int position){
-		int offset = position - Mathf.FloorToInt((float)armours.Length / 2f);
+		int offset = position - Mathf.FloorToInt(armours.Length / 2f);
 		int idx = (currentArmourIndex + offset) % displayArmourList.Length;
 		if(idx <= 0){
 			idx += displayArmourList.Length;
@@ -242,7 +242,7 @@ public class ArmourViewManager : MonoBehaviour {
 	}
 	
 	private void setWeaponOneAtPosition(int position){
-		int offset = position - Mathf.FloorToInt((float)weaponOnes.Length / 2f);
+		int offset = position - Mathf.FloorToInt(weaponOnes.Length / 2f);
 		int idx = (currentWeaponSlotsWeaponIdxs[0] + offset) % displayWeaponList.Length;
 		if(idx <= 0){
 			idx += displayWeaponList.Length;
@@ -280,7 +280,7 @@ public class ArmourViewManager : MonoBehaviour {
 	}
 	
 	private void setWeaponTwoAtPosition(int position){
-		int offset = position - Mathf.FloorToInt((float)weaponTwos.Length / 2f);
+		int offset = position - Mathf.FloorToInt(weaponTwos.Length / 2f);
 		int idx = (currentWeaponSlotsWeaponIdxs[1] + offset) % displayWeaponList.Length;
 		if(idx <= 0){
 			idx += displayWeaponList.Length;

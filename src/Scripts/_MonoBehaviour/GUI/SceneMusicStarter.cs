@@ -19,17 +19,17 @@ public class SceneMusicStarter : MonoBehaviour {
 	{
 		if(replaceSource == null || replaceSource == string.Empty) return;
 
-		var task = GameObject.Find(replaceSource);
-		if(task == null) return;
+		var replacedObject = GameObject.Find(replaceSource);
+		if(replacedObject == null) return;
 
-		var listner = task.GetComponent<AudioListener>();
-		if(listner == null) return;
+		var listener = replacedObject.GetComponent<AudioListener>();
+		if(listener == null) return;
 
-		var source = task.GetComponent<AudioSource>();
+		var source = replacedObject.GetComponent<AudioSource>();
 		if(source != null) previousMusicTime = source.time;
 
-		DestroyImmediate(listner);
-		Destroy(task);
+		DestroyImmediate(listener);
+		Destroy(replacedObject);
 
 		replaceSource = null;
 		Debug.Log ("Old splash listener destroyed!");

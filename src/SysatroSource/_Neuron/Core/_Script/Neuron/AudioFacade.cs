@@ -48,8 +48,7 @@ public class AudioFacade : Neuron
 	public override void onMessage( Neuron messageItem, Neuron resultItem )
 	{
 		base.onMessage (messageItem, resultItem);
-		var s = messageItem.getName();
-		switch (s) {
+		switch (messageItem.getName()) {
 		case INITIALISE_STRING:
 			intialise();
 			break;
@@ -71,11 +70,11 @@ public class AudioFacade : Neuron
 		sfxVolumeNeuron = this.VerifyProperty(SFX_VOLUME_STRING, "0.5");
 		muteNeuron = this.VerifyProperty(IS_MUTE_STRING, "false");
 
-		var temp = PlayerPrefs.GetFloat(MUSIC_VOLUME_STRING, -1.0f);
-		if(temp != -1.0f) musicVolumeNeuron.Number = temp;
+		var savedVolume = PlayerPrefs.GetFloat(MUSIC_VOLUME_STRING, -1.0f);
+		if(savedVolume != -1.0f) musicVolumeNeuron.Number = savedVolume;
 
-		temp = PlayerPrefs.GetFloat(SFX_VOLUME_STRING, -1.0f);
-		if(temp != -1.0f) sfxVolumeNeuron.Number = temp;
+		savedVolume = PlayerPrefs.GetFloat(SFX_VOLUME_STRING, -1.0f);
+		if(savedVolume != -1.0f) sfxVolumeNeuron.Number = savedVolume;
 
 		Debug.Log ("AudioFacade: Initialised with music volume [" + musicVolumeNeuron.Number + "] and sfx volume [" + sfxVolumeNeuron.Number + "]");
 
@@ -268,9 +267,9 @@ public class AudioFacade : Neuron
 		get{ return musicVolumeNeuron.Number * MUSIC_MASTER_MODIFIER;}
 		set{
 			Debug.Log ("AudioFacade: Music volume set to [" + value + "]");
-			var temp = Mathf.Clamp01(value);
-			musicVolumeNeuron.Number = temp;
-			PlayerPrefs.SetFloat(MUSIC_VOLUME_STRING, temp);
+			var clampedVolume = Mathf.Clamp01(value);
+			musicVolumeNeuron.Number = clampedVolume;
+			PlayerPrefs.SetFloat(MUSIC_VOLUME_STRING, clampedVolume);
 			if(musicSource != null)
 				musicSource.volume = doFadeOutMusic || doFadeInMusic ? musicVolume * fadeRatio : musicVolume;
 		}
@@ -280,11 +279,11 @@ public class AudioFacade : Neuron
 	{
 		get{ return sfxVolumeNeuron.Number * SFX_MASTER_MODIFIER;}
 		set{
-			var temp = Mathf.Clamp01(value);
-			sfxVolumeNeuron.Number = temp;
-			PlayerPrefs.SetFloat(SFX_VOLUME_STRING, temp);
+			var clampedVolume = Mathf.Clamp01(value);
+			sfxVolumeNeuron.Number = clampedVolume;
+			PlayerPrefs.SetFloat(SFX_VOLUME_STRING, clampedVolume);
 			if(sfxSource != null)
-				sfxSource.volume = temp;
+				sfxSource.volume = clampedVolume;
 		}
 	}
 
