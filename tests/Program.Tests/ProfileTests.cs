@@ -19,12 +19,12 @@ public static class ProfileScene
 		loader.heroIndicator.AddComponent<ShadowFollow>();
 		GameObject hero = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero).gameObject;
 		hero.name = "Armour_05";
-		Transform wrist = hero.transform.Find("root/waist");
+		Transform part = hero.transform.Find("root/waist");
 		foreach (string bone in new string[] { "middleSpine", "rightArm", "rightElbow", "rightWrist" })
 		{
 			Transform child = new GameObject(bone).transform;
-			child.parent = wrist;
-			wrist = child;
+			child.parent = part;
+			part = child;
 		}
 		Resources.Register("Armours/Armour_05", hero);
 		loader.armourDefinitions = new ArmourDefinition[] { Armour("Armour_30", "armourPackTwo", 250), Armour("Armour_19", "default", 150),
