@@ -18,24 +18,24 @@ public class Freeze : Effect{
 
 	public override void startEffect(GameObject affectedObject){
 
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.attackEffects.rangedAttackRateOfFire += 0.6f;
-			template.attackEffects.meleeAttackRateOfFire += 0.6f;
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.attackEffects.rangedAttackRateOfFire += 0.6f;
+			actor.attackEffects.meleeAttackRateOfFire += 0.6f;
 
-			template.armourEffects.speedDecimal -= 0.3f;
-			template.resetSpeed();
+			actor.armourEffects.speedDecimal -= 0.3f;
+			actor.resetSpeed();
 		}
 	}
 	
 	public override void endEffect(GameObject affectedObject){
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.attackEffects.rangedAttackRateOfFire -= 0.6f;
-			template.attackEffects.meleeAttackRateOfFire -= 0.6f; 
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.attackEffects.rangedAttackRateOfFire -= 0.6f;
+			actor.attackEffects.meleeAttackRateOfFire -= 0.6f; 
 
-			template.armourEffects.speedDecimal += 0.3f;
-			template.resetSpeed();
+			actor.armourEffects.speedDecimal += 0.3f;
+			actor.resetSpeed();
 		}
 	}
 	

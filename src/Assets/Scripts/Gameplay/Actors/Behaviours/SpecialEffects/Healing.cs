@@ -10,9 +10,9 @@ public class Healing : Effect{
 
 		float currentHealTime = (currentEffectTime % HEAL_FREQUENCY);
 		if(currentHealTime + Time.deltaTime > HEAL_FREQUENCY){
-			Actor template = affectedObject.GetComponent<Actor>();
-			if(template != null){
-				template.takeDamage((int)(-template.startingHealth * HEAL_DECIMAL));
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if(actor != null){
+				actor.takeDamage((int)(-actor.startingHealth * HEAL_DECIMAL));
 			}
 		}
 		

@@ -17,16 +17,16 @@ public class Invincibility : Effect{
 	}
 
 	public override void startEffect(GameObject affectedObject){
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.isInvincible = true;
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.isInvincible = true;
 		}
 	}
 	
 	public override void endEffect(GameObject affectedObject){
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.isInvincible = false;
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.isInvincible = false;
 		}
 	}
 	

@@ -17,18 +17,18 @@ public class PowerBoost : Effect{
 	}
 	
 	public override void startEffect(GameObject affectedObject){
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.attackEffects.rangedAttackDamage++;
-			template.attackEffects.rangedAttackRadius += 0.25f;
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.attackEffects.rangedAttackDamage++;
+			actor.attackEffects.rangedAttackRadius += 0.25f;
 		}
 	}
 	
 	public override void endEffect(GameObject affectedObject){
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.attackEffects.rangedAttackDamage--;
-			template.attackEffects.rangedAttackRadius -= 0.25f;
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.attackEffects.rangedAttackDamage--;
+			actor.attackEffects.rangedAttackRadius -= 0.25f;
 		}
 	}
 	

@@ -6,18 +6,18 @@ public class ShortCircuit : Effect{
 
 	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage){
 		if(currentEffectTime <= 0){
-			Actor template = affectedObject.GetComponent<Actor>();
-			if(template != null){
-				template.setCanFire(false);
-				template.setCanMelee(false);
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if(actor != null){
+				actor.setCanFire(false);
+				actor.setCanMelee(false);
 			}
 		}
 		
         if (currentEffectTime + Time.deltaTime > SHORT_CURCUIT_DURATION){
-			Actor template = affectedObject.GetComponent<Actor>();
-			if(template != null){
-				template.setCanFire(true);
-				template.setCanMelee(true);
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if(actor != null){
+				actor.setCanFire(true);
+				actor.setCanMelee(true);
 			}
 		}
 		

@@ -52,8 +52,8 @@ public class SpecialEffect {
 	}
 	private void startEffect(GameObject affectedObject){
 		effects[(int)specialType].startEffect(affectedObject);
-		Actor template = affectedObject.GetComponent<Actor>();
-        Transform parent = template == null ? affectedObject.transform : template.coreTransform;
+		Actor actor = affectedObject.GetComponent<Actor>();
+        Transform parent = actor == null ? affectedObject.transform : actor.coreTransform;
 		GameObject prefab = effects[(int)specialType].getSpecialEffectPrefab();
 
 		if(prefab == null){

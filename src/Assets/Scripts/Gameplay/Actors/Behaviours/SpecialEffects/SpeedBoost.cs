@@ -18,20 +18,20 @@ public class SpeedBoost : Effect{
 	}
 	
 	public override void startEffect(GameObject affectedObject){
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.attackEffects.rangedAttackRateOfFire -= 0.5f;
-			template.armourEffects.speedDecimal += 0.8f; 
-			template.resetSpeed();
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.attackEffects.rangedAttackRateOfFire -= 0.5f;
+			actor.armourEffects.speedDecimal += 0.8f; 
+			actor.resetSpeed();
 		}
 	}
 	
 	public override void endEffect(GameObject affectedObject){
-		Actor template = affectedObject.GetComponent<Actor>();
-		if(template != null){
-			template.attackEffects.rangedAttackRateOfFire += 0.5f;
-			template.armourEffects.speedDecimal -= 0.8f;
-			template.resetSpeed();
+		Actor actor = affectedObject.GetComponent<Actor>();
+		if(actor != null){
+			actor.attackEffects.rangedAttackRateOfFire += 0.5f;
+			actor.armourEffects.speedDecimal -= 0.8f;
+			actor.resetSpeed();
 		}
 	}
 	

@@ -6,16 +6,16 @@ public class Stun : Effect{
 
 	public override bool update(GameObject affectedObject, float currentEffectTime, int weaponDamage){
 		if(currentEffectTime <= 0){
-			Actor template = affectedObject.GetComponent<Actor>();
-			if(template != null){
-				template.setCanMove(false); // Stun!
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if(actor != null){
+				actor.setCanMove(false); // Stun!
 			}
 		}
 		
         if (currentEffectTime + Time.deltaTime > STUN_DURATION){
-			Actor template = affectedObject.GetComponent<Actor>();
-			if(template != null){
-				template.setCanMove(true);
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if(actor != null){
+				actor.setCanMove(true);
 			}
 		}
 		

@@ -19,9 +19,9 @@ public class Virus : Effect {
 			
 			int damageApplied = UnityEngine.Random.value > 0.5  ? Mathf.CeilToInt(VIRUS_MIN_DAMAGE_RATIO * weaponDamage) : Mathf.CeilToInt(VIRUS_MAX_DAMAGE_RATIO * weaponDamage);
 			
-			Actor template = affectedObject.GetComponent<Actor>();
-			if(template != null){
-                SpecialEffect.applySpecialDamage(damageApplied, template, DAMAGE_START_COLOUR, DAMAGE_END_COLOUR);
+			Actor actor = affectedObject.GetComponent<Actor>();
+			if(actor != null){
+                SpecialEffect.applySpecialDamage(damageApplied, actor, DAMAGE_START_COLOUR, DAMAGE_END_COLOUR);
 			}
 		}
 		
