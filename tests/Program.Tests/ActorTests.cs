@@ -51,7 +51,7 @@ public class ActorTests
 	{
 		Actor near = CombatScene.Hero(new Vector3(0f, 0f, 2.5f));
 		Actor far = CombatScene.Hero(new Vector3(5f, 0f, -5f));
-		Actor barrel = CombatScene.MakeActor<Actor>("Enemy", 11, Vector3.zero);
+		Actor barrel = CombatScene.MakeActor<Actor>("Enemy", Weapon.ENEMY_LAYER, Vector3.zero);
 		if (ranged)
 		{
 			barrel.rangedDeathAttack = CombatScene.Ranged(CombatScene.Prefab<Projectile>("Blast"), ERangedAttackLocomotion.LINE, 40f);

@@ -13,7 +13,7 @@ public class CameraTests
 		cam.AddComponent<Camera>();
 		follow = cam.AddComponent<CameraFollowScript>();
 		follow.defaultStyle = EFollowStyle.STATIC;
-		player = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
+		player = CombatScene.MakeActor<PlayerController>("Player", Weapon.PLAYER_LAYER, Vector3.zero);
 		player.gameObject.AddComponent<CharacterController>();
 		Engine.Step();
 	}
@@ -101,7 +101,7 @@ public class CameraTests
 			tunnel.waypoints[i].position = new Vector3(i * 10f - 10f, 3f, -5f);
 		}
 		Engine.Step();
-		player = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
+		player = CombatScene.MakeActor<PlayerController>("Player", Weapon.PLAYER_LAYER, Vector3.zero);
 		player.gameObject.AddComponent<CharacterController>();
 
 		Vector3 position = Settle(new Vector3(5f, 0f, 0f));

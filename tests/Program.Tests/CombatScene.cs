@@ -23,7 +23,7 @@ public static class CombatScene
 
 	public static Actor Target(Vector3 position)
 	{
-		Actor target = MakeActor<Actor>("Enemy", 11, position);
+		Actor target = MakeActor<Actor>("Enemy", Weapon.ENEMY_LAYER, position);
 		BoxCollider box = target.gameObject.AddComponent<BoxCollider>();
 		box.center = Vector3.up;
 		box.size = new Vector3(1f, 2f, 1f);
@@ -66,7 +66,7 @@ public static class CombatScene
 
 	public static PlayerController Armed(RangedAttack attack, Vector3 position)
 	{
-		PlayerController player = MakeActor<PlayerController>("Player", 8, position);
+		PlayerController player = MakeActor<PlayerController>("Player", Weapon.PLAYER_LAYER, position);
 		Gun(player, "spawn", attack);
 		player.AutoFire = true;
 		return player;
@@ -74,7 +74,7 @@ public static class CombatScene
 
 	public static Actor Hero(Vector3 position)
 	{
-		Actor hero = MakeActor<Actor>("Player", 8, position);
+		Actor hero = MakeActor<Actor>("Player", Weapon.PLAYER_LAYER, position);
 		hero.gameObject.AddComponent<BoxCollider>().center = Vector3.up;
 		return hero;
 	}
@@ -101,7 +101,7 @@ public static class CombatScene
 
 	public static T Fighter<T>(RangedAttack attack, MeleeAttack melee, Vector3 position) where T : CombatAI
 	{
-		T fighter = MakeActor<T>("Enemy", 11, position);
+		T fighter = MakeActor<T>("Enemy", Weapon.ENEMY_LAYER, position);
 		fighter.gameObject.AddComponent<BoxCollider>().center = Vector3.up;
 		fighter.gameObject.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;
 		fighter.gameObject.AddComponent<Animation>();

@@ -102,7 +102,7 @@ public class EnemyTests
 		Actor near = CombatScene.Hero(new Vector3(0f, 0f, 4f));
 		Actor next = CombatScene.Hero(new Vector3(4.5f, 0f, 0f));
 		Actor outside = CombatScene.Hero(new Vector3(0f, 0f, -12f));
-		Turret turret = CombatScene.MakeActor<Turret>("Enemy", 11, Vector3.zero);
+		Turret turret = CombatScene.MakeActor<Turret>("Enemy", Weapon.ENEMY_LAYER, Vector3.zero);
 		turret.gameObject.AddComponent<BoxCollider>().center = Vector3.up;
 		CombatScene.Gun(turret, "spawn", Shots(ERangedAttackLocomotion.LINE, 5f));
 		turret.targetPriority = priority;
@@ -121,7 +121,7 @@ public class EnemyTests
 	public void RandomTurretTakesATargetOnATopRoll()
 	{
 		Actor hero = CombatScene.Hero(new Vector3(0f, 0f, 4f));
-		Turret turret = CombatScene.MakeActor<Turret>("Enemy", 11, Vector3.zero);
+		Turret turret = CombatScene.MakeActor<Turret>("Enemy", Weapon.ENEMY_LAYER, Vector3.zero);
 		turret.gameObject.AddComponent<BoxCollider>().center = Vector3.up;
 		CombatScene.Gun(turret, "spawn", Shots(ERangedAttackLocomotion.LINE, 5f));
 		turret.targetPriority = ETargetPriority.RANDOM_VALID;
@@ -151,7 +151,7 @@ public class EnemyTests
 	{
 		Actor hero = CombatScene.Hero(new Vector3(0f, 0f, targetZ));
 		hero.baseHealth = 1000;
-		DragonBolt boss = CombatScene.MakeActor<DragonBolt>("Enemy", 11, Vector3.zero);
+		DragonBolt boss = CombatScene.MakeActor<DragonBolt>("Enemy", Weapon.ENEMY_LAYER, Vector3.zero);
 		boss.gameObject.AddComponent<BoxCollider>().center = Vector3.up;
 		boss.movementTargetTags = new string[] { "Player" };
 		CombatScene.Gun(boss, "BreathSpawnPoint", Shots(ERangedAttackLocomotion.LINE, 30f));

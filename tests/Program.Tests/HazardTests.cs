@@ -11,7 +11,7 @@ public class HazardTests
 
 	private static Actor Walker(string tag, Vector3 position)
 	{
-		Actor actor = CombatScene.MakeActor<Actor>(tag, tag == "Player" ? 8 : 11, position);
+		Actor actor = CombatScene.MakeActor<Actor>(tag, tag == "Player" ? Weapon.PLAYER_LAYER : Weapon.ENEMY_LAYER, position);
 		actor.gameObject.AddComponent<CharacterController>();
 		actor.navMeshAgent = actor.gameObject.AddComponent<NavMeshAgent>();
 		return actor;

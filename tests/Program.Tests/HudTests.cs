@@ -27,7 +27,7 @@ public class HudTests
 	public void BossSplatRunsThenTheBossHudSlidesInAndLightsChevronsForItsHealth()
 	{
 		ScreenManagerHUD hud = ShowHud();
-		Actor boss = CombatScene.MakeActor<Actor>("Enemy", 11, Vector3.zero);
+		Actor boss = CombatScene.MakeActor<Actor>("Enemy", Weapon.ENEMY_LAYER, Vector3.zero);
 		boss.name = "Pyrox(Clone)";
 		Engine.Step();
 		boss.startingHealth = 900;
@@ -57,7 +57,7 @@ public class HudTests
 	public void ThumbStickDragFromWhereTheTouchStartedGivesThePlayerADirection()
 	{
 		ShowHud();
-		PlayerController player = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
+		PlayerController player = CombatScene.MakeActor<PlayerController>("Player", Weapon.PLAYER_LAYER, Vector3.zero);
 		Touch touch = new Touch();
 		touch.fingerId = 3;
 		touch.position = new Vector2(150f, 150f);

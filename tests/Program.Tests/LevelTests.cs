@@ -5,7 +5,7 @@ public class LevelTests
 {
 	private static GameObject Foe(string name)
 	{
-		Enemy foe = CombatScene.MakeActor<Enemy>("Enemy", 11, Vector3.zero);
+		Enemy foe = CombatScene.MakeActor<Enemy>("Enemy", Weapon.ENEMY_LAYER, Vector3.zero);
 		foe.name = name;
 		foe.baseHealth = 20;
 		foe.gameObject.AddComponent<BoxCollider>().center = Vector3.up;

@@ -9,7 +9,7 @@ public class PickupTests
 	{
 		Brain.Start();
 		PickupManager.Instance = new PickupManager();
-		player = CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
+		player = CombatScene.MakeActor<PlayerController>("Player", Weapon.PLAYER_LAYER, Vector3.zero);
 		player.gameObject.AddComponent<CharacterController>();
 		PlayerRelativeEntryPoint entry = new GameObject("entry").AddComponent<PlayerRelativeEntryPoint>();
 		entry.minDistanceFromPlayer = 2f;

@@ -37,7 +37,7 @@ public class ShopTests
 			armour.defenseProperties = new DefenseProperties();
 			armour.defenseProperties.specialResistances = new SpecialEffect[0];
 			armour.hdPrefabLocation = "Armours/" + armour.hdArmourName;
-			Resources.Register(armour.prefabLocation, Hero(CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero).gameObject, armour.armourName));
+			Resources.Register(armour.prefabLocation, Hero(CombatScene.MakeActor<PlayerController>("Player", Weapon.PLAYER_LAYER, Vector3.zero).gameObject, armour.armourName));
 			Resources.Register(armour.hdPrefabLocation, Hero(new GameObject(), armour.hdArmourName));
 		}
 		foreach (WeaponDefinition weapon in ResourceLoader.Instance.weaponDefinitions)

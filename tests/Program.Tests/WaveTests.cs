@@ -8,7 +8,7 @@ public class WaveTests
 	public WaveTests()
 	{
 		Brain.Start();
-		enemy = CombatScene.MakeActor<Actor>("Enemy", 11, Vector3.zero).gameObject;
+		enemy = CombatScene.MakeActor<Actor>("Enemy", Weapon.ENEMY_LAYER, Vector3.zero).gameObject;
 		Resources.Register("Enemy", enemy);
 	}
 
@@ -106,7 +106,7 @@ public class WaveTests
 	[Fact]
 	public void PlayerRelativeEntryPointSpawnsOnlyInsideItsRingAroundThePlayer()
 	{
-		CombatScene.MakeActor<PlayerController>("Player", 8, Vector3.zero);
+		CombatScene.MakeActor<PlayerController>("Player", Weapon.PLAYER_LAYER, Vector3.zero);
 		PlayerRelativeEntryPoint entry = Entry<PlayerRelativeEntryPoint>(new Vector3(1f, 0f, 0f), new Vector3(0f, 0f, 5f), new Vector3(50f, 0f, 0f));
 		entry.minDistanceFromPlayer = 2f;
 		entry.maxDistanceFromPlayer = 20f;
