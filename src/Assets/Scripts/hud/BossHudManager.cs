@@ -126,7 +126,7 @@ public class BossHudManager
 		}
 
 		// Update chevrons
-		float healthPercentage = (float) boss.currentHealth / (float) boss.startingHealth;
+		float healthPercentage = (float) boss.currentHealth / boss.startingHealth;
 		int activeChevronToShowIndex = NUM_CHEVRONS - Mathf.RoundToInt(healthPercentage * NUM_CHEVRONS);
 
 		for (int i = 0; i < NUM_CHEVRONS; i++)

@@ -358,7 +358,7 @@ public class Weapon : ProjectileSpawner
                     currentSubProjectile = rangedAttack.subProjectiles[Mathf.FloorToInt(Random.Range(0, rangedAttack.subProjectiles.Length))];
                     break;
                 case ESubProjectileOrder.PING_PONG:
-                    bool frontToBack = Mathf.Floor((float)i / (float)rangedAttack.subProjectiles.Length) % 2 == 0;
+                    bool frontToBack = Mathf.Floor((float)i / rangedAttack.subProjectiles.Length) % 2 == 0;
                     int index = i % rangedAttack.subProjectiles.Length;
                     currentSubProjectile = rangedAttack.subProjectiles[frontToBack ? index : rangedAttack.subProjectiles.Length - 1 - index];
                     break;
