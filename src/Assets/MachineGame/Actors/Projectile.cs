@@ -241,8 +241,7 @@ public class Projectile : ProjectileSpawner
 					}
 				}
 				List<GameObjectAndDistance> sortedCandidates = SortList.SortListByDistance(candidates, base.gameObject, true);
-				float squaredLargestRadius = Mathf.Max(this.rangedAttack.primaryDamageRadius, this.rangedAttack.secondaryDamageRadius);
-				squaredLargestRadius = Mathf.Pow(squaredLargestRadius, 2f);
+				float squaredLargestRadius = Mathf.Pow(largestRadius, 2f);
 				float squaredPrimaryRadius = Mathf.Pow(this.rangedAttack.primaryDamageRadius, 2f);
 				float squaredSecondaryRadius = (this.rangedAttack.secondaryDamageRadius != 0f) ? Mathf.Pow(this.rangedAttack.secondaryDamageRadius, 2f) : 0f;
 				for (int j = 0; j < sortedCandidates.Count; j++)
